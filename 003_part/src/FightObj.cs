@@ -1,0 +1,61 @@
+using System;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class FightObj : System.Object
+{
+	public int id;
+
+	public int type;
+
+	public int accountid;
+
+	public uint starttime;
+
+	public uint costtime;
+
+	public float sx;
+
+	public float sy;
+
+	public float dx;
+
+	public float dy;
+
+	public float movelenpersec = 3f;
+
+	public int hp;
+
+	public UnityEngine.GameObject showobj;
+
+	public int renew;
+
+	public virtual int recvdata(byte[] recvbyte, int recvoffset)
+	{
+		int num = 0;
+		id = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
+		num = num + 4;
+		type = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
+		num = num + 4;
+		accountid = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
+		num = num + 4;
+		starttime = (uint)test.clientsocket.ReadInt(recvbyte, recvoffset + num);
+		num = num + 4;
+		costtime = (uint)test.clientsocket.ReadInt(recvbyte, recvoffset + num);
+		num = num + 4;
+		sx = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
+		num = num + 4;
+		sy = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
+		num = num + 4;
+		dx = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
+		num = num + 4;
+		dy = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
+		num = num + 4;
+		movelenpersec = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
+		num = num + 4;
+		hp = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
+		num = num + 4;
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition("hp:", hp));
+		return num;
+	}
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Text;
+using UnityEngine;
+
+[System.Serializable]
+public class FontTexture
+{
+	public int fontsize = 64;
+	public Texture2D font64texture;
+	public Texture2D font32texture;
+	
+	/// <summary>
+	/// Loads a 1-bit glyph bitmap from Resources and paints it into fonttexture, reusing that
+	/// texture when one is given. Returns null when the asset is missing or shorter than fontsize
+	/// bytes.
+	/// </summary>
+	public virtual  Texture2D  CreateFontTexture ( ushort  fontid ,   Texture2D  fonttexture  )
+	{
+		int  k = 0;
+		int  j = 0;
+		int  fontxsize = fontsize;
+		// Codes below 128 are single-byte glyphs, drawn half as wide as they are tall.
+		if(fontid<128)
+			fontxsize = fontsize/2;
+		TextAsset  fontasset = (TextAsset)Resources.Load((("big5font" + fontsize) + "/" + fontid) + "_"+fontsize, typeof(TextAsset))  ;
+		if( (bool)(fontasset != null) && (int)(fontasset.bytes.Length) >= (int)(fontsize) )
+		{
+			byte[]  fontdata = fontasset.bytes;
+			// Pixels are packed one bit each into 32-bit words. At fontsize 64 a full-width glyph
+			// needs 64*64/32 = 128 words.
+			uint[]  fontdata2 = new uint[(int)(fontxsize) * (int)(fontsize) / 8/4];
+			k = 0;
+			while (k < (int)(fontxsize) * (int)(fontsize) / 8/4)
+			{
+				fontdata2[(int)(k)] = BitConverter.ToUInt32(fontdata,(int)(k*4))  ;
+				k++;
+			}
+			if( (bool)(fonttexture == null) )
+				fonttexture = new Texture2D(fontxsize,fontsize,TextureFormat.ARGB32, false)  ;
+			int  tempdata2 = 0;
+			k = 0;
+			while (k < (int)(fontxsize))
+			{
+				j = 0;
+				while (j < (int)(fontsize))
+				{
+					tempdata2 = j * fontxsize + k;
+					// Bits run row by row from the top. The y is flipped because SetPixel counts
+					// rows from the bottom.
+					if( ((int)(fontdata2[(int)(tempdata2>>(int)(5))]) & (1 << (int)(tempdata2 % 32))) != (int)(0) )
+						fonttexture.SetPixel(k, (fontsize - j) - 1, new Color(1f,1f,1f,1f))  ;
+					else
+						fonttexture.SetPixel(k, (fontsize - j) - 1, new Color((float)(0),(float)(0),(float)(0),(float)(0)))  ;
+					j++;
+				}
+				k++;
+			}
+			fonttexture.Apply()  ;
+			fonttexture.filterMode = FilterMode.Point  ;
+			return  fonttexture  ;
+		}
+		else
+			return null  ;
+	}
+
+	public virtual  void  ShowFontTexture ( string  showmsg ,   int  x ,   int  y  )
+	{
+		int  j = 0;
+		byte[]  aaa = System.Text.Encoding.Default.GetBytes(showmsg)  ;
+		byte[]  bbb = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("Big5"), aaa)  ;
+		int  fontxpos = 0;
+		int fontxsize = fontsize;
+		j = 0;
+		while (j < bbb.Length)
+		{
+			if( bbb[(int)(j + 0)] < (int)128 )
+			{
+				fontxsize = fontsize/2;
+				font32texture = CreateFontTexture((ushort)(bbb[(int)(j)]),font32texture)  ;
+                GUI.Label(new Rect((float)(x + fontxpos), (float)(y), (float)(fontxsize), (float)(fontsize)), font32texture);
+			}
+			else
+			{
+				fontxsize = fontsize;
+				// A two-byte Big5 character is looked up with its second byte as the high byte.
+				// The extra byte is skipped further down.
+				font64texture = CreateFontTexture( (ushort)((int)(bbb[(int)(j + 1)]) * 256 + (int)(bbb[(int)(j + 0)])) ,font64texture)  ;
+                GUI.Label(new Rect((float)(x + fontxpos), (float)(y), (float)(fontxsize), (float)(fontsize)), font64texture);
+				j++;
+			}
+			fontxpos += fontxsize;
+			j++;
+		}
+	}
+
+}

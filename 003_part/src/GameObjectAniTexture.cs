@@ -1,0 +1,140 @@
+using System;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class GameObjectAniTexture : System.Object
+{
+	public int gameobjecttype;
+
+	public UnityEngine.GameObject gameobject;
+
+	public UnityEngine.Texture[] anitexture;
+
+	public float anisec = 1f;
+
+	public float begintime;
+
+	public int nowanipos;
+
+	public int playtextures;
+
+	public int childtexturepos = -1;
+
+	public UnityEngine.Rect guirect = new UnityEngine.Rect(0f, 0f, 0f, 0f);
+
+	public UnityEngine.Color[] anicolor;
+
+	public GameObjectAniTexture()
+	{
+		gameobject = null;
+		anitexture = null;
+		childtexturepos = -1;
+		playtextures = 0;
+	}
+
+	public virtual void AniChange()
+	{
+		int num = 0;
+		int num2 = 0;
+		if (!RuntimeServices.EqualityOperator(anitexture, null) && playtextures == 0)
+		{
+			num2 = anitexture.Length;
+		}
+		else
+		{
+			num2 = playtextures;
+		}
+		if (begintime == 0f)
+		{
+			begintime = gametime.nowgametime + anisec / (float)anitexture.Length;
+		}
+		else
+		{
+			int num3 = (((gametime.nowgametime >= begintime) ? 1 : 0) == 0) ? 1 : 0;
+			if (num3 == 0)
+			{
+				if (playtextures != 0)
+				{
+					if (!RuntimeServices.EqualityOperator(anitexture, null) && playtextures > anitexture.Length)
+					{
+						playtextures = anitexture.Length;
+					}
+					num2 = playtextures;
+				}
+				if (num2 == 0)
+				{
+					num2 = 1;
+				}
+				begintime = gametime.nowgametime + anisec / (float)num2;
+				if (!RuntimeServices.EqualityOperator(anitexture, null))
+				{
+					nowanipos++;
+					if (nowanipos >= num2)
+					{
+						nowanipos = 0;
+						if (gameobjecttype == 1)
+						{
+							begintime = 0f;
+						}
+					}
+					if (gameobject != null && gameobjecttype == 0)
+					{
+						if (childtexturepos < 0)
+						{
+							UnityEngine.Renderer component = gameobject.GetComponent<UnityEngine.Renderer>();
+							component.material.mainTexture = anitexture[nowanipos];
+							int num4 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
+							if (num4 == 0)
+							{
+								if (anicolor.Length == anitexture.Length)
+								{
+									num3 = 1;
+								}
+								if (1 == num3)
+								{
+									UnityEngine.Renderer component2 = gameobject.GetComponent<UnityEngine.Renderer>();
+									component2.material.color = anicolor[nowanipos];
+								}
+							}
+						}
+						else
+						{
+							UnityEngine.Renderer component3 = gameobject.GetComponent<UnityEngine.Renderer>();
+							UnityEngine.Material[] materials = component3.materials;
+							materials[childtexturepos].mainTexture = anitexture[nowanipos];
+							UnityEngine.Renderer component4 = gameobject.GetComponent<UnityEngine.Renderer>();
+							component4.materials = materials;
+							int num5 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
+							if (num5 == 0)
+							{
+								if (anicolor.Length == anitexture.Length)
+								{
+									num3 = 1;
+								}
+								if (1 == num3)
+								{
+									materials[childtexturepos].color = anicolor[nowanipos];
+								}
+							}
+						}
+					}
+					if (gameobjecttype == 1)
+					{
+						int num6 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
+						if (num6 == 0)
+						{
+							if (anicolor.Length == anitexture.Length)
+							{
+								num3 = 1;
+							}
+							if (1 == num3)
+							{
+								UnityEngine.GUI.color = anicolor[nowanipos];
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,171 @@
+using System;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class MapFightData : UnityEngine.MonoBehaviour
+{
+	[NonSerialized]
+	public static int MaxAccountFightObjs = 10;
+
+	[NonSerialized]
+	public static int MaxFightObjs = 100;
+
+	[NonSerialized]
+	public static FightObj[] AllFightObj = new FightObj[MaxFightObjs];
+
+	[NonSerialized]
+	public static uint nowservertime;
+
+	[NonSerialized]
+	public static float nowclienttime;
+
+	[NonSerialized]
+	public static int emptyfightobjpos;
+
+	[NonSerialized]
+	public static int MapFightDuringTime;
+
+	public static int GetTouchFightObj(int srcpos)
+	{
+		int result = -1;
+		float num = 1f;
+		float num2 = 1f;
+		int num3 = 0;
+		float num4 = 999999f;
+		int num5 = (srcpos < MaxFightObjs) ? 1 : 0;
+		if (num5 == 1 && !RuntimeServices.EqualityOperator(AllFightObj[srcpos], null) && AllFightObj[srcpos].type == 1 && AllFightObj[srcpos].id > 0 && AllFightObj[srcpos].showobj != null)
+		{
+			num3 = 0;
+			for (; num3 < MaxFightObjs; num3++)
+			{
+				int num6 = (!RuntimeServices.EqualityOperator(AllFightObj[num3], null)) ? 1 : 0;
+				if (num6 == 1 && AllFightObj[num3].id != 0 && AllFightObj[num3].id != AllFightObj[srcpos].id && AllFightObj[num3].accountid != AllFightObj[srcpos].accountid && AllFightObj[num3].type == 0)
+				{
+					num6 = (AllFightObj[num3].showobj != null) ? 1 : 0;
+					if (num6 == 1)
+					{
+						float num7 = UnityEngine.Vector3.Distance(AllFightObj[srcpos].showobj.transform.position, AllFightObj[num3].showobj.transform.position);
+						if (num7 < num + num2)
+						{
+							if (num7 < num4)
+							{
+								num4 = num7;
+								result = num3;
+							}
+						}
+					}
+				}
+			}
+		}
+		return result;
+	}
+
+	public static int GetFightObjPos(int id)
+	{
+		int result = -1;
+		int num = 0;
+		emptyfightobjpos = -1;
+		for (num = 0; num < MaxFightObjs; num++)
+		{
+			int num2 = (!RuntimeServices.EqualityOperator(AllFightObj[num], null)) ? 1 : 0;
+			if (num2 == 1)
+			{
+				int num3 = (AllFightObj[num].id == 0 && emptyfightobjpos < 0) ? 1 : 0;
+				if (num3 == 1)
+				{
+					emptyfightobjpos = num;
+				}
+				if (AllFightObj[num].id == id)
+				{
+					result = num;
+					break;
+				}
+			}
+			else
+			{
+				int num3 = (emptyfightobjpos < 0) ? 1 : 0;
+				if (num3 == 1)
+				{
+					emptyfightobjpos = num;
+				}
+			}
+		}
+		return result;
+	}
+
+	public static int op2080(uint safecode0, uint safecode1, uint op0, uint op1, uint packsize, uint datasize, byte[] recvbyte, UnitySocket unitysocket)
+	{
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition("op2080:", datasize));
+		nowservertime = op0;
+		int num = 0;
+		num = 0;
+		while (num < unchecked((int)datasize))
+		{
+			FightObj fightObj = new FightObj();
+			int num2 = fightObj.recvdata(recvbyte, num);
+			int fightObjPos = GetFightObjPos(fightObj.id);
+			MapFightDuringTime = unchecked((int)op1);
+			int num3 = (fightObjPos < 0 && emptyfightobjpos >= 0) ? 1 : 0;
+			if (num3 == 1)
+			{
+				fightObjPos = emptyfightobjpos;
+			}
+			if (fightObjPos >= 0)
+			{
+				UnityEngine.GameObject gameObject = null;
+				int num4 = (!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null)) ? 1 : 0;
+				if (num4 == 1)
+				{
+					gameObject = AllFightObj[fightObjPos].showobj;
+				}
+				fightObj.showobj = gameObject;
+				int num5 = 0;
+				num4 = ((!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null)) ? 1 : 0) == 0 ? 1 : 0;
+				if (num4 == 1)
+				{
+					num5 = 1;
+				}
+				if (num5 == 1 || AllFightObj[fightObjPos].dx != fightObj.dx || AllFightObj[fightObjPos].dy != fightObj.dy || fightObj.type == 1)
+				{
+					AllFightObj[fightObjPos] = fightObj;
+					float num6 = MapFightDuringTime;
+					num6 /= 2000f;
+					num4 = (AllFightObj[fightObjPos].starttime != 0) ? 1 : 0;
+					if (num4 == 1)
+					{
+						AllFightObj[fightObjPos].starttime = (uint)((gametime.nowgametime - num6) * 1000f);
+					}
+					AllFightObj[fightObjPos].renew = 1;
+					num4 = ((num6 != 0f) ? 1 : 0) == 0 ? 1 : 0;
+					if (num4 == 1)
+					{
+						int num7 = (num5 == 0) ? 1 : 0;
+						if (num7 == 1)
+						{
+							AllFightObj[fightObjPos].renew = 2;
+						}
+					}
+					UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("readfightobj id:", fightObj.id), ",renew:"), AllFightObj[fightObjPos].renew), ",isnewobj:"), num5), ",netdelaytime:"), num6));
+				}
+				UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("op2080 retpos:", fightObjPos), ",id:"), AllFightObj[fightObjPos].id), ",dx:"), AllFightObj[fightObjPos].dx), ",dy:"), AllFightObj[fightObjPos].dy));
+			}
+			num = num + (num2 - 1);
+			num++;
+		}
+		nowclienttime = gametime.nowgametime;
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("op2080 end:", datasize), ",nowclienttime:"), nowclienttime));
+		return 0;
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+}

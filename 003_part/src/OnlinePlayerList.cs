@@ -1,0 +1,223 @@
+using System;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class OnlinePlayerList : System.Object
+{
+	[NonSerialized]
+	public static int MaxShowPlayerIndexs = 500;
+
+	public PlayerIndex[] ShowPlayerIndex = new PlayerIndex[MaxShowPlayerIndexs];
+
+	public string[] ShowNickName = new string[MaxShowPlayerIndexs];
+
+	public int ShowNickNames;
+
+	public UnityEngine.Rect labelrect;
+
+	public float ReNewShowNickName;
+
+	public UnityEngine.Vector2 scrollPosition = UnityEngine.Vector2.zero;
+
+	public int viewlines = 8;
+
+	public int maxlines = 10;
+
+	public int view_x = 200;
+
+	public int view_y = 100;
+
+	public int view_w = 200;
+
+	public int view_h;
+
+	public int line_h = 24;
+
+	public OnlinePlayerList()
+	{
+		view_h = 24 * viewlines;
+		UnityEngine.Debug.Log("OnlinePlayerList Init");
+	}
+
+	public virtual int AddShowPlayerIndex(PlayerIndex playerindex)
+	{
+		ReNewShowNickName = gametime.nowgametime + 0.5f;
+		UnityEngine.Debug.Log("AddShowPlayerIndex");
+		int num = 0;
+		for (num = 0; num < MaxShowPlayerIndexs; num++)
+		{
+			int num2 = ((!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null)) ? 1 : 0) == 0 ? 1 : 0;
+			if (num2 == 1)
+			{
+				ShowPlayerIndex[num] = playerindex;
+				return num;
+			}
+			num2 = (ShowPlayerIndex[num].charid == 0) ? 1 : 0;
+			if (num2 == 1)
+			{
+				ShowPlayerIndex[num] = playerindex;
+				return num;
+			}
+			num2 = (ShowPlayerIndex[num].charid == playerindex.charid) ? 1 : 0;
+			if (num2 == 1)
+			{
+				ShowPlayerIndex[num] = playerindex;
+				return num;
+			}
+		}
+		return -1;
+	}
+
+	public virtual void DelShowPlayerIndex(int charid)
+	{
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition("DelShowPlayerIndex:", charid));
+		ReNewShowNickName = gametime.nowgametime + 0.5f;
+		int num = 0;
+		for (num = 0; num < MaxShowPlayerIndexs; num++)
+		{
+			int num2 = (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null)) ? 1 : 0;
+			if (num2 == 1 && ShowPlayerIndex[num].charid == charid)
+			{
+				ShowPlayerIndex[num].charid = 0;
+				var num3 = num;
+				for (; num3 < MaxShowPlayerIndexs - 1; num3++)
+				{
+					num2 = (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num3 + 1], null)) ? 1 : 0;
+					if (num2 == 1 && ShowPlayerIndex[num3 + 1].charid != 0)
+					{
+						ShowPlayerIndex[num3] = ShowPlayerIndex[num3 + 1];
+					}
+					else
+					{
+						ShowPlayerIndex[num3] = null;
+					}
+				}
+				break;
+			}
+		}
+	}
+
+	public virtual PlayerIndex GetShowPlayerIndex(int charid)
+	{
+		int num = 0;
+		for (num = 0; num < MaxShowPlayerIndexs; num++)
+		{
+			int num2 = (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null)) ? 1 : 0;
+			if (num2 == 1 && ShowPlayerIndex[num].charid == charid)
+			{
+				return ShowPlayerIndex[num];
+			}
+		}
+		return null;
+	}
+
+	public virtual void DrawGUI()
+	{
+		int num = 0;
+		int num2 = 0;
+		UnityEngine.GUIContent gUIContent = new UnityEngine.GUIContent();
+		UnityEngine.GUIStyle gUIStyle = new UnityEngine.GUIStyle();
+		int num3 = (ReNewShowNickName != 0f) ? 1 : 0;
+		bool flag;
+		if (num3 == 1)
+		{
+			flag = gametime.nowgametime >= ReNewShowNickName;
+			num3 = flag ? 1 : 0;
+		}
+		if (num3 == 1)
+		{
+			ShowNickNames = 0;
+			for (num = 0; num < ShowPlayerIndex.Length; num++)
+			{
+				num2 = ((!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null)) ? 1 : 0) == 0 ? 1 : 0;
+				if (num2 == 1)
+				{
+					break;
+				}
+				ShowNickNames = num;
+				if (ShowNickName[ShowNickNames] == null)
+				{
+					ShowNickName[ShowNickNames] = string.Empty;
+				}
+				flag = gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid) < 0;
+				if (flag)
+				{
+					ShowNickName[ShowNickNames] = RuntimeServices.op_Addition("???:", ShowPlayerIndex[num].charid);
+				}
+				else
+				{
+					flag = RuntimeServices.EqualityOperator(gamedata.AllPlayerData[gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid)], null);
+					num2 = flag ? 1 : 0;
+					if (num2 == 1)
+					{
+						ShowNickName[ShowNickNames] = RuntimeServices.op_Addition("????:", ShowPlayerIndex[num].charid);
+					}
+					else
+					{
+						ShowNickName[ShowNickNames] = gamedata.AllPlayerData[gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid)].playername;
+					}
+				}
+				ShowNickNames++;
+			}
+			ReNewShowNickName = 0f;
+		}
+		scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(view_x, view_y, view_w, view_h), scrollPosition, new UnityEngine.Rect(0f, 0f, view_w - 16, 24 * maxlines));
+		num2 = (!RuntimeServices.EqualityOperator(ShowPlayerIndex, null)) ? 1 : 0;
+		if (num2 == 1)
+		{
+			for (num = 0; num < ShowNickNames; num++)
+			{
+				gUIContent.text = ShowNickName[num];
+				UnityEngine.Vector2 vector = gUIStyle.CalcSize(new UnityEngine.GUIContent(gUIContent.text));
+				UnityEngine.GUI.contentColor = UnityEngine.Color.black;
+				UnityEngine.GUI.Label(new UnityEngine.Rect(vector.x, line_h * num, view_w, line_h), gUIContent);
+				labelrect.Set(vector.x, line_h * num, view_w, line_h);
+			}
+		}
+		UnityEngine.GUI.EndScrollView();
+	}
+
+	public virtual int CheckMouseInLabelPos()
+	{
+		float scaleMouseX = gamedata.GetScaleMouseX();
+		float scaleMouseY = gamedata.GetScaleMouseY();
+		int num = ((scaleMouseX < view_x || scaleMouseX >= view_x + view_w) ? 1 : 0) != 0 ? 1 : 0;
+		bool flag;
+		if (num == 0)
+		{
+			flag = scaleMouseY < view_y;
+			num = ((((!flag) ? 1 : 0) == 0) ? 1 : 0) != 0 ? 1 : 0;
+		}
+		if (num == 0)
+		{
+			flag = scaleMouseY >= view_y + view_h;
+			num = ((((!flag) ? 1 : 0) == 0) ? 1 : 0) != 0 ? 1 : 0;
+		}
+		if (num == 0)
+		{
+			int num2 = (int)(scrollPosition.y + (scaleMouseY - view_y));
+			int num3 = num2 / line_h;
+			if (num2 % line_h > 0)
+			{
+				num3++;
+			}
+			return num3 - 1;
+		}
+		else
+		{
+			return -1;
+		}
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+}

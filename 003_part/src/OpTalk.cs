@@ -1,0 +1,138 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+
+[Serializable]
+public class OpTalk : System.Object
+{
+	public uint talkid;
+
+	public UnityScript.Lang.Array opdata;
+
+	public uint opdatas;
+
+	public uint nowoppos;
+
+	public OpTalk()
+	{
+		opdata = new UnityScript.Lang.Array();
+	}
+
+	public virtual void clear()
+	{
+		talkid = 0u;
+		int num = 0;
+		int length = opdata.length;
+		for (num = 0; num < length; num++)
+		{
+			UnityEngine.Debug.Log(RuntimeServices.op_Addition("clear:", num));
+			var popped = opdata.pop();
+			bool flag = RuntimeServices.EqualityOperator(popped, null);
+			if (flag)
+			{
+				break;
+			}
+		}
+		opdatas = 0u;
+		nowoppos = 0u;
+	}
+
+	public virtual string ByteToString(byte[] databyte, int offset, int datasize)
+	{
+		return System.Text.Encoding.Default.GetString(databyte, offset, datasize);
+	}
+
+	public virtual int ReadInt(byte[] databyte, int offset)
+	{
+		int num = 0;
+		int num2 = 0;
+		num2 = databyte[0 + offset];
+		num += num2;
+		num2 = databyte[1 + offset];
+		num += num2 << 8;
+		num2 = databyte[2 + offset];
+		num += num2 << 16;
+		num2 = databyte[3 + offset];
+		return num + (num2 << 24);
+	}
+
+	public virtual void WriteInt(byte[] databyte, int offset, int datavalue)
+	{
+		databyte[0 + offset] = (byte)(datavalue & 255);
+		databyte[1 + offset] = (byte)(datavalue >> 8 & 255);
+		databyte[2 + offset] = (byte)(datavalue >> 16 & 255);
+		databyte[3 + offset] = (byte)(datavalue >> 24 & 255);
+	}
+
+	public virtual void WriteByte(byte[] databyte, int offset, byte datavalue)
+	{
+		databyte[0 + offset] = datavalue;
+	}
+
+	public virtual bool recvoptalk(byte[] recvbyte, int datasize)
+	{
+		clear();
+		int num = (4 <= datasize) ? 1 : 0;
+		int result;
+		if (num != 1)
+		{
+			UnityEngine.Debug.Log("error");
+			result = 0;
+		}
+		else
+		{
+			uint num2 = 0u;
+			uint num3 = 0u;
+			uint num4 = 0u;
+			int num5 = 0;
+			int num6 = 0;
+			int num7 = 0;
+			talkid = (uint)ReadInt(recvbyte, (int)num3);
+			num3 += 4u;
+			num7 = ReadInt(recvbyte, (int)num3);
+			num3 += 4u;
+			while (num3 < datasize)
+			{
+				if (datasize - num3 < 4)
+				{
+					break;
+				}
+				num2 = (uint)ReadInt(recvbyte, (int)num3);
+				num3 += 4u;
+				if (num2 < 4u || num2 > datasize - num3)
+				{
+					break;
+				}
+				opdata[(int)opdatas] = new byte[(int)num2];
+				num5 = ReadInt(recvbyte, (int)num3);
+				num3 += 4u;
+				object obj = opdata[(int)opdatas];
+				if (!(obj is byte[]))
+				{
+					obj = RuntimeServices.Coerce(obj, typeof(byte[]));
+				}
+				WriteInt((byte[])obj, (int)num4, num5);
+				num4 += 4u;
+				num6 = 0;
+				for (; num6 < (int)num2 - 4; num6++)
+				{
+					object obj2 = opdata[(int)opdatas];
+					if (!(obj2 is byte[]))
+					{
+						obj2 = RuntimeServices.Coerce(obj2, typeof(byte[]));
+					}
+					WriteByte((byte[])obj2, (int)(num4 + num6), recvbyte[(int)(num3 + num6)]);
+				}
+				num4 = 0u;
+				num3 += num2 - 4;
+				opdatas += 1;
+			}
+			if (opdatas == num7)
+			{
+				return true;
+			}
+			result = 0;
+		}
+		return result != 0;
+	}
+}

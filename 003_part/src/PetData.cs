@@ -1,0 +1,90 @@
+using System;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class PetData : System.Object
+{
+	public int id;
+
+	public int money;
+
+	public int power;
+
+	public int speed;
+
+	public int recovery;
+
+	public int hp;
+
+	public int maxhp;
+
+	public int exp;
+
+	public int lv;
+
+	public string nickname;
+
+	public PetData()
+	{
+		nickname = string.Empty;
+	}
+
+	public virtual short ReadShort(byte[] recvbyte, int offset)
+	{
+		return test.clientsocket.ReadShort(recvbyte, offset);
+	}
+
+	public virtual float ReadFloat(byte[] recvbyte, int offset)
+	{
+		return test.clientsocket.ReadFloat(recvbyte, offset);
+	}
+
+	public virtual int ReadInt(byte[] recvbyte, int offset)
+	{
+		return test.clientsocket.ReadInt(recvbyte, offset);
+	}
+
+	public virtual double ReadDouble(byte[] recvbyte, int offset)
+	{
+		return test.clientsocket.ReadDouble(recvbyte, offset);
+	}
+
+	public virtual int recvdata(byte[] recvbyte, int recvoffset)
+	{
+		int num = 0;
+		int num2 = 0;
+		id = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		money = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		power = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		speed = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		recovery = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		hp = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		maxhp = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		exp = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		lv = ReadInt(recvbyte, recvoffset + num2);
+		num2 += 4;
+		nickname = System.Text.Encoding.Unicode.GetString(recvbyte, recvoffset + num2, 128);
+		num2 += 128;
+		return 0;
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+}

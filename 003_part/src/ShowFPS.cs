@@ -1,0 +1,41 @@
+using System;
+
+[Serializable]
+public class ShowFPS : System.Object
+{
+	public float timeA;
+
+	public int fps;
+
+	public int lastFPS;
+
+	public ShowFPS()
+	{
+	}
+
+	public virtual void Start()
+	{
+		timeA = UnityEngine.Time.timeSinceLevelLoad;
+	}
+
+	public virtual void Update()
+	{
+		float num = UnityEngine.Time.timeSinceLevelLoad - timeA;
+		int num2 = ((num > 1f) ? 1 : 0) == 0 ? 1 : 0;
+		if (num2 == 1)
+		{
+			fps++;
+		}
+		else
+		{
+			lastFPS = fps + 1;
+			timeA = UnityEngine.Time.timeSinceLevelLoad;
+			fps = 0;
+		}
+	}
+
+	public virtual void OnGUI()
+	{
+		UnityEngine.GUI.Label(new UnityEngine.Rect(0f, 100f, 300f, 30f), Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, lastFPS), ",w:"), UnityEngine.Screen.width), ",h:"), UnityEngine.Screen.height));
+	}
+}
