@@ -120,8 +120,8 @@ v[1].btnpic[15]=advtexture;//請工作人員按鈕
 	gamedata.standardResolutionY=640;
 	machines=gamedata.Super8OneLobbyTables;
 	for(i=0;i<2;i++)dooroffset[i]=new moveoffseobj();//開門動畫
-	dooroffset[0].Start(0,-gamedata.standardResolutionX/2,2);//開門動畫
-	dooroffset[1].Start(gamedata.standardResolutionX/2,gamedata.standardResolutionX,2);//開門動畫
+	dooroffset[0].Start(0,(int)(-gamedata.standardResolutionX/2),2);//開門動畫
+	dooroffset[1].Start((int)(gamedata.standardResolutionX/2),(int)gamedata.standardResolutionX,2);//開門動畫
 	dooroffsettime=gametime.nowgametime;//開門動畫
 
 	if(map2pic[0]==null){

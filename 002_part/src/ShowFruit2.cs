@@ -1,19 +1,5 @@
 using UnityEngine;
 
-//显示水果的一个辅助结构
-public class FruitAns2 {
-    public int[] anspos = new int[3];
-    public int aianspos=0;
-    public int winmul=0;
-    void initdata() {
-        int i;
-        for (i=0;i< 3;i++)
-        {
-            anspos[i] = 0;
-        }
-    }
-}
-
 //显示水果的类(2代)
 public class ShowFruit2
 {

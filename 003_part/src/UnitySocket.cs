@@ -114,6 +114,10 @@ public class UnitySocket
 		bcall=null;
 		bcall = ((Boo.Lang.ICallable)(opfunction[addopid]));
 	}
+	public void AddOpFunction(int addopid,CompilerGenerated.k opfun)
+	{
+		AddOpFunction(addopid,new CompilerGenerated.kCallable(opfun));
+	}
 	/// <summary>
 	/// Dispatches by safecode1 (header bytes 4..7), not by op0. Returns the handler's result, or -1
 	/// when none is registered. recvbyte is the shared receive buffer and is overwritten by the

@@ -20,6 +20,7 @@ public class FruitAns
 	}
 }
 
+//显示水果的一个辅助结构
 public class FruitAns2
 {
 	public int aianspos;

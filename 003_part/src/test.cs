@@ -465,6 +465,7 @@ public class test : MonoBehaviour {
         clientsocket.ip = "127.0.0.1";
         clientsocket.ip = "game.server.example";
         clientsocket.port = 5004;
+        clientsocket.ip = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? clientsocket.ip;
 
         clientsocket.runstep = -3;
         //--------------

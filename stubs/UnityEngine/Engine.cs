@@ -1,0 +1,562 @@
+// Stand-in for Unity's engine (frame loop, scenes, time, Application, Debug, WWW, coroutines):
+// written for this port from the calls the game scripts make. It is not Unity's engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine
+{
+    /// <summary>One recorded GUI draw of the last Repaint pass, in screen pixels (y down).</summary>
+    public class Draw
+    {
+        public string Kind;
+        public Rect Rect;
+        public string Text;
+        public string Texture;
+        public bool Password;
+        public override string ToString()
+        {
+            string t = Text ?? "";
+            if (Password) t = new string('*', t.Length);
+            t = t.Replace("\r", "").Replace("\n", "\\n");
+            string s = string.Format("{0} ({1},{2},{3},{4}) '{5}'", Kind, (int)Math.Round(Rect.x), (int)Math.Round(Rect.y),
+                                     (int)Math.Round(Rect.width), (int)Math.Round(Rect.height), t);
+            if (Texture != null) s += " tex=" + Texture;
+            return s;
+        }
+    }
+
+    /// <summary>The engine's own driver: scenes, frames and input for the player and the tests.</summary>
+    public static class Engine
+    {
+        public static List<Draw> Draws = new List<Draw>();
+        public static bool Quit;
+        public static string LoadedLevelName;
+        public static List<string> OpenedUrls = new List<string>();
+
+        static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        static readonly List<string> sceneOrder = new List<string>();
+        internal static string pendingLevel;
+        internal static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly List<KeyValuePair<float, Object>> destroyQueue = new List<KeyValuePair<float, Object>>();
+        static List<MonoBehaviour> awakeQueue; // non-null while a scene is being built
+        static readonly Queue<Action> steps = new Queue<Action>();
+        static readonly List<Action> immediate = new List<Action>();
+        internal static int frameCount;
+
+        public static void RegisterScene(string name, Action build)
+        {
+            if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
+            scenes[name] = build;
+        }
+
+        internal static bool HasScene(string name) { return name != null && scenes.ContainsKey(name); }
+        internal static string SceneAt(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
+        internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
+
+        public static void LoadLevel(string name)
+        {
+            Action build;
+            if (name == null || !scenes.TryGetValue(name, out build))
+            {
+                Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            foreach (GameObject go in objects.ToArray())
+            {
+                GameObject root = go.transform.root.gameObject;
+                if (!root.dontDestroyOnLoad) DestroyNow(go);
+            }
+            LoadedLevelName = name;
+            Time.levelLoadTime = Time.time;
+            awakeQueue = new List<MonoBehaviour>();
+            try { build(); }
+            catch (Exception e) { Debug.LogException(e); }
+            List<MonoBehaviour> q = awakeQueue;
+            awakeQueue = null;
+            foreach (MonoBehaviour b in q) Awaken(b);
+        }
+
+        public static void Frame()
+        {
+            Time.BeginFrame();
+            frameCount++;
+            Input.BeginFrame();
+            foreach (Action a in immediate) a();
+            immediate.Clear();
+            if (steps.Count > 0) steps.Dequeue()();
+            FlushDestroys();
+
+            foreach (MonoBehaviour b in Behaviours())
+                if (!b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
+            foreach (MonoBehaviour b in Behaviours())
+                if (b.started && b.isActiveAndEnabled) Call(b, "Update");
+            foreach (Coroutine c in coroutines.ToArray()) c.Step(false);
+            coroutines.RemoveAll(c => c.done);
+            foreach (MonoBehaviour b in Behaviours())
+                if (b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
+
+            foreach (Event e in Input.guiEvents) GUI.RunPass(e);
+            GUI.RunPass(new Event(EventType.Repaint));
+
+            FlushDestroys();
+            if (pendingLevel != null)
+            {
+                string l = pendingLevel;
+                pendingLevel = null;
+                LoadLevel(l);
+            }
+        }
+
+        public static void Click(float x, float y)
+        {
+            steps.Enqueue(() => Input.MouseStep(true, x, y));
+            steps.Enqueue(() => Input.MouseStep(false, x, y));
+        }
+
+        public static void Type(string text)
+        {
+            steps.Enqueue(() => Input.TypeStep(text));
+        }
+
+        public static void Key(string keyName)
+        {
+            KeyCode k = Input.ParseKey(keyName);
+            steps.Enqueue(() => Input.KeyStep(k, true));
+            steps.Enqueue(() => Input.KeyStep(k, false));
+        }
+
+        public static void Hold(string keyName)
+        {
+            KeyCode k = Input.ParseKey(keyName);
+            immediate.Add(() => Input.KeyStep(k, true));
+        }
+
+        public static void Release(string keyName)
+        {
+            KeyCode k = Input.ParseKey(keyName);
+            immediate.Add(() => Input.KeyStep(k, false));
+        }
+
+        /// <summary>Takes a GameObject out of the running scene so it serves only as a prefab for
+        /// Object.Instantiate: no lifecycle calls, not found by GameObject.Find, kept across loads.</summary>
+        public static GameObject MakePrefab(GameObject go)
+        {
+            foreach (Transform t in go.transform.AllInHierarchy()) { objects.Remove(t.gameObject); t.gameObject.isPrefab = true; }
+            return go;
+        }
+
+        public static void Reset()
+        {
+            foreach (GameObject go in objects.ToArray()) DestroyNow(go);
+            objects.Clear();
+            coroutines.Clear();
+            destroyQueue.Clear();
+            steps.Clear();
+            immediate.Clear();
+            pendingLevel = null;
+            Draws = new List<Draw>();
+            Quit = false;
+            LoadedLevelName = null;
+            OpenedUrls.Clear();
+            Input.ResetAll();
+            GUI.ResetAll();
+        }
+
+        // ---- internals used by the object model ----
+
+        internal static IEnumerable<MonoBehaviour> Behaviours()
+        {
+            List<MonoBehaviour> list = new List<MonoBehaviour>();
+            foreach (GameObject go in objects.ToArray())
+                foreach (Component c in go.components)
+                {
+                    MonoBehaviour b = c as MonoBehaviour;
+                    if (b != null && !b.destroyed) list.Add(b);
+                }
+            return list;
+        }
+
+        internal static void Register(GameObject go) { objects.Add(go); }
+
+        /// <summary>Awake at once, or after the scene's build when inside one (inspector values first).</summary>
+        internal static void Added(MonoBehaviour b)
+        {
+            if (awakeQueue != null) awakeQueue.Add(b);
+            else Awaken(b);
+        }
+
+        internal static void Awaken(MonoBehaviour b)
+        {
+            if (b.awoken || b.destroyed || b.gameObject == null || b.gameObject.isPrefab || !b.gameObject.activeInHierarchy) return;
+            b.awoken = true;
+            Call(b, "Awake");
+            if (b.enabled && !b.destroyed) Call(b, "OnEnable");
+        }
+
+        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+
+        internal static MethodInfo FindMethod(System.Type t, string name)
+        {
+            string key = t.FullName + "::" + name;
+            MethodInfo m;
+            lock (methodCache)
+            {
+                if (methodCache.TryGetValue(key, out m)) return m;
+                for (System.Type tt = t; tt != null && tt != typeof(MonoBehaviour); tt = tt.BaseType)
+                {
+                    m = tt.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+                    if (m != null) break;
+                }
+                methodCache[key] = m;
+            }
+            return m;
+        }
+
+        /// <summary>Calls a message method by name (private too), as Unity does; an exception is
+        /// logged and the frame goes on. A method returning IEnumerator runs as a coroutine.</summary>
+        internal static void Call(MonoBehaviour b, string name)
+        {
+            MethodInfo m = FindMethod(b.GetType(), name);
+            if (m == null) return;
+            try
+            {
+                object r = m.Invoke(b, null);
+                IEnumerator e = r as IEnumerator;
+                if (e != null) b.StartCoroutine(e);
+            }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        internal static void QueueDestroy(Object o, float t)
+        {
+            destroyQueue.Add(new KeyValuePair<float, Object>(Time.time + t, o));
+        }
+
+        static void FlushDestroys()
+        {
+            for (int i = 0; i < destroyQueue.Count; i++)
+            {
+                if (destroyQueue[i].Key <= Time.time)
+                {
+                    Object o = destroyQueue[i].Value;
+                    destroyQueue.RemoveAt(i--);
+                    DestroyNow(o);
+                }
+            }
+        }
+
+        internal static void DestroyNow(Object o)
+        {
+            if (ReferenceEquals(o, null) || o.destroyed) return;
+            GameObject go = o as GameObject;
+            if (go != null)
+            {
+                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+                bool wasActive = go.activeInHierarchy;
+                foreach (Component c in go.components.ToArray())
+                {
+                    MonoBehaviour b = c as MonoBehaviour;
+                    if (b != null && b.awoken)
+                    {
+                        if (wasActive && b.enabled) Call(b, "OnDisable");
+                        Call(b, "OnDestroy");
+                    }
+                    c.destroyed = true;
+                }
+                go.destroyed = true;
+                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+                objects.Remove(go);
+                coroutines.RemoveAll(c => c.owner != null && c.owner.gameObject == go);
+                return;
+            }
+            Component comp = o as Component;
+            if (comp != null)
+            {
+                if (comp is Transform) { DestroyNow(comp.gameObject); return; }
+                MonoBehaviour b = comp as MonoBehaviour;
+                if (b != null && b.awoken)
+                {
+                    if (b.isActiveAndEnabled) Call(b, "OnDisable");
+                    Call(b, "OnDestroy");
+                }
+                comp.destroyed = true;
+                if (comp.gameObject != null) comp.gameObject.components.Remove(comp);
+                coroutines.RemoveAll(c => c.owner == b);
+                return;
+            }
+            o.destroyed = true;
+        }
+    }
+
+    public static class Time
+    {
+        static readonly Stopwatch clock = Stopwatch.StartNew();
+        static double lastFrame = -1;
+        internal static float levelLoadTime;
+        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
+        public static float deltaTime { get; private set; }
+        public static float time { get; private set; }
+        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+        public static int frameCount { get { return Engine.frameCount; } }
+        public static float timeScale = 1f;
+        public static float fixedDeltaTime = 0.02f;
+        public static float smoothDeltaTime { get { return deltaTime; } }
+
+        internal static void BeginFrame()
+        {
+            double now = clock.Elapsed.TotalSeconds;
+            deltaTime = lastFrame < 0 ? 0.02f : (float)(now - lastFrame) * timeScale;
+            lastFrame = now;
+            time += deltaTime;
+        }
+    }
+
+    public static class Application
+    {
+        public static bool runInBackground;
+        public static int targetFrameRate = -1;
+        public static string loadedLevelName { get { return Engine.LoadedLevelName; } }
+        public static int loadedLevel { get { return Engine.SceneIndex(Engine.LoadedLevelName); } }
+        public static bool isLoadingLevel { get { return Engine.pendingLevel != null; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
+        public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
+
+        public static void LoadLevel(string name)
+        {
+            if (!Engine.HasScene(name))
+            {
+                Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            Engine.pendingLevel = name;
+        }
+        public static void LoadLevel(int index) { LoadLevel(Engine.SceneAt(index)); }
+        public static bool CanStreamedLevelBeLoaded(string name) { return Engine.HasScene(name); }
+        public static bool CanStreamedLevelBeLoaded(int index) { return Engine.SceneAt(index) != null; }
+        public static void Quit() { Engine.Quit = true; Debug.Log("Application.Quit"); }
+        public static void OpenURL(string url)
+        {
+            lock (Engine.OpenedUrls) Engine.OpenedUrls.Add(url);
+            Debug.Log("Application.OpenURL: " + url);
+        }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+    public static class Debug
+    {
+        static readonly object gate = new object();
+        static TextWriter writer;
+        public static bool isDebugBuild { get { return true; } }
+
+        static void Write(string kind, object message)
+        {
+            lock (gate)
+            {
+                if (writer == null)
+                {
+                    string path = Environment.GetEnvironmentVariable("UNITY_LOG");
+                    if (!string.IsNullOrEmpty(path))
+                    {
+                        try { writer = new StreamWriter(path, true, new UTF8Encoding(false)) { AutoFlush = true }; }
+                        catch (Exception) { writer = null; }
+                    }
+                    if (writer == null) writer = Console.Error;
+                }
+                string text = message == null ? "Null" : message.ToString();
+                writer.WriteLine(kind == null ? text : kind + ": " + text);
+                writer.Flush();
+            }
+        }
+
+        public static void Log(object message) { Write(null, message); }
+        public static void Log(object message, Object context) { Write(null, message); }
+        public static void LogWarning(object message) { Write("Warning", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning", message); }
+        public static void LogError(object message) { Write("Error", message); }
+        public static void LogError(object message, Object context) { Write("Error", message); }
+        public static void LogException(Exception e) { Write("Exception", e); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void Break() { }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    /// <summary>A running coroutine: a stack of IEnumerators and what the top one waits for.</summary>
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        object waitFor;
+        float waitUntil;
+        int lastFrame = -1;
+        internal bool done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator e) { this.owner = owner; stack.Push(e); }
+
+        internal void Step(bool first)
+        {
+            if (done) return;
+            if (!first)
+            {
+                if (lastFrame == Engine.frameCount) return;
+                if (!ReferenceEquals(owner, null) && (owner.destroyed || (owner.gameObject != null && !owner.gameObject.activeInHierarchy))) { done = true; return; }
+            }
+            if (waitFor is WWW && !((WWW)waitFor).isDone) return;
+            if (waitFor is Coroutine && !((Coroutine)waitFor).done) return;
+            if (waitFor is WaitForSeconds && Time.time < waitUntil) return;
+            waitFor = null;
+            lastFrame = Engine.frameCount;
+            while (stack.Count > 0)
+            {
+                IEnumerator top = stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); done = true; return; }
+                if (!more) { stack.Pop(); continue; }
+                object cur = top.Current;
+                if (cur is IEnumerator) { stack.Push((IEnumerator)cur); continue; }
+                if (cur is Coroutine) { if (((Coroutine)cur).done) continue; waitFor = cur; return; }
+                if (cur is WWW) { if (((WWW)cur).isDone) { waitFor = null; } else waitFor = cur; return; }
+                if (cur is WaitForSeconds) { waitFor = cur; waitUntil = Time.time + ((WaitForSeconds)cur).seconds; return; }
+                return; // null or anything else: resume next frame
+            }
+            done = true;
+        }
+    }
+
+    /// <summary>An HTTP GET (or POST with a form) done on a worker thread with System.Net; the
+    /// standard http_proxy environment setting is honoured by Mono's default proxy.</summary>
+    public class WWW : IDisposable
+    {
+        volatile bool finished;
+        byte[] data;
+        string err;
+        Texture2D tex;
+        public string url { get; private set; }
+        public Dictionary<string, string> responseHeaders { get; private set; }
+
+        public WWW(string url) : this(url, (byte[])null, null) { }
+        public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
+        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            responseHeaders = new Dictionary<string, string>();
+            Thread t = new Thread(() => Fetch(postData, headers));
+            t.IsBackground = true;
+            t.Start();
+        }
+
+        void Fetch(byte[] postData, Dictionary<string, string> headers)
+        {
+            try
+            {
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
+                req.Timeout = 30000;
+                if (headers != null)
+                    foreach (KeyValuePair<string, string> h in headers)
+                    {
+                        if (string.Equals(h.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) req.ContentType = h.Value;
+                        else req.Headers[h.Key] = h.Value;
+                    }
+                if (postData != null)
+                {
+                    req.Method = "POST";
+                    if (req.ContentType == null) req.ContentType = "application/x-www-form-urlencoded";
+                    req.ContentLength = postData.Length;
+                    using (Stream s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
+                }
+                using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
+                {
+                    ReadResponse(resp);
+                }
+            }
+            catch (WebException e)
+            {
+                HttpWebResponse resp = e.Response as HttpWebResponse;
+                if (resp != null)
+                {
+                    try { ReadResponse(resp); } catch (Exception) { }
+                    err = (int)resp.StatusCode + " " + resp.StatusDescription;
+                    resp.Close();
+                }
+                else err = e.Message;
+            }
+            catch (Exception e) { err = e.Message; }
+            if (data == null) data = new byte[0];
+            finished = true;
+        }
+
+        void ReadResponse(HttpWebResponse resp)
+        {
+            foreach (string k in resp.Headers.AllKeys) responseHeaders[k.ToUpperInvariant()] = resp.Headers[k];
+            using (Stream s = resp.GetResponseStream())
+            using (MemoryStream ms = new MemoryStream())
+            {
+                s.CopyTo(ms);
+                data = ms.ToArray();
+            }
+        }
+
+        public bool isDone { get { return finished; } }
+        public float progress { get { return finished ? 1f : 0f; } }
+        public string error { get { return finished ? err : null; } }
+        public byte[] bytes { get { return finished ? data : null; } }
+        // Decoded as UTF-8 without dropping a byte order mark (callers strip it themselves).
+        public string text { get { return finished ? new UTF8Encoding(false).GetString(data) : null; } }
+        public Texture2D texture
+        {
+            get
+            {
+                if (!finished) return null;
+                if (tex == null) { tex = new Texture2D(2, 2); tex.name = url; tex.LoadImage(data); }
+                return tex;
+            }
+        }
+        public AssetBundle assetBundle { get { return null; } }
+        public void Dispose() { }
+    }
+
+    public sealed class WWWForm
+    {
+        readonly StringBuilder body = new StringBuilder();
+        public Dictionary<string, string> headers { get { Dictionary<string, string> h = new Dictionary<string, string>(); h["Content-Type"] = "application/x-www-form-urlencoded"; return h; } }
+        public void AddField(string name, string value)
+        {
+            if (body.Length > 0) body.Append('&');
+            body.Append(Uri.EscapeDataString(name)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
+        }
+        public void AddField(string name, int value) { AddField(name, value.ToString()); }
+        public byte[] data { get { return Encoding.UTF8.GetBytes(body.ToString()); } }
+    }
+
+    public class AssetBundle : Object
+    {
+        public Object Load(string name) { return null; }
+        public void Unload(bool all) { }
+    }
+}

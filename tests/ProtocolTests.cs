@@ -1,0 +1,147 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The socket protocol, the records read from its frames and StringCode's encodings (issue 2).
+public class ProtocolTests
+{
+	static byte[] ReadN(NetworkStream ns, int n)
+	{
+		byte[] b = new byte[n];
+		for (int got = 0; got < n; )
+			got += ns.Read(b, got, n - got);
+		return b;
+	}
+
+	[Fact]
+	public void FrameSentBySendOpDataComesBackToTheRegisteredHandler()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		UnitySocket sock = new UnitySocket();
+		sock.ip = "127.0.0.1";
+		sock.port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		uint gotop0 = 0, gotop1 = 0;
+		string gottext = null;
+		sock.AddOpFunction(77, (uint s0, uint s1, uint op0, uint op1, uint packsize, uint datasize, byte[] body, UnitySocket u) =>
+		{
+			gotop0 = op0; gotop1 = op1; gottext = Encoding.UTF8.GetString(body, 0, (int)datasize);
+			return 5;
+		});
+		bool pumping = true;
+		Thread pump = new Thread(() => { while (pumping) { gametime.DoUpdate(); Thread.Sleep(10); } });
+		pump.Start();
+		try
+		{
+			sock.Start();
+			NetworkStream ns = listener.AcceptTcpClient().GetStream();
+			byte[] hello = ReadN(ns, 24);
+			Assert.Equal("jsconnect2\r\n", Encoding.ASCII.GetString(hello, 0, 12));
+			sock.DataDeCode(hello, 12, 12);
+			Assert.Equal(6, hello[18]);
+			Assert.Equal(123, sock.ReadInt(hello, 20));
+			ns.Write(new byte[3], 0, 3);
+
+			// After the handshake the client sends an empty op 2; bytes 4..23 are scrambled.
+			byte[] head = ReadN(ns, 24);
+			sock.DataDeCode(head, 4, 20);
+			Assert.Equal(2, sock.ReadInt(head, 4));
+			Assert.Equal(0, sock.ReadInt(head, 16));
+
+			byte[] text = Encoding.UTF8.GetBytes("hello 你好");
+			sock.SendOpData(0, 77, 3, 4, (uint)text.Length, (uint)text.Length, text, 0);
+			Assert.Equal("hello 你好", Encoding.UTF8.GetString(text)); // the caller's buffer is restored
+			head = ReadN(ns, 24);
+			sock.DataDeCode(head, 4, 20);
+			Assert.Equal(new[] { 77, 3, 4, text.Length }, new[] { sock.ReadInt(head, 4), sock.ReadInt(head, 8), sock.ReadInt(head, 12), sock.ReadInt(head, 16) });
+			byte[] body = ReadN(ns, text.Length);
+			Assert.NotEqual(text, body);
+
+			// The server scrambles the whole header as one block, and the body.
+			sock.DataDeCode(head, 0, 24);
+			ns.Write(head, 0, 24);
+			ns.Write(body, 0, body.Length);
+			for (int i = 0; i < 300 && gottext == null; i++)
+				Thread.Sleep(10);
+			Assert.Equal("hello 你好", gottext);
+			Assert.Equal(3u, gotop0);
+			Assert.Equal(4u, gotop1);
+		}
+		finally
+		{
+			sock.Stop();
+			pumping = false;
+			listener.Stop();
+		}
+	}
+
+	[Fact]
+	public void DispatchAndScrambleRules()
+	{
+		UnitySocket sock = new UnitySocket();
+		sock.AddOpFunction(5, (uint s0, uint s1, uint op0, uint op1, uint packsize, uint datasize, byte[] body, UnitySocket u) => (int)op0 + 1);
+		Assert.Equal(8, sock.recvopfun(0, 5, 7, 0, 0, 0, new byte[0]));
+		Assert.Equal(-1, sock.recvopfun(0, 4, 7, 0, 0, 0, new byte[0]));   // inside the table, no handler
+		Assert.Equal(-1, sock.recvopfun(0, 900, 7, 0, 0, 0, new byte[0])); // past the table
+
+		byte[] data = { 1, 2, 3 };
+		sock.DataDeCode(data, 3);
+		Assert.Equal(new byte[] { 252, 2, 254 }, data);
+		sock.DataDeCode(data, 3);
+		Assert.Equal(new byte[] { 1, 2, 3 }, data);
+	}
+
+	[Fact]
+	public void RecordsReadWhatTheBufferHolds()
+	{
+		test.clientsocket = new UnitySocket();
+		UnitySocket s = test.clientsocket;
+
+		// op 4200's full form: 8-byte table records.
+		byte[] buf = new byte[16];
+		s.WriteInt(buf, 8, 12);
+		s.WriteInt(buf, 12, 70);
+		Super8Data table = new Super8Data();
+		Assert.Equal(8, table.recvdata(buf, 8));
+		Assert.Equal(12, table.id);
+		Assert.Equal(70, table.charid);
+
+		// op 1002: player records 664 bytes apart, each landing in gamedata.AllPlayerData.
+		buf = new byte[664 * 2];
+		s.WriteInt(buf, 0, 110);
+		s.WriteInt(buf, 664, 120);
+		Encoding.UTF8.GetBytes("second").CopyTo(buf, 664 + 24);
+		BitConverter.GetBytes(1234.5).CopyTo(buf, 664 + 16);
+		new GameObject("g").AddComponent<gamedata>().op1002(0, 1002, 0, 0, (uint)buf.Length, (uint)buf.Length, buf, s);
+		PlayerData second = Array.Find(gamedata.AllPlayerData, p => p != null && p.charid == 120);
+		Assert.Equal("second", second.playername);
+		Assert.Equal(1234.5, second.money);
+		Assert.Contains(gamedata.AllPlayerData, p => p != null && p.charid == 110);
+
+		// op 1003: the whole body is the text.
+		byte[] talk = Encoding.UTF8.GetBytes("大家好 hi");
+		TalkMsg msg = new TalkMsg();
+		msg.recvdata(talk, talk.Length);
+		Assert.Equal("大家好 hi", msg.talkmsg);
+	}
+
+	[Fact]
+	public void StringCodeEncodingsRoundTrip()
+	{
+		StringCode.initcharrndtable(); // as map1gui and MoneyTool do before using it
+		string plain = "account01&pass123";
+		string b64 = StringCode.encodebase64str(plain);
+		Assert.NotEqual(plain, b64);
+		Assert.Equal(plain, StringCode.decodebase64str(b64));
+		string enc = StringCode.encodestr(plain, 3);
+		Assert.NotEqual(plain, enc);
+		Assert.Equal(plain, StringCode.decodestr(enc));
+		Assert.Equal(3, StringCode.decodesendid);
+	}
+}
