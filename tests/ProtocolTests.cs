@@ -11,6 +11,8 @@ using Xunit;
 // The socket protocol, the records read from its frames and StringCode's encodings (issue 2).
 public class ProtocolTests
 {
+	static ProtocolTests() { Play.Host.ToString(); } // the log goes to tests.log from the first line on
+
 	static byte[] ReadN(NetworkStream ns, int n)
 	{
 		byte[] b = new byte[n];

@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using UnityEngine;
+
+// Runs the real scenes in-process on the engine stand-in, against the game server stand-in on
+// GAME_SERVER_HOST (default 127.0.0.1), port 5004 as the client has it and 8080 for the pages.
+public static class Play
+{
+	public static GameServer Server;
+	public static readonly string Host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1";
+
+	static Play()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", Host);
+		Environment.SetEnvironmentVariable("http_proxy", "http://" + Host + ":8080");
+		if (Environment.GetEnvironmentVariable("UNITY_LOG") == null)
+			Environment.SetEnvironmentVariable("UNITY_LOG", "tests.log");
+		Scenes.RegisterAll();
+	}
+
+	// A new server stand-in in place of the last one.
+	public static GameServer StartServer(int balance = 100000, int channel = 1)
+	{
+		if (Server != null) Server.Stop();
+		Server = new GameServer(5004, 8080, balance, channel);
+		Server.Host = IPAddress.Parse(Host);
+		Server.Start();
+		return Server;
+	}
+
+	public static void Load(string scene)
+	{
+		Engine.LoadLevel(scene);
+		Frames(2);
+	}
+
+	// Frames at about 60 a second, as the game's timers run on the real clock.
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) { Engine.Frame(); Thread.Sleep(15); }
+	}
+
+	// Runs frames until the condition holds; false when it doesn't within the seconds given.
+	public static bool Until(Func<bool> cond, double seconds = 10)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!cond())
+		{
+			if (DateTime.Now > end) return false;
+			Frames(1);
+		}
+		return true;
+	}
+
+	public static void Click(float x, float y) { Engine.Click(x, y); Frames(4); }
+	public static void Type(string text) { Engine.Type(text); Frames(2); }
+	public static void Key(string name) { Engine.Key(name); Frames(3); }
+
+	// Clicks a text field of the form, empties it with Backspace and types the text.
+	public static void Field(float x, float y, string text)
+	{
+		Click(x, y);
+		Draw field;
+		while ((field = Engine.Draws.FirstOrDefault(d => d.Kind.EndsWith("Field") && d.Rect.Contains(new Vector2(x, y)))) != null && field.Text.Length > 0)
+			Key("Backspace");
+		Type(text);
+	}
+
+	// map1's register form: account, password, nickname, e-mail, then its OK button.
+	public static void Register(string account, string password, string nickname, string email)
+	{
+		Load("map1");
+		Until(() => UnityEngine.Object.FindObjectOfType<map1gui>().statusrenewstr.Contains("serveron"));
+		Click(586, 389);
+		Field(540, 273, account);
+		Field(540, 319, password);
+		Field(540, 366, nickname);
+		Field(540, 413, email);
+		Click(445, 470);
+	}
+
+	public static void CloseMessage() => Click(521, 431);
+
+	// Registers the account and logs in with it through map1's own forms; true on reaching map2.
+	public static bool Login(string account, string password = "secret1", string nickname = null)
+	{
+		Register(account, password, nickname ?? account, account + "@mail.test");
+		if (!Until(() => Shows("create ok!"))) return false;
+		CloseMessage();
+		Click(575, 470);   // back to the log-in form
+		Field(588, 283, account);
+		Field(588, 329, password);
+		Click(454, 389);
+		return Until(() => Engine.LoadedLevelName == "map2", 15);
+	}
+
+	public static Draw Find(string kind, string textOrTexture) =>
+		Engine.Draws.FirstOrDefault(d => d.Kind == kind && ((d.Text ?? "").Contains(textOrTexture) || (d.Texture ?? "").EndsWith(textOrTexture)));
+	public static bool Shows(string text) => Engine.Draws.Any(d => (d.Text ?? "").Contains(text));
+	public static void ClickOn(Draw d) => Click(d.Rect.x + d.Rect.width / 2, d.Rect.y + d.Rect.height / 2);
+	public static string Screen() => string.Join("\n", Engine.Draws.Select(d => d.ToString()));
+}
