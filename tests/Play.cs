@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
@@ -20,9 +21,25 @@ public static class Play
 		Scenes.RegisterAll();
 	}
 
-	// A new server stand-in in place of the last one.
+	// The client as a new process has it: connection closed, every object gone and every static
+	// field of the game back to its first value.
+	public static void Fresh()
+	{
+		if (test.clientsocket != null) test.clientsocket.Stop();
+		Engine.Reset();
+		foreach (Type t in typeof(test).Assembly.GetTypes())
+		{
+			if (t.ContainsGenericParameters) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+		}
+	}
+
+	// A new server stand-in in place of the last one, and a fresh client.
 	public static GameServer StartServer(int balance = 100000, int channel = 1)
 	{
+		Fresh();
 		if (Server != null) Server.Stop();
 		Server = new GameServer(5004, 8080, balance, channel);
 		Server.Host = IPAddress.Parse(Host);
@@ -73,6 +90,7 @@ public static class Play
 	{
 		Load("map1");
 		Until(() => UnityEngine.Object.FindObjectOfType<map1gui>().statusrenewstr.Contains("serveron"));
+		ButtonsReady();
 		Click(586, 389);
 		Field(540, 273, account);
 		Field(540, 319, password);
@@ -82,6 +100,9 @@ public static class Play
 	}
 
 	public static void CloseMessage() => Click(521, 431);
+
+	// GameMenuObj's buttons ignore presses for 0.5 s after its class is loaded (after Fresh too).
+	public static void ButtonsReady() => Until(() => gametime.nowgametime - GameMenuObj.specbtnpushtime > 0.6f, 2);
 
 	// Registers the account and logs in with it through map1's own forms; true on reaching map2.
 	public static bool Login(string account, string password = "secret1", string nickname = null)
@@ -94,6 +115,15 @@ public static class Play
 		Field(588, 329, password);
 		Click(454, 389);
 		return Until(() => Engine.LoadedLevelName == "map2", 15);
+	}
+
+	// From the lobby (map2): enters room 0..2, then sits at one of its first ten tables (1..10,
+	// those on screen); true on reaching the channel's game scene (map3, map4 or map5).
+	public static bool JoinTable(int room = 0, int table = 1)
+	{
+		Click(175 + room * 335, 310);
+		Click(110 + (table - 1) / 2 * 200, 200 + (table - 1) % 2 * 230);
+		return Until(() => Engine.LoadedLevelName == "map" + (gamedata.SelfChannelID <= 1 ? 3 : gamedata.SelfChannelID + 2), 10);
 	}
 
 	public static Draw Find(string kind, string textOrTexture) =>

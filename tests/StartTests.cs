@@ -7,6 +7,7 @@ public class StartTests
 	[Fact]
 	public void Map0ShowsBothLogosThenPreloadLoadsMap1()
 	{
+		Play.Fresh();
 		Play.Load("map0");
 		Assert.True(Play.Until(() => Play.Find("DrawTexture", "logo0") != null, 3), Play.Screen());
 		Assert.True(Play.Until(() => Play.Find("DrawTexture", "logo1") != null, 6), Play.Screen());

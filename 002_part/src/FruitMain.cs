@@ -1323,7 +1323,7 @@ public class FruitMain : MonoBehaviour
 			if (gametime.nowgametime - showfruit.allstoptime > 0 && getstops == showfruit.showfruitobj.Length) {
 				if (getfruitans == 0) {
 					getfruitans = 1;
-					test.SendFruitBet( submoney * submul);
+					test.SendFruitBet( showsubmoney * showsubmul);
 				}
 				
 				// With no logged-in account there is no server answer, so random symbols 1..6

@@ -122,6 +122,7 @@ public class MoneyTool : MonoBehaviour {
 								test.systeminfoclosetime = 0f;
 								if(setmoneygold == 13) {
 									gamedata.LogInAccountMoney -= redemptioncodemoney;
+									test.moneychange = 1;
 								}
 							}
 							if(type == 7011) {
@@ -130,6 +131,7 @@ public class MoneyTool : MonoBehaviour {
 								int.TryParse(strarray[1],out guard);
 								int dist = guard - (int)gamedata.LogInAccountMoney;
 								gamedata.LogInAccountMoney = guard;
+								test.moneychange = 1;
 								test.systeminfomode = 1000;
 								test.systeminfostr = "兌換金額:"+dist;
 								test.systeminfoclosetime = 0f;

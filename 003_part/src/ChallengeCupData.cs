@@ -124,7 +124,7 @@ public class ChallengeCupData
 			k++;
 		}
 		racebegintime = ReadDouble(recvbyte,recvoffset + offset);
-		offset = offset + 4;
+		offset = offset + 8;
 		nowracestep = ReadInt(recvbyte,recvoffset + offset);
 		offset = offset + 4;
 		return offset;

@@ -30,7 +30,7 @@ public class ShowTimeStr
 	public virtual  void  DoUpdate (  )
 	{
 		float  temp = 0;
-		if( (int)(alltime) != 0 )
+		if( alltime != 0 )
 		{
 			temp = gametime.nowgametime - inittime;
 			if (temp >= alltime)

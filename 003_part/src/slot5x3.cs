@@ -216,8 +216,8 @@ public class slot5x3 : MonoBehaviour
 						break;
 					}
 					offset += recvlen;
-					lobbypos = recvslot5x3data.id / gamedata.Slot5x3OneLobbyTables;
-					int tableid = recvslot5x3data.id % gamedata.Slot5x3OneLobbyTables;
+					lobbypos = (recvslot5x3data.id - 1) / gamedata.Slot5x3OneLobbyTables;
+					int tableid = (recvslot5x3data.id - 1) % gamedata.Slot5x3OneLobbyTables + 1;
 					if (tableid > 0)
 					{
 						Debug.Log("recv full lobbypos:" + lobbypos + ",tableid:" + tableid + ",charid:" + recvslot5x3data.charid + ",exitop0:" + exitop0);

@@ -265,7 +265,7 @@ public class test : MonoBehaviour {
       // Success layout: account id as 8 bytes at 0, nickname as 64 UTF-8 bytes at 8, table id at
       // 136, and the channel id at 140 only when the payload reaches 144 bytes.
       gamedata.LogInAccountID = clientsocket.ReadLong(recvbyte,0);
-      gamedata.LogInNickName = Encoding.UTF8.GetString(recvbyte,8,64);
+      gamedata.LogInNickName = gamedata.GetFixString(Encoding.UTF8.GetString(recvbyte,8,64));
       gamedata.tableid = clientsocket.ReadInt(recvbyte,136);
 
       if(datasize >= 144)
@@ -726,7 +726,7 @@ public class test : MonoBehaviour {
             // Table ids are 1-based. With 10 tables per lobby, ids 1 to 10 give lobby 0 and id 11
             // gives lobby 1.
             lobbypos = (tmpsuper8data.id-1) / gamedata.Super8OneLobbyTables;
-            int tableid = tmpsuper8data.id%gamedata.Super8OneLobbyTables;
+            int tableid = (tmpsuper8data.id-1)%gamedata.Super8OneLobbyTables+1;
 
 
 
@@ -978,6 +978,7 @@ public class test : MonoBehaviour {
         gamemenuobj[0].labelstr[gamemenuobj[0].labarbegindatapos+(playerstart*3+1)] = "";
         gamemenuobj[0].labelstr[gamemenuobj[0].labarbegindatapos+(playerstart*3+2)] = "";
         gamemenuobj[0].btnpic[(gamemenuobj[0].labarbegindatapos+(playerstart*3+0))*3+0] = null;
+        gamemenuobj[0].btnpic[(gamemenuobj[0].labarbegindatapos+(playerstart*3+1))*3+0] = null;
       }
 
     }

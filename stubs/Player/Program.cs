@@ -6,6 +6,10 @@
 //   hold NAME / release NAME
 //   wait SECONDS   keep running frames that long before the next command
 //   screen         print what the last GUI pass drew, one draw a line
+//   objects        print the scene's active objects and where they stand (what the camera would
+//                  show of a 3D scene such as the fight map)
+//   load SCENE     load a scene by name (Application.LoadLevel), e.g. the fight map "mapfight",
+//                  which no scene loader names
 //   quit           end the run
 // The run ends on quit, on Application.Quit, or at the end of input once the commands are done.
 using System;
@@ -40,11 +44,15 @@ public static class Program
         double waitUntil = 0;   // seconds on the clock before the next command runs
         int skipFrames = 0;     // frames an input (or a scene swap) needs before the next command sees it
         double nextFrame = 0;
+        int urlsShown = 0;      // Application.OpenURL calls printed so far
         while (!Engine.Quit)
         {
             try { Engine.Frame(); }
             catch (Exception e) { Console.Error.WriteLine("frame: " + e); }
             if (skipFrames > 0) skipFrames--;
+            // A device would open these in its browser; here they are printed.
+            lock (Engine.OpenedUrls)
+                for (; urlsShown < Engine.OpenedUrls.Count; urlsShown++) Console.WriteLine("== open url " + Engine.OpenedUrls[urlsShown]);
             if (Engine.LoadedLevelName != scene)
             {
                 // The swap comes at the end of a frame: the new scene draws in the next one.
@@ -90,6 +98,13 @@ public static class Program
                             foreach (Draw d in Engine.Draws) Console.WriteLine(d);
                             Console.WriteLine("--");
                             break;
+                        case "objects":
+                            Console.WriteLine("-- objects (" + Engine.LoadedLevelName + ")");
+                            foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+                                Console.WriteLine(o.name + " " + ((GameObject)o).transform.position);
+                            Console.WriteLine("--");
+                            break;
+                        case "load": Application.LoadLevel(rest.Trim()); skipFrames = 1; break;
                         case "quit": Finish(); break;
                         default: Console.WriteLine("? " + line); break;
                     }

@@ -76,7 +76,8 @@ public static class Scenes
         // as SFE_spaceshipScript tells enemies by that name.
         for (int i = 0; i < caster.enemyspaceShip.Length; i++)
             caster.enemyspaceShip[i] = Engine.MakePrefab(Ship("SPACESHIP2_" + (i + 1), new Vector3(0, 4, 0)));
-        // Bullets: the player's shots use ids 0..8 (symbol) and 16..18 (lobby), enemy shots 9..14.
+        // Bullets: the player's shots use ids 0..9 (the line's symbol, 9 for a mixed 7/8 line) and
+        // 16..18 (lobby), enemy shots 9..14.
         // Weapon 12, the one enemy weapon fired singly, is the healing tractor beam.
         GameObject[] weapons = new GameObject[19];
         for (int i = 0; i < weapons.Length; i++)

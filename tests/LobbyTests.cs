@@ -1,0 +1,332 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+// The lobby (map2gui), its tables and the fruit machine with the warship battle on map3 (issue 5).
+public class LobbyTests
+{
+	// map2: the three lobby buttons; in a lobby's grid the back button; the same spot is quick
+	// enter on the lobby list and auto-pick in a grid. map3 (game mode 1): Start, auto, -, +, Exit.
+	static readonly Vector2 Soldier = new Vector2(175, 310), Back = new Vector2(950, 580), QuickPick = new Vector2(290, 580);
+	static readonly Vector2 StartBtn = new Vector2(868, 607), Auto = new Vector2(866, 512), Minus = new Vector2(77, 607), Plus = new Vector2(211, 607), Exit = new Vector2(974, 20);
+
+	static void Click(Vector2 p) => Play.Click(p.x, p.y);
+
+	// Tables 1..10 of the grid as first shown: two rows, 200 wide, 230 high, from (10,75).
+	static Vector2 Table(int n) => new Vector2(10 + (n - 1) / 2 * 200 + 100, 75 + (n - 1) % 2 * 230 + 115);
+	static string TablePic(int n)
+	{
+		Draw d = Engine.Draws.FirstOrDefault(x => x.Kind == "Button" && x.Rect.Contains(Table(n)) && ((x.Texture ?? "").EndsWith("map2pic/lobby1") || (x.Texture ?? "").EndsWith("map2pic/lobby2")));
+		return d == null ? null : d.Texture.Substring(d.Texture.Length - 6);
+	}
+	static int Self => (int)gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS;
+	static FruitMain Fruit => UnityEngine.Object.FindObjectOfType<FruitMain>();
+	static int Spins => Play.Server.Lines.Count(l => l.Contains(" op4210 bet "));
+
+	// A second player with its own connection (the handshake and frames as UnitySocket makes
+	// them), logged in and seated at the table.
+	static TcpClient SeatOther(string account, int table)
+	{
+		Assert.Equal(0, Play.Server.Register(account, "pw", account, ""));
+		UnitySocket codec = new UnitySocket();
+		TcpClient tcp = new TcpClient(Play.Host, 5004);
+		NetworkStream ns = tcp.GetStream();
+		ns.ReadTimeout = 5000;
+		byte[] hello = new byte[12];
+		for (int i = 0; i < 7; i++) hello[i] = (byte)i;
+		codec.WriteInt(hello, 8, 123);
+		codec.DataDeCode(hello, 12);
+		byte[] line = Encoding.ASCII.GetBytes("jsconnect2\r\n");
+		ns.Write(line, 0, line.Length);
+		ns.Write(hello, 0, 12);
+		for (int got = 0; got < 3; got += ns.Read(new byte[3], 0, 3 - got)) { }
+		byte[] login = new byte[36];
+		Encoding.UTF8.GetBytes(account).CopyTo(login, 0);
+		Encoding.UTF8.GetBytes("pw").CopyTo(login, 16);
+		Action<int, int, int, byte[]> send = (op, op0, op1, body) =>
+		{
+			byte[] frame = new byte[24 + body.Length];
+			codec.WriteInt(frame, 4, op);
+			codec.WriteInt(frame, 8, op0);
+			codec.WriteInt(frame, 12, op1);
+			codec.WriteInt(frame, 16, body.Length);
+			codec.WriteInt(frame, 20, body.Length);
+			codec.DataDeCode(frame, 4, 20);
+			body.CopyTo(frame, 24);
+			codec.DataDeCode(frame, 24, body.Length);
+			ns.Write(frame, 0, frame.Length);
+		};
+		send(200, 0, 1, login);
+		send(4200, table, 0, new byte[0]);
+		int charid = Play.Server.Accounts[account].charid;
+		Assert.True(Play.Until(() => Play.Server.TableCharId[table - 1] == charid, 5));
+		return tcp;
+	}
+
+	static void LogIn(string account, int balance = 100000)
+	{
+		Play.StartServer(balance);
+		Assert.True(Play.Login(account, "secret1", "Nick" + account), Play.Screen());
+		Play.Frames(5);
+	}
+
+	// From the lobby list: the Soldier lobby's grid once the server's seat list has been drawn.
+	static void OpenSoldier()
+	{
+		Click(Soldier);
+		Assert.True(Play.Until(() => TablePic(1) != null && gamedata.AllSuper8Data[0] != null && gamedata.recvsuper8data == 0, 5), Play.Screen());
+		Assert.Equal(0, gamedata.lobbypos);
+	}
+
+	static void SitAt(int table)
+	{
+		Vector2 t = Table(table);
+		Play.Click(t.x, t.y);
+		Assert.True(Play.Until(() => Engine.LoadedLevelName == "map3" && Fruit != null && Fruit.showfruit != null, 8), Engine.LoadedLevelName + "\n" + Play.Screen());
+		Play.Frames(3);
+	}
+
+	// Presses Start with the server's next grid fixed, and runs until the reels have stopped and
+	// the result is counted.
+	static void Spin(int[] grid)
+	{
+		int before = Spins;
+		Play.Server.NextGrid = grid;
+		Click(StartBtn);
+		Assert.True(Play.Until(() => Spins > before, 5), "no bet reached the server");
+		Assert.True(Play.Until(() => FruitMain.nowfruitans.ansid == test.recvfruitans.ansid && FruitMain.getfruitans == 0, 5), "no spin started");
+		Assert.True(Play.Until(() => Fruit.showfruit.allstoptime > 0 && Fruit.checkans == 1, 10), "reels did not stop");
+		Play.Frames(2);
+	}
+
+	static string MoneyLabel => Engine.Draws.First(d => d.Kind == "Label" && d.Rect.x == 120 && d.Rect.y == 472).Text;
+	static string StakeLabel => Engine.Draws.First(d => d.Kind == "Label" && d.Rect.x == 105 && d.Rect.y == 581).Text;
+
+	// 5 5 5 on the top row only: one line of symbol 5. 3 3 3 on the bottom row too: two lines.
+	static readonly int[] OneLine = { 5, 5, 5, 0, 1, 2, 3, 4, 6 }, TwoLines = { 5, 5, 5, 0, 1, 2, 3, 3, 3 };
+	// No line, a repeated symbol and symbols from 4 up: no whole-grid pattern either.
+	static readonly int[] Losing = { 0, 1, 2, 3, 4, 5, 6, 0, 1 };
+
+	[Fact]
+	public void LobbyShowsMoneyNicknameAndTheServersOccupiedTables()
+	{
+		LogIn("lob01", 54321);
+		Assert.NotNull(Play.Find("Label", "54321"));
+		Assert.NotNull(Play.Find("Label", "Nicklob01"));
+		Assert.NotNull(Play.Find("Label", "Soldier"));
+		using (SeatOther("other01", 3))
+		{
+			OpenSoldier();
+			Assert.Equal("lobby2", TablePic(3));
+			Assert.Equal("lobby1", TablePic(1));
+			Assert.Equal("lobby1", TablePic(4));
+			Assert.NotNull(Play.Find("Label", "54321"));
+		}
+	}
+
+	[Fact]
+	public void FreeTableLeadsToMap3AndASpinStopsOnTheServersGridAndPaysByFruitMainsRules()
+	{
+		LogIn("spin01");
+		OpenSoldier();
+		SitAt(5);
+		Assert.Equal(Self, Play.Server.TableCharId[4]);
+		Assert.Equal(5, gamedata.tableid);
+
+		// Winning: one line of 5s pays FruitMain's ansmul[3 + 5 - 1] on a stake of 8 (unit 1).
+		Spin(OneLine);
+		int[] ansmul = Fruit.ansmul;
+		Assert.Equal(OneLine, Fruit.showfruit.showfruitobj.Select(o => o.anspos).ToArray());
+		Assert.Equal(ansmul[7], FruitMain.lastwinmoney);
+		Assert.Equal(100000 - 8 + ansmul[7], Play.Server.Accounts["spin01"].balance);
+		Assert.Equal("" + (100000 - 8 + ansmul[7]), MoneyLabel);
+		Assert.Equal(new[] { "f5", "f5", "f5", "f0", "f1", "f2", "f3", "f4", "f6" },
+			Engine.Draws.Where(d => (d.Texture ?? "").StartsWith("fruiticon/")).Select(d => d.Texture.Substring(10)).ToArray());
+
+		// Losing: the stake goes and nothing comes back.
+		Spin(Losing);
+		Assert.Equal(0, FruitMain.lastwinmoney);
+		Assert.Equal(100000 - 16 + ansmul[7], Play.Server.Accounts["spin01"].balance);
+		Assert.Equal("" + (100000 - 16 + ansmul[7]), MoneyLabel);
+	}
+
+	[Fact]
+	public void WholeGridPatternPaysAloneAndTheTwentyFourMultipliersAgree()
+	{
+		LogIn("spec01");
+		OpenSoldier();
+		SitAt(2);
+		// A mixed line of 7s and 8s (2,5,8) reports symbol 9 and pays ansmul[11].
+		Spin(new[] { 2, 3, 8, 1, 3, 7, 2, 6, 8 });
+		Assert.Equal(Fruit.ansmul[11], FruitMain.lastwinmoney);
+		Assert.Equal(Fruit.ansmul[11], FruitMain.nowfruitans.winmul);
+		Assert.Equal(100000 - 8 + Fruit.ansmul[11], Play.Server.Accounts["spec01"].balance);
+		// All 3s: nine winning lines, but the whole-grid pattern 14 (one symbol everywhere) pays
+		// alone: ansmul[3 + 14 - 1], the multiplier the server sent too.
+		Spin(Enumerable.Repeat(3, 9).ToArray());
+		Assert.Equal(Fruit.ansmul[16], FruitMain.lastwinmoney);
+		Assert.Equal(Fruit.ansmul[16], FruitMain.nowfruitans.winmul);
+	}
+
+	[Fact]
+	public void MultiplierButtonsSetTheStakeSentAndAutoSpinsUntilSwitchedOff()
+	{
+		LogIn("mul01");
+		OpenSoldier();
+		SitAt(1);
+		Click(Plus);
+		Click(Plus);
+		Assert.Equal("24", StakeLabel);
+		Click(Minus);
+		Assert.Equal("16", StakeLabel);
+
+		// The bet the server takes is the stake shown, and the win is paid on it (unit 2).
+		Spin(OneLine);
+		Assert.Contains(Play.Server.Lines, l => l.Contains("mul01 op4210 bet 16 "));
+		Assert.Equal(2 * Fruit.ansmul[7], FruitMain.lastwinmoney);
+		Assert.Equal("" + (100000 - 16 + 2 * Fruit.ansmul[7]), MoneyLabel);
+		Assert.Equal(100000 - 16 + 2 * Fruit.ansmul[7], Play.Server.Accounts["mul01"].balance);
+
+		// Auto on: spins follow without Start; auto off: they stop.
+		Click(Auto);
+		Assert.Equal(1, FruitMain.automode);
+		Assert.NotNull(Play.Find("Button", "btn34"));
+		int before = Spins;
+		Assert.True(Play.Until(() => Spins >= before + 2, 15), "auto made " + (Spins - before) + " spins");
+		Click(Auto);
+		Assert.Equal(0, FruitMain.automode);
+		Assert.NotNull(Play.Find("Button", "btn31"));
+		Play.Until(() => Fruit.showfruit.allstoptime > 0 && FruitMain.getfruitans == 0, 10);
+		int stopped = Spins;
+		Play.Frames(90);
+		Assert.Equal(stopped, Spins);
+	}
+
+	[Fact]
+	public void AutoStopsItselfWhenMoneyNoLongerCoversTheStake()
+	{
+		LogIn("auto01", 16);
+		OpenSoldier();
+		SitAt(6);
+		Play.Server.NextGrid = Losing;
+		Click(Auto);
+		Assert.True(Play.Until(() => Spins == 1 && Play.Server.NextGrid == null, 5));
+		Play.Server.NextGrid = Losing;
+		Assert.True(Play.Until(() => FruitMain.automode == 0, 15), "auto still on after " + Spins + " spins");
+		Assert.Equal(2, Spins);
+		Assert.Equal(0, Play.Server.Accounts["auto01"].balance);
+		Play.Frames(2);
+		Assert.True(Play.Find("Button", "btn31") != null, Play.Screen());
+	}
+
+	[Fact]
+	public void EachWinLineQueuesOneShotThatTheShipFires()
+	{
+		LogIn("ship01");
+		OpenSoldier();
+		SitAt(7);
+		List<string> fired = new List<string>();
+		HashSet<SFE_BulletController> seen = new HashSet<SFE_BulletController>();
+		Func<bool> watch = () =>
+		{
+			foreach (SFE_BulletController b in UnityEngine.Object.FindObjectsOfType(typeof(SFE_BulletController)))
+				if (seen.Add(b) && b.addforcetype == 1) fired.Add(b.name);
+			return false;
+		};
+		// Two lines (3s on the bottom row, 5s on the top) in the Soldier lobby: one shot each,
+		// bullet id symbol + 1, fired one at a time from the ship.
+		Spin(TwoLines);
+		Play.Until(() => watch() || fired.Count >= 2, 5);
+		Play.Until(watch, 1.5);
+		Assert.Equal(new List<string> { "bullet3(Clone)", "bullet5(Clone)" }, fired);
+		Assert.Empty(gamedata.allshotbulletid);
+
+		// A spin with no win line still fires the lobby's shot: id lobbypos + 17.
+		fired.Clear();
+		Spin(Losing);
+		Play.Until(() => watch() || fired.Count >= 1, 5);
+		Play.Until(watch, 1.5);
+		Assert.Equal(new List<string> { "bullet16(Clone)" }, fired);
+	}
+
+	[Fact]
+	public void ExitFreesTheSeatBackShowsTheLobbiesAndLogOutGoesToTheLoginScreen()
+	{
+		LogIn("exit01");
+		OpenSoldier();
+		SitAt(4);
+		Assert.Equal(Self, Play.Server.TableCharId[3]);
+		Click(Exit);
+		Assert.True(Play.Until(() => Engine.LoadedLevelName == "map2" && TablePic(4) != null, 8), Engine.LoadedLevelName);
+		Assert.Equal(0, Play.Server.TableCharId[3]);
+		Assert.Equal(0, gamedata.tableid);
+		Assert.Equal("lobby1", TablePic(4));
+
+		Click(Back);
+		Assert.NotNull(Play.Find("Label", "Soldier"));
+		Assert.Null(TablePic(4));
+
+		// Log out: back to the login screen through preload, and the game asks to quit as well.
+		Click(Back);
+		Assert.True(Play.Until(() => Engine.LoadedLevelName == "map1", 8), Engine.LoadedLevelName);
+		Assert.True(Engine.Quit);
+		Assert.Equal(0, gamedata.LogInAccountID);
+	}
+
+	[Fact]
+	public void QuickEnterThenAutoPickSeatsThePlayerAtAFreeTable()
+	{
+		LogIn("quick01");
+		// Quick enter picks lobby 0 or 1; the first table of each is taken.
+		using (SeatOther("other02", 1))
+		using (SeatOther("other03", 101))
+		{
+			Click(QuickPick);
+			Assert.True(Play.Until(() => TablePic(1) == "lobby2", 8), Play.Screen());
+			int lobby = gamedata.lobbypos;
+			Assert.InRange(lobby, 0, 1);
+			Click(QuickPick);
+			Assert.True(Play.Until(() => Engine.LoadedLevelName == "map3", 8), Play.Screen());
+			int table = Array.IndexOf(Play.Server.TableCharId, Self) + 1;
+			Assert.Equal(table, gamedata.tableid);
+			Assert.Equal(lobby, (table - 1) / 100);
+			Assert.NotEqual(1, table % 100);
+		}
+	}
+
+	[Fact]
+	public void FullFormRecordsLandAtTheirOwnTableTheHundredthToo()
+	{
+		Play.Fresh();
+		test.clientsocket = new UnitySocket();
+		UnitySocket s = test.clientsocket;
+		gamedata.LogInAccountID = 7;
+		gamedata.tableid = gamedata.machineid = 100;
+
+		// op 4200 (channel 1): 8-byte records id, charid for tables 99..101.
+		byte[] body = new byte[24];
+		for (int i = 0; i < 3; i++) { s.WriteInt(body, i * 8, 99 + i); s.WriteInt(body, i * 8 + 4, i == 1 ? 70 : 80 + i); }
+		new GameObject("t").AddComponent<test>().op4200(0, 0, 100, 1, 24, 24, body, s);
+		Assert.Equal(new[] { 80, 70, 82 }, new[] { 98, 99, 100 }.Select(i => gamedata.AllSuper8Data[i].charid).ToArray());
+		Assert.Equal(100, gamedata.AllSuper8Data[99].id);
+		// A leave whose reply still lists the player keeps the seat; one without clears it.
+		new GameObject("t").AddComponent<test>().op4200(0, 0, unchecked((uint)-100), 0, 24, 24, body, s);
+		Assert.Equal(100, gamedata.tableid);
+		s.WriteInt(body, 12, 0);
+		new GameObject("t").AddComponent<test>().op4200(0, 0, unchecked((uint)-100), 0, 24, 24, body, s);
+		Assert.Equal(0, gamedata.tableid);
+		Assert.Equal(0, gamedata.machineid);
+
+		// op 4201 (slot channels): 68-byte records, ids 200 and 201 -> lobby 1's last table, lobby 2's first.
+		body = new byte[136];
+		s.WriteInt(body, 0, 200); s.WriteInt(body, 4, 70);
+		s.WriteInt(body, 68, 201); s.WriteInt(body, 72, 90);
+		slot5x3.op4201(0, 0, 200, 1, 136, 136, body, s);
+		Assert.Equal(70, gamedata.AllSlot5x3Data[199].charid);
+		Assert.Equal(90, gamedata.AllSlot5x3Data[200].charid);
+	}
+}
