@@ -38,31 +38,10 @@ public class ChannelFightTests
 		Assert.True(Engine.Quit);
 	}
 
-	// A second player on its own connection (the game's UnitySocket), logged in with the log-in
-	// frame; it can send fight records as touchmove does.
-	class Other : IDisposable
+	// A second player that can send fight records as touchmove does.
+	class Other : OtherPlayer
 	{
-		public readonly UnitySocket Sock = new UnitySocket();
-		public int Id;
-
-		public Other(string account)
-		{
-			Assert.Equal(0, Play.Server.Register(account, "pw2", account, ""));
-			Sock.ip = Play.Host;
-			Sock.port = 5004;
-			Sock.AddOpFunction(200, (uint s0, uint s1, uint op0, uint op1, uint ps, uint ds, byte[] b, UnitySocket u) =>
-			{
-				if (op0 == 1) Id = (int)u.ReadLong(b, 0);
-				return 0;
-			});
-			Sock.Start();
-			Assert.True(Play.Until(() => Sock.runstep >= 26, 5), "second player: no handshake");
-			byte[] login = new byte[36];
-			Encoding.UTF8.GetBytes(account).CopyTo(login, 0);
-			Encoding.UTF8.GetBytes("pw2").CopyTo(login, 16);
-			Sock.SendOpData(0, 200, 0, 1, 36, 36, login, 0);
-			Assert.True(Play.Until(() => Id != 0, 5), "second player: no log in");
-		}
+		public Other(string account) : base(account) { }
 
 		// A 44-byte FightObj record: id, type, accountid, starttime, costtime, sx, sy, dx, dy, speed, hp.
 		public void Send(int id, int type, uint costtime, float sx, float sy, float dx, float dy, float speed, int hp)
@@ -74,8 +53,6 @@ public class ChannelFightTests
 			Sock.WriteFloat(r, 36, speed); Sock.WriteInt(r, 40, hp);
 			Sock.SendOpData(0, 2080, 0, 0, 44, 44, r, 0);
 		}
-
-		public void Dispose() { Sock.Stop(); }
 	}
 
 	static FightObj Obj(Func<FightObj, bool> f) => MapFightData.AllFightObj.FirstOrDefault(o => o != null && o.id > 0 && f(o));

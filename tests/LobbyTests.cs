@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -27,44 +26,13 @@ public class LobbyTests
 	static FruitMain Fruit => UnityEngine.Object.FindObjectOfType<FruitMain>();
 	static int Spins => Play.Server.Lines.Count(l => l.Contains(" op4210 bet "));
 
-	// A second player with its own connection (the handshake and frames as UnitySocket makes
-	// them), logged in and seated at the table.
-	static TcpClient SeatOther(string account, int table)
+	// A second player, seated at the table.
+	static OtherPlayer SeatOther(string account, int table)
 	{
-		Assert.Equal(0, Play.Server.Register(account, "pw", account, ""));
-		UnitySocket codec = new UnitySocket();
-		TcpClient tcp = new TcpClient(Play.Host, 5004);
-		NetworkStream ns = tcp.GetStream();
-		ns.ReadTimeout = 5000;
-		byte[] hello = new byte[12];
-		for (int i = 0; i < 7; i++) hello[i] = (byte)i;
-		codec.WriteInt(hello, 8, 123);
-		codec.DataDeCode(hello, 12);
-		byte[] line = Encoding.ASCII.GetBytes("jsconnect2\r\n");
-		ns.Write(line, 0, line.Length);
-		ns.Write(hello, 0, 12);
-		for (int got = 0; got < 3; got += ns.Read(new byte[3], 0, 3 - got)) { }
-		byte[] login = new byte[36];
-		Encoding.UTF8.GetBytes(account).CopyTo(login, 0);
-		Encoding.UTF8.GetBytes("pw").CopyTo(login, 16);
-		Action<int, int, int, byte[]> send = (op, op0, op1, body) =>
-		{
-			byte[] frame = new byte[24 + body.Length];
-			codec.WriteInt(frame, 4, op);
-			codec.WriteInt(frame, 8, op0);
-			codec.WriteInt(frame, 12, op1);
-			codec.WriteInt(frame, 16, body.Length);
-			codec.WriteInt(frame, 20, body.Length);
-			codec.DataDeCode(frame, 4, 20);
-			body.CopyTo(frame, 24);
-			codec.DataDeCode(frame, 24, body.Length);
-			ns.Write(frame, 0, frame.Length);
-		};
-		send(200, 0, 1, login);
-		send(4200, table, 0, new byte[0]);
-		int charid = Play.Server.Accounts[account].charid;
-		Assert.True(Play.Until(() => Play.Server.TableCharId[table - 1] == charid, 5));
-		return tcp;
+		OtherPlayer other = new OtherPlayer(account);
+		other.Sock.SendOpData(0, 4200, (uint)table, 0, 0, 0, null, 0);
+		Assert.True(Play.Until(() => Play.Server.TableCharId[table - 1] == other.CharId, 5));
+		return other;
 	}
 
 	static void LogIn(string account, int balance = 100000)

@@ -134,39 +134,22 @@ public class PartsTests
 		Assert.Equal(0, gamedata.nowtableid);
 	}
 
-	static byte[] ReadN(NetworkStream ns, int n)
-	{
-		byte[] b = new byte[n];
-		for (int got = 0; got < n;) got += ns.Read(b, got, n - got);
-		return b;
-	}
-
 	[Fact]
 	public void MahjongSendsWriteTheirFramesAndMjGameDataReadsItsLayout()
 	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		UnitySocket sock = new UnitySocket { ip = "127.0.0.1", port = ((IPEndPoint)listener.LocalEndpoint).Port };
-		bool pumping = true;
-		Thread pump = new Thread(() => { while (pumping) { gametime.DoUpdate(); Thread.Sleep(10); } });
-		pump.Start();
-		try
+		using (Peer peer = new Peer())
 		{
-			sock.Start();
-			NetworkStream ns = listener.AcceptTcpClient().GetStream();
-			ReadN(ns, 24);
-			ns.Write(new byte[3], 0, 3);
-			ReadN(ns, 24);   // the op 2 after the handshake
+			UnitySocket sock = peer.Sock;
+			peer.Read(24);   // the op 2 after the handshake
 			Func<int[]> frame = () =>
 			{
-				byte[] head = ReadN(ns, 24);
+				byte[] head = peer.Read(24);
 				sock.DataDeCode(head, 4, 20);
 				int size = sock.ReadInt(head, 16);
-				byte[] body = ReadN(ns, size);
+				byte[] body = peer.Read(size);
 				sock.DataDeCode(body, size);
 				return new[] { sock.ReadInt(head, 4), size }.Concat(Enumerable.Range(0, size / 4).Select(i => sock.ReadInt(body, i * 4))).ToArray();
 			};
-			for (int i = 0; i < 200 && sock.runstep < 25; i++) Thread.Sleep(10);
 			sock.JoinMjTable(1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13);
 			Assert.Equal(new[] { 2001, 52 }.Concat(Enumerable.Range(1, 13)), frame());
 			sock.LeaveMjTable();
@@ -177,12 +160,6 @@ public class PartsTests
 			Assert.Equal(new[] { 2004, 0 }, frame());
 			sock.SendMjNextStep(9);
 			Assert.Equal(new[] { 4001, 4, 9 }, frame());
-		}
-		finally
-		{
-			sock.Stop();
-			pumping = false;
-			listener.Stop();
 		}
 
 		// MjGameData: 840 bytes of bytes, ints, shorts and doubles in a fixed order.

@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using UnityEngine;
+using Xunit;
 
 // Runs the real scenes in-process on the engine stand-in, against the game server stand-in on
 // GAME_SERVER_HOST (default 127.0.0.1), port 5004 as the client has it and 8080 for the pages.
@@ -131,4 +134,71 @@ public static class Play
 	public static bool Shows(string text) => Engine.Draws.Any(d => (d.Text ?? "").Contains(text));
 	public static void ClickOn(Draw d) => Click(d.Rect.x + d.Rect.width / 2, d.Rect.y + d.Rect.height / 2);
 	public static string Screen() => string.Join("\n", Engine.Draws.Select(d => d.ToString()));
+}
+
+// A second player: the game's own UnitySocket, logged in with the log-in frame. Tests add the
+// handlers for what they want to keep; they run on the socket's own thread.
+public class OtherPlayer : IDisposable
+{
+	public readonly UnitySocket Sock = new UnitySocket();
+	public int Id;
+	public int CharId => Id * gamedata.ACCOUNTCHARIDS;
+
+	public OtherPlayer(string account, string nickname = null)
+	{
+		Assert.Equal(0, Play.Server.Register(account, "pw2", nickname ?? account, ""));
+		Sock.ip = Play.Host;
+		Sock.port = 5004;
+		Sock.AddOpFunction(200, (uint s0, uint s1, uint op0, uint op1, uint ps, uint ds, byte[] b, UnitySocket u) =>
+		{
+			if (op0 == 1) Id = (int)u.ReadLong(b, 0);
+			return 0;
+		});
+		Sock.Start();
+		Assert.True(Play.Until(() => Sock.runstep >= 26, 5), "second player: no handshake");
+		byte[] login = new byte[36];
+		Encoding.UTF8.GetBytes(account).CopyTo(login, 0);
+		Encoding.UTF8.GetBytes("pw2").CopyTo(login, 16);
+		Sock.SendOpData(0, 200, 0, 1, 36, 36, login, 0);
+		Assert.True(Play.Until(() => Id != 0, 5), "second player: no log in");
+	}
+
+	public void Dispose() { Sock.Stop(); }
+}
+
+// A peer on loopback in the server's place: a UnitySocket connects to it, the handshake bytes
+// are read into Hello and answered, and the game clock runs while it lives.
+public class Peer : IDisposable
+{
+	public readonly UnitySocket Sock = new UnitySocket();
+	public readonly NetworkStream Stream;
+	public readonly byte[] Hello;
+	readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+	bool pumping = true;
+
+	public Peer()
+	{
+		listener.Start();
+		Sock.ip = "127.0.0.1";
+		Sock.port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		new Thread(() => { while (pumping) { gametime.DoUpdate(); Thread.Sleep(10); } }).Start();
+		Sock.Start();
+		Stream = listener.AcceptTcpClient().GetStream();
+		Hello = Read(24);
+		Stream.Write(new byte[3], 0, 3);
+	}
+
+	public byte[] Read(int n)
+	{
+		byte[] b = new byte[n];
+		for (int got = 0; got < n; ) got += Stream.Read(b, got, n - got);
+		return b;
+	}
+
+	public void Dispose()
+	{
+		Sock.Stop();
+		pumping = false;
+		listener.Stop();
+	}
 }

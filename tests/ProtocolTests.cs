@@ -13,45 +13,27 @@ public class ProtocolTests
 {
 	static ProtocolTests() { Play.Host.ToString(); } // the log goes to tests.log from the first line on
 
-	static byte[] ReadN(NetworkStream ns, int n)
-	{
-		byte[] b = new byte[n];
-		for (int got = 0; got < n; )
-			got += ns.Read(b, got, n - got);
-		return b;
-	}
-
 	[Fact]
 	public void FrameSentBySendOpDataComesBackToTheRegisteredHandler()
 	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		UnitySocket sock = new UnitySocket();
-		sock.ip = "127.0.0.1";
-		sock.port = ((IPEndPoint)listener.LocalEndpoint).Port;
 		uint gotop0 = 0, gotop1 = 0;
 		string gottext = null;
-		sock.AddOpFunction(77, (uint s0, uint s1, uint op0, uint op1, uint packsize, uint datasize, byte[] body, UnitySocket u) =>
+		using (Peer peer = new Peer())
 		{
-			gotop0 = op0; gotop1 = op1; gottext = Encoding.UTF8.GetString(body, 0, (int)datasize);
-			return 5;
-		});
-		bool pumping = true;
-		Thread pump = new Thread(() => { while (pumping) { gametime.DoUpdate(); Thread.Sleep(10); } });
-		pump.Start();
-		try
-		{
-			sock.Start();
-			NetworkStream ns = listener.AcceptTcpClient().GetStream();
-			byte[] hello = ReadN(ns, 24);
+			UnitySocket sock = peer.Sock;
+			sock.AddOpFunction(77, (uint s0, uint s1, uint op0, uint op1, uint packsize, uint datasize, byte[] body, UnitySocket u) =>
+			{
+				gotop0 = op0; gotop1 = op1; gottext = Encoding.UTF8.GetString(body, 0, (int)datasize);
+				return 5;
+			});
+			byte[] hello = peer.Hello;
 			Assert.Equal("jsconnect2\r\n", Encoding.ASCII.GetString(hello, 0, 12));
 			sock.DataDeCode(hello, 12, 12);
 			Assert.Equal(6, hello[18]);
 			Assert.Equal(123, sock.ReadInt(hello, 20));
-			ns.Write(new byte[3], 0, 3);
 
 			// After the handshake the client sends an empty op 2; bytes 4..23 are scrambled.
-			byte[] head = ReadN(ns, 24);
+			byte[] head = peer.Read(24);
 			sock.DataDeCode(head, 4, 20);
 			Assert.Equal(2, sock.ReadInt(head, 4));
 			Assert.Equal(0, sock.ReadInt(head, 16));
@@ -59,28 +41,22 @@ public class ProtocolTests
 			byte[] text = Encoding.UTF8.GetBytes("hello 你好");
 			sock.SendOpData(0, 77, 3, 4, (uint)text.Length, (uint)text.Length, text, 0);
 			Assert.Equal("hello 你好", Encoding.UTF8.GetString(text)); // the caller's buffer is restored
-			head = ReadN(ns, 24);
+			head = peer.Read(24);
 			sock.DataDeCode(head, 4, 20);
 			Assert.Equal(new[] { 77, 3, 4, text.Length }, new[] { sock.ReadInt(head, 4), sock.ReadInt(head, 8), sock.ReadInt(head, 12), sock.ReadInt(head, 16) });
-			byte[] body = ReadN(ns, text.Length);
+			byte[] body = peer.Read(text.Length);
 			Assert.NotEqual(text, body);
 
 			// The server scrambles the whole header as one block, and the body.
 			sock.DataDeCode(head, 0, 24);
-			ns.Write(head, 0, 24);
-			ns.Write(body, 0, body.Length);
+			peer.Stream.Write(head, 0, 24);
+			peer.Stream.Write(body, 0, body.Length);
 			for (int i = 0; i < 300 && gottext == null; i++)
 				Thread.Sleep(10);
-			Assert.Equal("hello 你好", gottext);
-			Assert.Equal(3u, gotop0);
-			Assert.Equal(4u, gotop1);
 		}
-		finally
-		{
-			sock.Stop();
-			pumping = false;
-			listener.Stop();
-		}
+		Assert.Equal("hello 你好", gottext);
+		Assert.Equal(3u, gotop0);
+		Assert.Equal(4u, gotop1);
 	}
 
 	[Fact]

@@ -9,24 +9,13 @@ using Xunit;
 // and the jackpots, fed by the server stand-in (issue 6).
 public class SocialTests
 {
-	// A second player: the game's own UnitySocket, logged in with the server's log-in frame,
-	// keeping what the server sends it.
-	class Other : IDisposable
+	// A second player keeping what the server sends it.
+	class Other : OtherPlayer
 	{
-		public readonly UnitySocket Sock = new UnitySocket();
 		public readonly List<string> Chat = new List<string>(), Texts = new List<string>(), Marquee = new List<string>();
-		public int CharId, Balance;
 
-		public Other(string account, string nickname)
+		public Other(string account, string nickname) : base(account, nickname)
 		{
-			Assert.Equal(0, Play.Server.Register(account, "pw2", nickname, ""));
-			Sock.ip = Play.Host;
-			Sock.port = 5004;
-			Sock.AddOpFunction(200, (uint s0, uint s1, uint op0, uint op1, uint ps, uint ds, byte[] b, UnitySocket u) =>
-			{
-				if (op0 == 1) { Balance = (int)op1; CharId = (int)u.ReadLong(b, 0) * gamedata.ACCOUNTCHARIDS; }
-				return 0;
-			});
 			Sock.AddOpFunction(1003, (uint s0, uint s1, uint op0, uint op1, uint ps, uint ds, byte[] b, UnitySocket u) =>
 			{
 				lock (Chat) Chat.Add(op0 + ">" + op1 + " " + Encoding.UTF8.GetString(b, 0, (int)ds));
@@ -35,7 +24,6 @@ public class SocialTests
 			Sock.AddOpFunction(4212, (uint s0, uint s1, uint op0, uint op1, uint ps, uint ds, byte[] b, UnitySocket u) =>
 			{
 				lock (Texts) Texts.Add(Encoding.Unicode.GetString(b, 0, (int)ds));
-				Balance = (int)op0;
 				return 0;
 			});
 			Sock.AddOpFunction(2056, (uint s0, uint s1, uint op0, uint op1, uint ps, uint ds, byte[] b, UnitySocket u) =>
@@ -43,13 +31,6 @@ public class SocialTests
 				lock (Marquee) Marquee.Add(Encoding.UTF8.GetString(b, 0, (int)ds));
 				return 0;
 			});
-			Sock.Start();
-			Assert.True(Play.Until(() => Sock.runstep >= 26, 5), "second player: no handshake");
-			byte[] login = new byte[36];
-			Encoding.UTF8.GetBytes(account).CopyTo(login, 0);
-			Encoding.UTF8.GetBytes("pw2").CopyTo(login, 16);
-			Sock.SendOpData(0, 200, 0, 1, 36, 36, login, 0);
-			Assert.True(Play.Until(() => CharId != 0, 5), "second player: no log in");
 		}
 
 		public void Say(int target, string text)
@@ -60,8 +41,6 @@ public class SocialTests
 
 		// The lists fill on the socket's own thread.
 		public static bool Has(List<string> list, string item) { lock (list) return list.Contains(item); }
-
-		public void Dispose() { Sock.Stop(); }
 	}
 
 	static int Self => (int)gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS;

@@ -2,7 +2,6 @@
 // UnityScript.Lang) that UnityScript-compiled code calls: written for this port from those
 // calls. It is not the real runtime.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Boo.Lang
@@ -20,10 +19,7 @@ namespace Boo.Lang.Runtime
     {
         // UnityScript "+" with a string on either side: concatenation of the string forms.
         public static string op_Addition(string lhs, string rhs) { return string.Concat(lhs, rhs); }
-        public static string op_Addition(string lhs, object rhs) { return string.Concat(lhs, Str(rhs)); }
-        public static string op_Addition(object lhs, string rhs) { return string.Concat(Str(lhs), rhs); }
-
-        static string Str(object o) { return o == null ? "" : o.ToString(); }
+        public static string op_Addition(string lhs, object rhs) { return string.Concat(lhs, rhs == null ? "" : rhs.ToString()); }
 
         public static bool op_Equality(object lhs, object rhs) { return EqualityOperator(lhs, rhs); }
 
@@ -73,13 +69,9 @@ namespace UnityScript.Lang
 {
     /// <summary>The UnityScript (JavaScript) Array: grows when set past its end; a read past the
     /// end gives null.</summary>
-    public class Array : IEnumerable
+    public class Array
     {
         readonly List<object> items = new List<object>();
-
-        public Array() { }
-        public Array(int capacity) { }
-        public Array(params object[] values) { items.AddRange(values); }
 
         public object this[int index]
         {
@@ -92,20 +84,10 @@ namespace UnityScript.Lang
             }
         }
 
-        public int length
-        {
-            get { return items.Count; }
-            set
-            {
-                if (value < items.Count) items.RemoveRange(value, items.Count - value);
-                else while (items.Count < value) items.Add(null);
-            }
-        }
+        public int length { get { return items.Count; } }
         public int Count { get { return items.Count; } }
 
         public void Add(object value) { items.Add(value); }
-        public int push(object value) { items.Add(value); return items.Count; }
-        public int Push(object value) { return push(value); }
         public object pop()
         {
             if (items.Count == 0) return null;
@@ -113,38 +95,10 @@ namespace UnityScript.Lang
             items.RemoveAt(items.Count - 1);
             return v;
         }
-        public object Pop() { return pop(); }
-        public object shift()
-        {
-            if (items.Count == 0) return null;
-            object v = items[0];
-            items.RemoveAt(0);
-            return v;
-        }
-        public void unshift(object value) { items.Insert(0, value); }
-        public void RemoveAt(int index) { if (index >= 0 && index < items.Count) items.RemoveAt(index); }
-        public void Remove(object value) { items.Remove(value); }
-        public void Clear() { items.Clear(); }
-        public void clear() { items.Clear(); }
-        public System.Array ToBuiltin(Type type)
-        {
-            System.Array a = System.Array.CreateInstance(type, items.Count);
-            for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
-            return a;
-        }
-        public string join(string separator)
-        {
-            string[] s = new string[items.Count];
-            for (int i = 0; i < s.Length; i++) s[i] = items[i] == null ? "" : items[i].ToString();
-            return string.Join(separator, s);
-        }
-        public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
-        public override string ToString() { return join(","); }
     }
 
     public static class Extensions
     {
         public static int get_length(string s) { return s.Length; }
-        public static int get_length(System.Array a) { return a.Length; }
     }
 }

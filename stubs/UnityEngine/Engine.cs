@@ -41,7 +41,6 @@ namespace UnityEngine
         public static List<string> OpenedUrls = new List<string>();
 
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly List<string> sceneOrder = new List<string>();
         internal static string pendingLevel;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -51,15 +50,9 @@ namespace UnityEngine
         static readonly List<Action> immediate = new List<Action>();
         internal static int frameCount;
 
-        public static void RegisterScene(string name, Action build)
-        {
-            if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
-            scenes[name] = build;
-        }
+        public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
         internal static bool HasScene(string name) { return name != null && scenes.ContainsKey(name); }
-        internal static string SceneAt(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
-        internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
 
         public static void LoadLevel(string name)
         {
@@ -100,8 +93,6 @@ namespace UnityEngine
                 if (b.started && b.isActiveAndEnabled) Call(b, "Update");
             foreach (Coroutine c in coroutines.ToArray()) c.Step(false);
             coroutines.RemoveAll(c => c.done);
-            foreach (MonoBehaviour b in Behaviours())
-                if (b.started && b.isActiveAndEnabled) Call(b, "LateUpdate");
 
             foreach (Event e in Input.guiEvents) GUI.RunPass(e);
             GUI.RunPass(new Event(EventType.Repaint));
@@ -195,10 +186,9 @@ namespace UnityEngine
 
         internal static void Awaken(MonoBehaviour b)
         {
-            if (b.awoken || b.destroyed || b.gameObject == null || b.gameObject.isPrefab || !b.gameObject.activeInHierarchy) return;
+            if (b.awoken || b.destroyed || b.gameObject == null || b.gameObject.isPrefab) return;
             b.awoken = true;
             Call(b, "Awake");
-            if (b.enabled && !b.destroyed) Call(b, "OnEnable");
         }
 
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
@@ -261,15 +251,10 @@ namespace UnityEngine
             if (go != null)
             {
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                bool wasActive = go.activeInHierarchy;
                 foreach (Component c in go.components.ToArray())
                 {
                     MonoBehaviour b = c as MonoBehaviour;
-                    if (b != null && b.awoken)
-                    {
-                        if (wasActive && b.enabled) Call(b, "OnDisable");
-                        Call(b, "OnDestroy");
-                    }
+                    if (b != null && b.awoken) Call(b, "OnDisable");
                     c.destroyed = true;
                 }
                 go.destroyed = true;
@@ -283,11 +268,7 @@ namespace UnityEngine
             {
                 if (comp is Transform) { DestroyNow(comp.gameObject); return; }
                 MonoBehaviour b = comp as MonoBehaviour;
-                if (b != null && b.awoken)
-                {
-                    if (b.isActiveAndEnabled) Call(b, "OnDisable");
-                    Call(b, "OnDestroy");
-                }
+                if (b != null && b.awoken) Call(b, "OnDisable");
                 comp.destroyed = true;
                 if (comp.gameObject != null) comp.gameObject.components.Remove(comp);
                 coroutines.RemoveAll(c => c.owner == b);
@@ -306,15 +287,11 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static int frameCount { get { return Engine.frameCount; } }
-        public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
 
         internal static void BeginFrame()
         {
             double now = clock.Elapsed.TotalSeconds;
-            deltaTime = lastFrame < 0 ? 0.02f : (float)(now - lastFrame) * timeScale;
+            deltaTime = lastFrame < 0 ? 0.02f : (float)(now - lastFrame);
             lastFrame = now;
             time += deltaTime;
         }
@@ -323,15 +300,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool runInBackground;
-        public static int targetFrameRate = -1;
-        public static string loadedLevelName { get { return Engine.LoadedLevelName; } }
-        public static int loadedLevel { get { return Engine.SceneIndex(Engine.LoadedLevelName); } }
-        public static bool isLoadingLevel { get { return Engine.pendingLevel != null; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
-        public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
 
         public static void LoadLevel(string name)
         {
@@ -342,9 +310,7 @@ namespace UnityEngine
             }
             Engine.pendingLevel = name;
         }
-        public static void LoadLevel(int index) { LoadLevel(Engine.SceneAt(index)); }
         public static bool CanStreamedLevelBeLoaded(string name) { return Engine.HasScene(name); }
-        public static bool CanStreamedLevelBeLoaded(int index) { return Engine.SceneAt(index) != null; }
         public static void Quit() { Engine.Quit = true; Debug.Log("Application.Quit"); }
         public static void OpenURL(string url)
         {
@@ -353,13 +319,10 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
     public static class Debug
     {
         static readonly object gate = new object();
         static TextWriter writer;
-        public static bool isDebugBuild { get { return true; } }
 
         static void Write(string kind, object message)
         {
@@ -382,31 +345,19 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(null, message); }
-        public static void Log(object message, Object context) { Write(null, message); }
         public static void LogWarning(object message) { Write("Warning", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
-        public static void LogError(object message, Object context) { Write("Error", message); }
         public static void LogException(Exception e) { Write("Exception", e); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void Break() { }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     /// <summary>A running coroutine: a stack of IEnumerators and what the top one waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -423,7 +374,7 @@ namespace UnityEngine
             if (!first)
             {
                 if (lastFrame == Engine.frameCount) return;
-                if (!ReferenceEquals(owner, null) && (owner.destroyed || (owner.gameObject != null && !owner.gameObject.activeInHierarchy))) { done = true; return; }
+                if (!ReferenceEquals(owner, null) && owner.destroyed) { done = true; return; }
             }
             if (waitFor is WWW && !((WWW)waitFor).isDone) return;
             if (waitFor is Coroutine && !((Coroutine)waitFor).done) return;
@@ -448,48 +399,30 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An HTTP GET (or POST with a form) done on a worker thread with System.Net; the
-    /// standard http_proxy environment setting is honoured by Mono's default proxy.</summary>
-    public class WWW : IDisposable
+    /// <summary>An HTTP GET done on a worker thread with System.Net; the standard http_proxy
+    /// environment setting is honoured by Mono's default proxy.</summary>
+    public class WWW
     {
         volatile bool finished;
         byte[] data;
         string err;
         Texture2D tex;
         public string url { get; private set; }
-        public Dictionary<string, string> responseHeaders { get; private set; }
 
-        public WWW(string url) : this(url, (byte[])null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        public WWW(string url)
         {
             this.url = url;
-            responseHeaders = new Dictionary<string, string>();
-            Thread t = new Thread(() => Fetch(postData, headers));
+            Thread t = new Thread(Fetch);
             t.IsBackground = true;
             t.Start();
         }
 
-        void Fetch(byte[] postData, Dictionary<string, string> headers)
+        void Fetch()
         {
             try
             {
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
                 req.Timeout = 30000;
-                if (headers != null)
-                    foreach (KeyValuePair<string, string> h in headers)
-                    {
-                        if (string.Equals(h.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) req.ContentType = h.Value;
-                        else req.Headers[h.Key] = h.Value;
-                    }
-                if (postData != null)
-                {
-                    req.Method = "POST";
-                    if (req.ContentType == null) req.ContentType = "application/x-www-form-urlencoded";
-                    req.ContentLength = postData.Length;
-                    using (Stream s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
-                }
                 using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
                 {
                     ReadResponse(resp);
@@ -513,7 +446,6 @@ namespace UnityEngine
 
         void ReadResponse(HttpWebResponse resp)
         {
-            foreach (string k in resp.Headers.AllKeys) responseHeaders[k.ToUpperInvariant()] = resp.Headers[k];
             using (Stream s = resp.GetResponseStream())
             using (MemoryStream ms = new MemoryStream())
             {
@@ -538,25 +470,7 @@ namespace UnityEngine
             }
         }
         public AssetBundle assetBundle { get { return null; } }
-        public void Dispose() { }
     }
 
-    public sealed class WWWForm
-    {
-        readonly StringBuilder body = new StringBuilder();
-        public Dictionary<string, string> headers { get { Dictionary<string, string> h = new Dictionary<string, string>(); h["Content-Type"] = "application/x-www-form-urlencoded"; return h; } }
-        public void AddField(string name, string value)
-        {
-            if (body.Length > 0) body.Append('&');
-            body.Append(Uri.EscapeDataString(name)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
-        }
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
-        public byte[] data { get { return Encoding.UTF8.GetBytes(body.ToString()); } }
-    }
-
-    public class AssetBundle : Object
-    {
-        public Object Load(string name) { return null; }
-        public void Unload(bool all) { }
-    }
+    public class AssetBundle : Object { }
 }

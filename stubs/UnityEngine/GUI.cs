@@ -16,19 +16,10 @@ namespace UnityEngine
         public static Event current;
         public EventType type;
         public KeyCode keyCode;
-        public char character;
-        public int button;
-        public int clickCount = 1;
         internal Vector2 screenMouse;   // GUI screen pixels, y down
         internal string typed;          // text typed with Engine.Type
 
-        public Event() { }
         public Event(EventType type) { this.type = type; }
-        /// <summary>The mouse in the current GUI space (GUI.matrix and groups undone).</summary>
-        public Vector2 mousePosition { get { return GUI.ToLocal(screenMouse); } set { screenMouse = value; } }
-        public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag || type == EventType.MouseMove; } }
-        public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
-        public void Use() { type = EventType.Used; }
     }
 
     public static class Screen
@@ -36,11 +27,6 @@ namespace UnityEngine
         public static int width { get { return 1024; } }
         public static int height { get { return 640; } }
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static bool fullScreen;
-        public static bool showCursor = true;
-        public static bool lockCursor;
-        public static float dpi { get { return 96f; } }
-        public static void SetResolution(int w, int h, bool full) { }
     }
 
     public sealed class GUIStyleState
@@ -64,14 +50,9 @@ namespace UnityEngine
     {
         public string text = "";
         public Texture image;
-        public string tooltip = "";
         public GUIContent() { }
         public GUIContent(string text) { this.text = text ?? ""; }
         public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text ?? ""; this.image = image; }
-        public GUIContent(string text, string tooltip) { this.text = text ?? ""; this.tooltip = tooltip ?? ""; }
-        public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
-        public static GUIContent none { get { return new GUIContent(""); } }
     }
 
     public sealed class GUIStyle
@@ -79,18 +60,11 @@ namespace UnityEngine
         public string name = "";
         public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
         public GUIStyleState onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState(), onFocused = new GUIStyleState();
-        public RectOffset border = new RectOffset(), margin = new RectOffset(), padding = new RectOffset(), overflow = new RectOffset();
+        public RectOffset padding = new RectOffset();
         public Font font;
         public int fontSize;
         public FontStyle fontStyle;
         public TextAnchor alignment;
-        public bool wordWrap;
-        public bool richText = true;
-        public bool stretchWidth = true, stretchHeight;
-        public TextClipping clipping;
-        public ImagePosition imagePosition;
-        public Vector2 contentOffset;
-        public float fixedWidth, fixedHeight;
 
         public GUIStyle() { }
         public GUIStyle(GUIStyle other)
@@ -99,11 +73,8 @@ namespace UnityEngine
             name = other.name;
             normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy(); focused = other.focused.Copy();
             onNormal = other.onNormal.Copy(); onHover = other.onHover.Copy(); onActive = other.onActive.Copy(); onFocused = other.onFocused.Copy();
-            border = other.border.Copy(); margin = other.margin.Copy(); padding = other.padding.Copy(); overflow = other.overflow.Copy();
+            padding = other.padding.Copy();
             font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
-            wordWrap = other.wordWrap; richText = other.richText; stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
-            clipping = other.clipping; imagePosition = other.imagePosition; contentOffset = other.contentOffset;
-            fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
         }
         internal GUIStyle(string name, int padding) : this()
         {
@@ -112,7 +83,6 @@ namespace UnityEngine
         }
 
         public static GUIStyle none { get { return new GUIStyle(); } }
-        public static implicit operator GUIStyle(string styleName) { return GUI.skin.GetStyle(styleName); }
 
         int EffectiveFontSize { get { return fontSize > 0 ? fontSize : (font != null ? 16 : 13); } }
         public float lineHeight { get { return (float)Math.Round(EffectiveFontSize * 1.2f); } }
@@ -134,41 +104,18 @@ namespace UnityEngine
             if (content != null && content.image != null) { w += content.image.width; h = Math.Max(h, content.image.height); }
             return new Vector2((float)Math.Ceiling(w) + padding.horizontal, (float)Math.Ceiling(h) + padding.vertical);
         }
-        public float CalcHeight(GUIContent content, float width)
-        {
-            Vector2 s = CalcSize(content);
-            float inner = Math.Max(1, width - padding.horizontal), textW = s.x - padding.horizontal;
-            int lines = wordWrap ? Math.Max(1, (int)Math.Ceiling(textW / inner)) : 1;
-            return Math.Max(s.y, lines * lineHeight + padding.vertical);
-        }
         public override string ToString() { return name; }
     }
 
     public sealed class GUISkin : ScriptableObject
     {
-        public Font font;
         public GUIStyle box = new GUIStyle("box", 4), label = new GUIStyle("label", 2), textField = new GUIStyle("textfield", 3),
-                        textArea = new GUIStyle("textarea", 3), button = new GUIStyle("button", 6), toggle = new GUIStyle("toggle", 2),
-                        window = new GUIStyle("window", 8), horizontalScrollbar = new GUIStyle("horizontalscrollbar", 0),
-                        verticalScrollbar = new GUIStyle("verticalscrollbar", 0), scrollView = new GUIStyle("scrollview", 0),
-                        horizontalSlider = new GUIStyle("horizontalslider", 0), verticalSlider = new GUIStyle("verticalslider", 0);
-        public GUIStyle[] customStyles = new GUIStyle[0];
+                        textArea = new GUIStyle("textarea", 3), button = new GUIStyle("button", 6), window = new GUIStyle("window", 8);
 
-        public GUISkin() { label.wordWrap = true; button.alignment = TextAnchor.MiddleCenter; box.alignment = TextAnchor.UpperCenter; }
-
-        public GUIStyle FindStyle(string styleName)
-        {
-            if (styleName == null) return null;
-            foreach (GUIStyle s in new[] { box, label, textField, textArea, button, toggle, window, horizontalScrollbar, verticalScrollbar, scrollView, horizontalSlider, verticalSlider })
-                if (string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-            foreach (GUIStyle s in customStyles)
-                if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-            return null;
-        }
         public GUIStyle GetStyle(string styleName)
         {
-            GUIStyle s = FindStyle(styleName);
-            if (s != null) return s;
+            foreach (GUIStyle s in new[] { box, label, textField, textArea, button, window })
+                if (string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
             Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
             return GUIStyle.none;
         }
@@ -181,13 +128,8 @@ namespace UnityEngine
         static readonly GUISkin defaultSkin = new GUISkin { name = "GameSkin" };
         static GUISkin currentSkin;
         public static GUISkin skin { get { return currentSkin ?? defaultSkin; } set { currentSkin = value; } }
-        public static Color color = Color.white, contentColor = Color.white, backgroundColor = Color.white;
-        public static bool enabled = true;
-        public static bool changed;
-        public static int depth;
-        public static string tooltip = "";
-        static Matrix4x4 guiMatrix = Matrix4x4.identity;
-        public static Matrix4x4 matrix { get { return guiMatrix; } set { guiMatrix = value; } }
+        public static Color color = Color.white, contentColor = Color.white;
+        public static Matrix4x4 matrix = Matrix4x4.identity;
 
         struct Clip { public Vector2 offset; public Rect screen; }
         static readonly List<Clip> clips = new List<Clip>();
@@ -213,9 +155,8 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Engine.Behaviours())
             {
                 if (!b.started || !b.isActiveAndEnabled || Engine.FindMethod(b.GetType(), "OnGUI") == null) continue;
-                guiMatrix = Matrix4x4.identity;
-                color = contentColor = backgroundColor = Color.white;
-                enabled = true;
+                matrix = Matrix4x4.identity;
+                color = contentColor = Color.white;
                 currentSkin = null;
                 clips.Clear();
                 clips.Add(new Clip { offset = Vector2.zero, screen = new Rect(0, 0, Screen.width, Screen.height) });
@@ -231,7 +172,7 @@ namespace UnityEngine
         internal static void ResetAll()
         {
             hasFocus = false; focusOwner = null; pressAt = new Vector2(-1, -1);
-            drawing = new List<Draw>(); Event.current = null; currentSkin = null; guiMatrix = Matrix4x4.identity;
+            drawing = new List<Draw>(); Event.current = null; currentSkin = null; matrix = Matrix4x4.identity;
         }
 
         // ---- coordinates ----
@@ -241,16 +182,9 @@ namespace UnityEngine
         static Rect ToScreen(Rect r)
         {
             Vector2 off = Top.offset;
-            Vector3 a = guiMatrix.MultiplyPoint3x4(new Vector3(r.x + off.x, r.y + off.y, 0));
-            Vector3 b = guiMatrix.MultiplyPoint3x4(new Vector3(r.x + r.width + off.x, r.y + r.height + off.y, 0));
+            Vector3 a = matrix.MultiplyPoint3x4(new Vector3(r.x + off.x, r.y + off.y, 0));
+            Vector3 b = matrix.MultiplyPoint3x4(new Vector3(r.x + r.width + off.x, r.y + r.height + off.y, 0));
             return new Rect(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Abs(b.x - a.x), Math.Abs(b.y - a.y));
-        }
-
-        internal static Vector2 ToLocal(Vector2 screen)
-        {
-            Vector3 p = guiMatrix.inverse.MultiplyPoint3x4(new Vector3(screen.x, screen.y, 0));
-            Vector2 off = Top.offset;
-            return new Vector2(p.x - off.x, p.y - off.y);
         }
 
         static Rect Intersect(Rect a, Rect b)
@@ -280,13 +214,9 @@ namespace UnityEngine
             Clip top = Top;
             clips.Add(new Clip { offset = new Vector2(top.offset.x + position.x, top.offset.y + position.y), screen = Intersect(top.screen, s) });
         }
-        public static void BeginGroup(Rect position, GUIStyle style) { Record("Box", position, "", Bg(style), false); BeginGroup(position); }
-        public static void BeginGroup(Rect position, string text) { Record("Box", position, text, null, false); BeginGroup(position); }
-        public static void BeginGroup(Rect position, GUIContent content) { Record("Box", position, content.text, content.image, false); BeginGroup(position); }
         public static void EndGroup() { if (clips.Count > 1) clips.RemoveAt(clips.Count - 1); }
 
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return BeginScrollView(position, scrollPosition, viewRect, false, false); }
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
         {
             float maxX = Math.Max(0, viewRect.width - position.width), maxY = Math.Max(0, viewRect.height - position.height);
             scrollPosition.x = Mathf.Clamp(scrollPosition.x, 0, maxX);
@@ -301,7 +231,6 @@ namespace UnityEngine
             return scrollPosition;
         }
         public static void EndScrollView() { EndGroup(); }
-        public static void EndScrollView(bool handleScrollWheel) { EndGroup(); }
 
         // ---- plain draws ----
 
@@ -309,19 +238,12 @@ namespace UnityEngine
         public static void Label(Rect r, Texture image) { Label(r, new GUIContent(image), skin.label); }
         public static void Label(Rect r, GUIContent content) { Label(r, content, skin.label); }
         public static void Label(Rect r, string text, GUIStyle style) { Label(r, new GUIContent(text), style); }
-        public static void Label(Rect r, Texture image, GUIStyle style) { Label(r, new GUIContent(image), style); }
         public static void Label(Rect r, GUIContent content, GUIStyle style) { Record("Label", r, content.text, content.image ?? Bg(style), false); }
 
-        public static void Box(Rect r, string text) { Box(r, new GUIContent(text), skin.box); }
-        public static void Box(Rect r, Texture image) { Box(r, new GUIContent(image), skin.box); }
-        public static void Box(Rect r, GUIContent content) { Box(r, content, skin.box); }
-        public static void Box(Rect r, string text, GUIStyle style) { Box(r, new GUIContent(text), style); }
-        public static void Box(Rect r, GUIContent content, GUIStyle style) { Record("Box", r, content.text, content.image ?? Bg(style), false); }
+        public static void Box(Rect r, GUIContent content) { Record("Box", r, content.text, content.image ?? Bg(skin.box), false); }
 
-        public static void DrawTexture(Rect r, Texture image) { DrawTexture(r, image, ScaleMode.StretchToFill, true, 0); }
-        public static void DrawTexture(Rect r, Texture image, ScaleMode scaleMode) { DrawTexture(r, image, scaleMode, true, 0); }
-        public static void DrawTexture(Rect r, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(r, image, scaleMode, alphaBlend, 0); }
-        public static void DrawTexture(Rect r, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
+        public static void DrawTexture(Rect r, Texture image) { DrawTexture(r, image, ScaleMode.StretchToFill); }
+        public static void DrawTexture(Rect r, Texture image, ScaleMode scaleMode)
         {
             if (image == null) { if (Event.current != null && Event.current.type == EventType.Repaint) Debug.LogError("Texture is null"); return; }
             Record("DrawTexture", r, "", image, false);
@@ -330,18 +252,10 @@ namespace UnityEngine
         // ---- buttons ----
 
         public static bool Button(Rect r, string text) { return DoButton(r, new GUIContent(text), skin.button, false); }
-        public static bool Button(Rect r, Texture image) { return DoButton(r, new GUIContent(image), skin.button, false); }
-        public static bool Button(Rect r, GUIContent content) { return DoButton(r, content, skin.button, false); }
         public static bool Button(Rect r, string text, GUIStyle style) { return DoButton(r, new GUIContent(text), style, false); }
-        public static bool Button(Rect r, Texture image, GUIStyle style) { return DoButton(r, new GUIContent(image), style, false); }
-        public static bool Button(Rect r, GUIContent content, GUIStyle style) { return DoButton(r, content, style, false); }
 
         public static bool RepeatButton(Rect r, string text) { return DoButton(r, new GUIContent(text), skin.button, true); }
-        public static bool RepeatButton(Rect r, Texture image) { return DoButton(r, new GUIContent(image), skin.button, true); }
-        public static bool RepeatButton(Rect r, GUIContent content) { return DoButton(r, content, skin.button, true); }
         public static bool RepeatButton(Rect r, string text, GUIStyle style) { return DoButton(r, new GUIContent(text), style, true); }
-        public static bool RepeatButton(Rect r, Texture image, GUIStyle style) { return DoButton(r, new GUIContent(image), style, true); }
-        public static bool RepeatButton(Rect r, GUIContent content, GUIStyle style) { return DoButton(r, content, style, true); }
 
         // A Button fires in the MouseUp pass when both the press and the release lie in it; a
         // RepeatButton when pressed and, in the Repaint pass, while the mouse is held in it. The
@@ -350,7 +264,7 @@ namespace UnityEngine
         {
             Event e = Event.current;
             Record(repeat ? "RepeatButton" : "Button", r, content.text, content.image ?? Bg(style), false);
-            if (e == null || !enabled) return false;
+            if (e == null) return false;
             Rect s = ToScreen(r);
             switch (e.type)
             {
@@ -361,7 +275,6 @@ namespace UnityEngine
                     if (!consumed && Hit(s, e.screenMouse) && Hit(s, pressAt))
                     {
                         consumed = true;
-                        if (!repeat) changed = true;
                         return !repeat;
                     }
                     return false;
@@ -373,30 +286,19 @@ namespace UnityEngine
 
         // ---- text fields ----
 
-        public static string TextField(Rect r, string text) { return DoText("TextField", r, text, -1, skin.textField, false); }
-        public static string TextField(Rect r, string text, int maxLength) { return DoText("TextField", r, text, maxLength, skin.textField, false); }
-        public static string TextField(Rect r, string text, GUIStyle style) { return DoText("TextField", r, text, -1, style, false); }
-        public static string TextField(Rect r, string text, int maxLength, GUIStyle style) { return DoText("TextField", r, text, maxLength, style, false); }
-
-        public static string PasswordField(Rect r, string password, char maskChar) { return DoText("PasswordField", r, password, -1, skin.textField, true); }
-        public static string PasswordField(Rect r, string password, char maskChar, int maxLength) { return DoText("PasswordField", r, password, maxLength, skin.textField, true); }
-        public static string PasswordField(Rect r, string password, char maskChar, GUIStyle style) { return DoText("PasswordField", r, password, -1, style, true); }
-        public static string PasswordField(Rect r, string password, char maskChar, int maxLength, GUIStyle style) { return DoText("PasswordField", r, password, maxLength, style, true); }
-
-        public static string TextArea(Rect r, string text) { return DoText("TextArea", r, text, -1, skin.textArea, false); }
-        public static string TextArea(Rect r, string text, int maxLength) { return DoText("TextArea", r, text, maxLength, skin.textArea, false); }
-        public static string TextArea(Rect r, string text, GUIStyle style) { return DoText("TextArea", r, text, -1, style, false); }
-        public static string TextArea(Rect r, string text, int maxLength, GUIStyle style) { return DoText("TextArea", r, text, maxLength, style, false); }
+        public static string TextField(Rect r, string text, int maxLength) { return DoText("TextField", r, text, maxLength, false); }
+        public static string PasswordField(Rect r, string password, char maskChar, int maxLength) { return DoText("PasswordField", r, password, maxLength, true); }
+        public static string TextArea(Rect r, string text, int maxLength) { return DoText("TextArea", r, text, maxLength, false); }
 
         // A press in a field focuses it (a press elsewhere drops the focus); text typed with
         // Engine.Type goes into the focused field, cut to maxLength (0 or less: no limit), and
         // Backspace takes off the last character. A field is known by its script and screen rect.
-        static string DoText(string kind, Rect r, string text, int maxLength, GUIStyle style, bool password)
+        static string DoText(string kind, Rect r, string text, int maxLength, bool password)
         {
             if (text == null) { Debug.LogError("TextField: text is null"); text = ""; }
             Event e = Event.current;
             Rect s = ToScreen(r);
-            if (e != null && enabled)
+            if (e != null)
             {
                 bool focused = hasFocus && ReferenceEquals(focusOwner, owner) && focusRect == s;
                 if (e.type == EventType.MouseDown && !consumed && Hit(s, e.screenMouse))
@@ -409,13 +311,9 @@ namespace UnityEngine
                     {
                         text += kind == "TextArea" ? e.typed : e.typed.Replace("\n", "").Replace("\r", "");
                         if (maxLength > 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
-                        changed = true;
                     }
                     else if (e.keyCode == KeyCode.Backspace && text.Length > 0)
-                    {
                         text = text.Substring(0, text.Length - 1);
-                        changed = true;
-                    }
                 }
             }
             Record(kind, r, text, null, password);
@@ -424,21 +322,14 @@ namespace UnityEngine
 
         // ---- windows ----
 
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, new GUIContent(text), skin.window); }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image) { return Window(id, clientRect, func, new GUIContent(image), skin.window); }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return Window(id, clientRect, func, content, skin.window); }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, new GUIContent(text), style); }
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style)
+        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
         {
-            Record("Window", clientRect, content.text, content.image ?? Bg(style), false);
+            Record("Window", clientRect, text, Bg(skin.window), false);
             int level = clips.Count;
             BeginGroup(clientRect);
             try { func(id); }
             finally { while (clips.Count > level) EndGroup(); }
             return clientRect;
         }
-        public static void DragWindow() { }
-        public static void DragWindow(Rect position) { }
-        public static void FocusWindow(int id) { }
     }
 }

@@ -15,47 +15,21 @@ namespace UnityEngine
         internal static readonly List<Event> guiEvents = new List<Event>();
 
         public static Vector3 mousePosition { get { return mousePos; } }
-        public static string inputString { get; private set; }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-        public static bool multiTouchEnabled = true;
-        public static bool anyKey { get { return held.Count > 0 || mouseHeld; } }
-        public static bool anyKeyDown { get { return pressed.Count > 0 || mouseDown; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
 
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
-        public static bool GetKeyDown(KeyCode k) { return pressed.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return released.Contains(k); }
-        public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
+        public static bool GetKeyDown(string name) { return pressed.Contains(ParseKey(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-        public static float GetAxis(string axis) { return 0f; }
 
-        /// <summary>KeyCode from a KeyCode name ("Escape", "A") or Unity's key strings ("a", "up", "[+]").</summary>
-        public static KeyCode ParseKey(string name)
+        /// <summary>KeyCode from a KeyCode name in any case ("Escape", "a").</summary>
+        internal static KeyCode ParseKey(string name)
         {
             if (string.IsNullOrEmpty(name)) return KeyCode.None;
-            switch (name.ToLowerInvariant())
-            {
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "enter": return KeyCode.Return;
-                case "[+]": return KeyCode.KeypadPlus;
-                case "[-]": return KeyCode.KeypadMinus;
-                case "[/]": return KeyCode.KeypadDivide;
-                case "[*]": return KeyCode.KeypadMultiply;
-                case "page up": return KeyCode.PageUp;
-                case "page down": return KeyCode.PageDown;
-                case "left shift": return KeyCode.LeftShift;
-                case "right shift": return KeyCode.RightShift;
-            }
-            if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
             KeyCode k;
             if (Enum.TryParse(name.Replace(" ", ""), true, out k)) return k;
             throw new ArgumentException("Input Key named: " + name + " is unknown");
@@ -66,7 +40,6 @@ namespace UnityEngine
             pressed.Clear();
             released.Clear();
             mouseDown = mouseUp = false;
-            inputString = "";
             guiEvents.Clear();
         }
 
@@ -95,10 +68,8 @@ namespace UnityEngine
 
         internal static void TypeStep(string text)
         {
-            inputString = text ?? "";
             Event e = new Event(EventType.KeyDown);
             e.typed = text ?? "";
-            e.character = e.typed.Length > 0 ? e.typed[0] : '\0';
             e.screenMouse = new Vector2(mousePos.x, Screen.height - mousePos.y);
             guiEvents.Add(e);
         }
@@ -107,7 +78,6 @@ namespace UnityEngine
         {
             held.Clear(); pressed.Clear(); released.Clear();
             mouseHeld = mouseDown = mouseUp = false;
-            inputString = "";
             guiEvents.Clear();
         }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal int id = ++nextId;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -35,8 +34,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.QueueDestroy(obj, t); }
         public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -56,56 +53,31 @@ namespace UnityEngine
             List<Object> r = new List<Object>();
             foreach (GameObject go in Engine.objects.ToArray())
             {
-                if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) r.Add(go);
                 foreach (Component c in go.components) if (type.IsInstanceOfType(c)) r.Add(c);
             }
             return r.ToArray();
         }
 
-        public static Object Instantiate(Object original)
-        {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject go = original as GameObject;
-            if (go != null) return CloneGameObject(go, null, null);
-            Component comp = original as Component;
-            if (comp != null)
-            {
-                Dictionary<Object, Object> map;
-                CloneGameObject(comp.gameObject, null, null, out map);
-                return map[comp];
-            }
-            Object copy = (Object)original.MemberwiseClone();
-            copy.id = ++nextId;
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
-
+        // The game instantiates GameObjects (prefabs) only.
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            Component comp = original as Component;
-            GameObject go = original as GameObject ?? (comp != null ? comp.gameObject : null);
-            if (go == null) return Instantiate(original);
-            Dictionary<Object, Object> map;
-            GameObject clone = CloneGameObject(go, position, rotation, out map);
-            return comp != null ? map[comp] : clone;
+            return CloneGameObject((GameObject)original, position, rotation);
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
-        static GameObject CloneGameObject(GameObject src, Vector3? pos, Quaternion? rot)
+        public static T Instantiate<T>(T original) where T : Object
         {
-            Dictionary<Object, Object> map;
-            return CloneGameObject(src, pos, rot, out map);
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            return (T)(Object)CloneGameObject((GameObject)(Object)original, null, null);
         }
 
         // Copies the hierarchy under src with every component (a field-by-field copy, public
         // arrays copied too), then points references into the copied hierarchy at the copies, as
         // Unity does, and wakes the copies up.
-        static GameObject CloneGameObject(GameObject src, Vector3? pos, Quaternion? rot, out Dictionary<Object, Object> map)
+        static GameObject CloneGameObject(GameObject src, Vector3? pos, Quaternion? rot)
         {
-            map = new Dictionary<Object, Object>();
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<Component> copies = new List<Component>();
             GameObject root = CloneTree(src, null, map, copies);
             root.name = src.name + "(Clone)";
@@ -123,9 +95,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<Component> copies)
         {
             GameObject go = new GameObject(src.name, false);
-            go.activeSelfValue = src.activeSelfValue;
             go.tag = src.tag;
-            go.layer = src.layer;
             map[src] = go;
             foreach (Component c in src.components)
             {
@@ -185,13 +155,10 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelfValue = true;
         internal bool dontDestroyOnLoad;
         internal bool isPrefab;
         public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] components) : this(name, true)
         {
@@ -207,45 +174,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return activeSelfValue; } }
-        public bool activeInHierarchy
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parentValue)
-                    if (!t.gameObject.activeSelfValue) return false;
-                return true;
-            }
-        }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
-        public void SetActive(bool value)
-        {
-            if (activeSelfValue == value) return;
-            bool was = activeInHierarchy;
-            List<MonoBehaviour> before = was ? ActiveBehaviours() : null;
-            activeSelfValue = value;
-            if (was && !activeInHierarchy)
-                foreach (MonoBehaviour b in before) if (b.awoken) Engine.Call(b, "OnDisable");
-            if (!was && activeInHierarchy)
-                foreach (MonoBehaviour b in ActiveBehaviours())
-                {
-                    if (!b.awoken) Engine.Awaken(b);
-                    else if (b.enabled) Engine.Call(b, "OnEnable");
-                }
-        }
-        public void SetActiveRecursively(bool value) { SetActive(value); }
-
-        List<MonoBehaviour> ActiveBehaviours()
-        {
-            List<MonoBehaviour> r = new List<MonoBehaviour>();
-            foreach (Transform t in transform.AllInHierarchy())
-                if (t.gameObject.activeInHierarchy || t.gameObject == this)
-                    foreach (Component c in t.gameObject.components)
-                        if (c is MonoBehaviour && ((MonoBehaviour)c).enabled) r.Add((MonoBehaviour)c);
-            return r;
-        }
 
         public Component AddComponent(Type type)
         {
@@ -257,17 +185,6 @@ namespace UnityEngine
             return c;
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(string className) { return AddComponent(FindType(className)); }
-
-        internal static Type FindType(string name)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
-                if (t != null) return t;
-            }
-            return null;
-        }
 
         public Component GetComponent(Type type)
         {
@@ -275,74 +192,12 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            return null;
-        }
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> r = new List<Component>();
-            foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) r.Add(c);
-            return r.ToArray();
-        }
-        public Component GetComponentInChildren(Type type)
-        {
-            foreach (Transform t in transform.AllInHierarchy())
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                Component c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
 
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Engine.objects.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                if (name.IndexOf('/') >= 0 ? go.transform.Path().EndsWith(name.TrimStart('/')) && (!name.StartsWith("/") || go.transform.Path() == name.TrimStart('/')) : go.name == name)
-                    return go;
-            }
+                if (!go.destroyed && go.name == name) return go;
             return null;
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] r = FindGameObjectsWithTag(tag);
-            return r.Length > 0 ? r[0] : null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (GameObject go in Engine.objects.ToArray()) if (!go.destroyed && go.activeInHierarchy && go.tag == tag) r.Add(go);
-            return r.ToArray();
-        }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (Component c in components.ToArray())
-            {
-                MonoBehaviour b = c as MonoBehaviour;
-                if (b == null) continue;
-                foreach (MethodInfo m in b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (m.Name == methodName && m.GetParameters().Length == (value == null ? 0 : 1) || m.Name == methodName && m.GetParameters().Length == 1)
-                    {
-                        try { m.Invoke(b, m.GetParameters().Length == 0 ? null : new object[] { value }); }
-                        catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-                        break;
-                    }
-            }
         }
     }
 
@@ -356,46 +211,21 @@ namespace UnityEngine
             get { return gameObjectValue == null ? base.name : gameObjectValue.name; }
             set { if (gameObjectValue == null) base.name = value; else gameObjectValue.name = value; }
         }
-        public string tag { get { return gameObjectValue == null ? "Untagged" : gameObjectValue.tag; } set { if (gameObjectValue != null) gameObjectValue.tag = value; } }
 
         public Component GetComponent(Type type) { return gameObjectValue == null ? null : gameObjectValue.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return gameObjectValue == null ? null : gameObjectValue.GetComponent<T>(); }
-        public Component GetComponent(string type) { return gameObjectValue == null ? null : gameObjectValue.GetComponent(type); }
-        public Component[] GetComponents(Type type) { return gameObjectValue == null ? new Component[0] : gameObjectValue.GetComponents(type); }
-        public Component GetComponentInChildren(Type type) { return gameObjectValue == null ? null : gameObjectValue.GetComponentInChildren(type); }
-        public T GetComponentInChildren<T>() where T : Component { return gameObjectValue == null ? null : gameObjectValue.GetComponentInChildren<T>(); }
-        public void SendMessage(string methodName) { if (gameObjectValue != null) gameObjectValue.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { if (gameObjectValue != null) gameObjectValue.SendMessage(methodName, value); }
 
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
     }
 
     public class Behaviour : Component
     {
-        bool enabledValue = true;
-        public bool enabled
-        {
-            get { return enabledValue; }
-            set
-            {
-                if (enabledValue == value) return;
-                enabledValue = value;
-                MonoBehaviour b = this as MonoBehaviour;
-                if (b != null && b.awoken && gameObject != null && gameObject.activeInHierarchy)
-                    Engine.Call(b, value ? "OnEnable" : "OnDisable");
-            }
-        }
-        public bool isActiveAndEnabled { get { return enabledValue && !destroyed && gameObject != null && !gameObject.isPrefab && !gameObject.destroyed && gameObject.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return !destroyed && gameObject != null && !gameObject.isPrefab && !gameObject.destroyed; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -404,29 +234,9 @@ namespace UnityEngine
             if (!c.done) Engine.coroutines.Add(c);
             return c;
         }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true;
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-
-        public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Call(this, methodName);
-        }
-        public void CancelInvoke() { }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
@@ -449,14 +259,6 @@ namespace UnityEngine
             }
         }
         public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
-        public Transform Find(string n)
-        {
-            foreach (Transform c in children) if (c.name == n) return c;
-            return null;
-        }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         internal IEnumerable<Transform> AllInHierarchy()
         {
@@ -464,10 +266,8 @@ namespace UnityEngine
             foreach (Transform c in children.ToArray())
                 foreach (Transform t in c.AllInHierarchy()) yield return t;
         }
-        internal string Path() { return parentValue == null ? name : parentValue.Path() + "/" + name; }
 
         Vector3 ScaleAll() { return parentValue == null ? localScale : Vector3.Scale(parentValue.ScaleAll(), localScale); }
-        public Vector3 lossyScale { get { return ScaleAll(); } }
 
         public Vector3 position
         {
@@ -479,8 +279,6 @@ namespace UnityEngine
             get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
             set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
@@ -492,34 +290,20 @@ namespace UnityEngine
             Vector3 l = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-        public void Translate(Vector3 v) { Translate(v, Space.Self); }
-        public void Translate(Vector3 v, Space space) { position += space == Space.Self ? rotation * v : v; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-        public void Rotate(Vector3 euler, Space space)
-        {
-            Quaternion q = Quaternion.Euler(euler);
-            if (space == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
+        public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up);
         }
-        public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
     }
 
     public class Renderer : Component
     {
-        Material shared, inst;
-        Material[] sharedMats, instMats;
+        Material inst;
+        Material[] instMats;
         Renderer instOwner, instMatsOwner;   // copies made by Instantiate share until first use
-        public bool enabled = true;
         /// <summary>This renderer's own copy of its material, made on first use as in Unity.</summary>
         public Material material
         {
@@ -527,22 +311,19 @@ namespace UnityEngine
             {
                 if (inst == null || instOwner != this)
                 {
-                    Material src = inst ?? shared;
-                    inst = src == null ? new Material() : new Material(src) { name = src.name + " (Instance)" };
+                    inst = inst == null ? new Material() : new Material(inst) { name = inst.name + " (Instance)" };
                     instOwner = this;
                 }
                 return inst;
             }
-            set { inst = value; instOwner = this; }
         }
-        public Material sharedMaterial { get { return inst ?? shared; } set { shared = value; inst = null; } }
         public Material[] materials
         {
             get
             {
                 if (instMats == null || instMatsOwner != this)
                 {
-                    Material[] src = instMats ?? sharedMats ?? new Material[] { material };
+                    Material[] src = instMats ?? new Material[] { material };
                     instMats = new Material[src.Length];
                     for (int i = 0; i < src.Length; i++) instMats[i] = i == 0 && src.Length == 1 && src[0] == inst && instOwner == this ? inst : (src[i] == null ? null : new Material(src[i]));
                     instMatsOwner = this;
@@ -551,43 +332,33 @@ namespace UnityEngine
             }
             set { instMats = value; instMatsOwner = this; }
         }
-        public Material[] sharedMaterials { get { return instMats ?? sharedMats ?? new Material[] { sharedMaterial }; } set { sharedMats = value; instMats = null; } }
     }
     public class MeshRenderer : Renderer { }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
-    }
 
     public class Material : Object
     {
         public Texture mainTexture;
         public Color color = Color.white;
-        public Shader shader;
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { mainTexture = source.mainTexture; color = source.color; shader = source.shader; name = source.name; }
+        public Material(Material source) { mainTexture = source.mainTexture; color = source.color; name = source.name; }
     }
 
     public class Texture : Object
     {
         internal int w = 64, h = 64;
-        public virtual int width { get { return w; } set { w = value; } }
-        public virtual int height { get { return h; } set { h = value; } }
+        public int width { get { return w; } }
+        public int height { get { return h; } }
         public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode;
     }
 
     public class Texture2D : Texture
     {
         Color[] pixels;
-        public TextureFormat format = TextureFormat.ARGB32;
         /// <summary>The image file bytes LoadImage was given (kept, not decoded).</summary>
         public byte[] imageBytes;
 
         public Texture2D(int width, int height) { w = width; h = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; }
         internal Texture2D() { }
 
         public void SetPixel(int x, int y, Color c)
@@ -603,8 +374,6 @@ namespace UnityEngine
             return pixels[y * w + x];
         }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public bool Resize(int width, int height) { w = width; h = height; pixels = null; return true; }
 
         /// <summary>Keeps the bytes and takes the size from a PNG or JPEG header; anything else is
         /// refused (false), and the texture becomes the 8x8 "missing" image as in Unity.</summary>
@@ -656,49 +425,26 @@ namespace UnityEngine
     {
         internal byte[] data = new byte[0];
         public byte[] bytes { get { return data; } }
-        public string text { get { return new UTF8Encoding(false).GetString(data); } }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-    }
+    public class ScriptableObject : Object { }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     /// <summary>Plays nothing: keeps its settings and the names of what it was told to play.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public readonly List<string> Played = new List<string>();
-        bool playing;
-        float playStart;
 
-        public bool isPlaying
-        {
-            get { return playing && (loop || (clip != null && Time.time - playStart < clip.length)); }
-        }
-        public void Play() { playing = true; playStart = Time.time; Played.Add(clip == null ? null : clip.name); }
-        public void Play(ulong delay) { Play(); }
-        public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { Played.Add(c == null ? null : c.name); }
+        public void Play() { Played.Add(clip == null ? null : clip.name); }
+        public void Stop() { }
+        public void PlayOneShot(AudioClip c) { Played.Add(c == null ? null : c.name); }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
+    public class AudioListener : Behaviour { }
 
     /// <summary>Keeps the forces it is given (no physics simulation).</summary>
     public class Rigidbody : Component
@@ -706,44 +452,29 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
-        public bool useGravity = true;
-        public bool isKinematic;
         public readonly List<Vector3> Forces = new List<Vector3>();
         public readonly List<Vector3> Torques = new List<Vector3>();
 
-        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-        public void AddForce(Vector3 f, ForceMode mode) { Forces.Add(f); if (mode == ForceMode.Impulse) velocity += f / mass; else if (mode == ForceMode.VelocityChange) velocity += f; }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-        public void AddRelativeForce(Vector3 f) { AddRelativeForce(f, ForceMode.Force); }
-        public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform != null ? transform.rotation * f : f, mode); }
-        public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
+        public void AddRelativeForce(Vector3 f, ForceMode mode)
+        {
+            Vector3 w = transform != null ? transform.rotation * f : f;
+            Forces.Add(w);
+            if (mode == ForceMode.Impulse) velocity += w / mass;
+        }
         public void AddTorque(Vector3 t, ForceMode mode) { Torques.Add(t); if (mode == ForceMode.Impulse) angularVelocity += t / mass; }
     }
 
-    public class Collider : Component { public bool enabled = true; public bool isTrigger; }
-    public class BoxCollider : Collider { }
+    public class Collider : Component { public bool isTrigger; }
     public class SphereCollider : Collider { }
 
-    public class GUIText : Behaviour
-    {
-        public string text = "";
-        public Font font;
-        public int fontSize;
-    }
+    public class GUIText : Behaviour { }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public bool orthographic;
-        public float orthographicSize = 5f;
-        public float depth;
-        public Color backgroundColor = Color.black;
-        public int cullingMask = -1;
 
-        /// <summary>The enabled camera tagged MainCamera (or named "Main Camera"); else the first camera.</summary>
+        /// <summary>The camera tagged MainCamera; else the first camera.</summary>
         public static Camera main
         {
             get
@@ -751,10 +482,9 @@ namespace UnityEngine
                 Camera first = null;
                 foreach (GameObject go in Engine.objects.ToArray())
                 {
-                    if (!go.activeInHierarchy) continue;
                     Camera c = go.GetComponent<Camera>();
-                    if (c == null || !c.enabled) continue;
-                    if (go.tag == "MainCamera" || go.name == "Main Camera") return c;
+                    if (c == null) continue;
+                    if (go.tag == "MainCamera") return c;
                     if (first == null) first = c;
                 }
                 return first;
@@ -768,24 +498,9 @@ namespace UnityEngine
             Transform t = transform;
             Quaternion r = t == null ? Quaternion.identity : t.rotation;
             Vector3 pos = t == null ? Vector3.zero : t.position;
-            if (orthographic)
-            {
-                Vector3 o = pos + r * new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, nearClipPlane);
-                return new Ray(o, r * Vector3.forward);
-            }
             float th = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
             Vector3 dir = r * new Vector3(nx * th * aspect, ny * th, 1);
             return new Ray(pos + dir * nearClipPlane, dir);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 wp)
-        {
-            Transform t = transform;
-            Vector3 l = Quaternion.Inverse(t.rotation) * (wp - t.position);
-            if (orthographic)
-                return new Vector3((l.x / (orthographicSize * aspect) + 1) / 2 * Screen.width, (l.y / orthographicSize + 1) / 2 * Screen.height, l.z);
-            float th = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-            if (Math.Abs(l.z) < 1e-6f) return new Vector3(0, 0, l.z);
-            return new Vector3((l.x / (l.z * th * aspect) + 1) / 2 * Screen.width, (l.y / (l.z * th) + 1) / 2 * Screen.height, l.z);
         }
         public void Render() { }
     }
@@ -798,18 +513,15 @@ namespace UnityEngine
         /// after its path (the same object for the same path and type). Without a type the kind is
         /// taken from the folder: sound* an AudioClip, *skin a GUISkin, else a Texture2D.</summary>
         public static Object Load(string path) { return Load(path, GuessType(path)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type type)
         {
             if (path == null) return null;
-            if (type == null || type == typeof(Object) || type == typeof(Texture)) type = type == typeof(Texture) ? typeof(Texture2D) : GuessType(path);
             string key = type.FullName + ":" + path;
             Object o;
             lock (cache)
             {
                 if (cache.TryGetValue(key, out o) && o) return o;
-                if (type == typeof(GameObject)) { GameObject go = new GameObject(path, false); go.isPrefab = true; o = go; }
-                else o = (Object)Activator.CreateInstance(type, true);
+                o = (Object)Activator.CreateInstance(type, true);
                 o.name = path;
                 cache[key] = o;
             }
@@ -822,7 +534,6 @@ namespace UnityEngine
             if (p.EndsWith("skin")) return typeof(GUISkin);
             return typeof(Texture2D);
         }
-        public static void UnloadUnusedAssets() { }
     }
 
     public static class SystemInfo
@@ -846,15 +557,11 @@ namespace UnityEngine
                 return id;
             }
         }
-        public static string deviceModel { get { return "PC"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
     public struct NetworkPlayer
     {
         public string ipAddress { get { return "127.0.0.1"; } }
-        public int port { get { return 0; } }
-        public override string ToString() { return "0"; }
     }
 
     public static class Network
@@ -866,13 +573,5 @@ namespace UnityEngine
     {
         public static Color color = Color.white;
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
-
-    public sealed class SerializeField : Attribute { }
-    public sealed class HideInInspector : Attribute { }
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    public sealed class ExecuteInEditMode : Attribute { }
 }
