@@ -8,7 +8,6 @@ public class BuyTests
 {
 	const int Start = 100000;
 
-	static int Count(string part) { lock (Play.Server.Lines) return Play.Server.Lines.Count(l => l.Contains(part)); }
 	static int Balance(string account) => Play.Server.Accounts[account].balance;
 
 	// Logs in and waits in the lobby until map2gui has read the ad page and its banner.
@@ -16,7 +15,7 @@ public class BuyTests
 	{
 		Play.StartServer(balance: Start);
 		Assert.True(Play.Login(account), Play.Screen());
-		Assert.True(Play.Until(() => test.billininfo[7] != null && Count("adv1.png -> ") > 0), Play.Screen());
+		Assert.True(Play.Until(() => test.billininfo[7] != null && Play.Count("adv1.png -> ") > 0), Play.Screen());
 	}
 
 	// The lobby's buy button (v[0] button 6), then the buy menu's item n (1..4).
@@ -33,7 +32,7 @@ public class BuyTests
 	{
 		Lobby("buyer01");
 		// The ad page named the banner, which the lobby shows on its button 5.
-		Assert.Equal(1, Count("getadv1.php"));
+		Assert.Equal(1, Play.Count("getadv1.php"));
 		Assert.NotNull(map2gui.v[0].btnpic[15].imageBytes);
 		Play.Click(59, 580);
 		Assert.True(Play.Until(() => Play.Shows("Buy"), 3), Play.Screen());
@@ -55,7 +54,7 @@ public class BuyTests
 		Buy(1);
 		Assert.True(Play.Until(() => Play.Shows("purchase fail"), 3), Play.Screen());
 		Play.Frames(10);
-		Assert.Equal(0, Count("op4214"));
+		Assert.Equal(0, Play.Count("op4214"));
 		Assert.Equal(Start, Balance("buyer02"));
 		Assert.Equal(Start, gamedata.LogInAccountMoney);
 		// The failure leaves no purchase pending: after closing the message another can start.
@@ -73,7 +72,7 @@ public class BuyTests
 		try
 		{
 			Buy(2);
-			Assert.True(Play.Until(() => Count("op4214 buy item 2") == 1, 5), string.Join("\n", Play.Server.Lines));
+			Assert.True(Play.Until(() => Play.Count("op4214 buy item 2") == 1, 5), string.Join("\n", Play.Server.Lines));
 		}
 		finally { GoogleIAB.testPurchaseSucceeds = false; }
 		Assert.True(Play.Until(() => Play.Shows("Bought 30000 points"), 3), Play.Screen());
@@ -83,7 +82,7 @@ public class BuyTests
 		Assert.Contains(Engine.Draws, d => d.Kind == "Label" && d.Text == "" + (Start + 30000));
 		Assert.False(Play.Shows("purchase fail"));
 		Play.Frames(20);
-		Assert.Equal(1, Count("op4214"));
+		Assert.Equal(1, Play.Count("op4214"));
 	}
 
 	[Fact]
@@ -106,7 +105,6 @@ public class BuyTests
 		Play.Frames(5);
 	}
 
-	static string Money() => Engine.Draws.First(d => d.Kind == "Label" && d.Rect.x == 120 && d.Rect.y == 472).Text;
 
 	// MoneyTool's redeem form (map3 button 9): the code in its field, then its OK button.
 	static void Redeem(string code)
@@ -129,7 +127,7 @@ public class BuyTests
 		Assert.Equal(Start - 1000, Balance("buyer05"));
 		Assert.Equal(Start - 1000, gamedata.LogInAccountMoney);
 		Play.Frames(3);
-		Assert.Equal("" + (Start - 1000), Money());
+		Assert.Equal("" + (Start - 1000), Play.Map3Money);
 		Play.CloseMessage();
 
 		Redeem(code);
@@ -137,7 +135,7 @@ public class BuyTests
 		Assert.Equal(Start, Balance("buyer05"));
 		Assert.Equal(Start, gamedata.LogInAccountMoney);
 		Play.Frames(3);
-		Assert.Equal("" + Start, Money());
+		Assert.Equal("" + Start, Play.Map3Money);
 	}
 
 	[Fact]
@@ -147,7 +145,7 @@ public class BuyTests
 		// Five characters or fewer: refused at once, no page asked.
 		Redeem("abcde");
 		Assert.True(Play.Until(() => Play.Shows("兑換碼錯誤"), 2), Play.Screen());
-		Assert.Equal(0, Count("doredemptioncode.php"));
+		Assert.Equal(0, Play.Count("doredemptioncode.php"));
 		Assert.Equal(0, MoneyTool.setmoneygold);
 		Play.CloseMessage();
 
@@ -161,7 +159,7 @@ public class BuyTests
 		Assert.True(Play.Until(() => Play.Shows("兌換金額:1000"), 5), Play.Screen());
 		Play.CloseMessage();
 		Redeem(code);
-		Assert.True(Play.Until(() => Count("doredemptioncode.php") == 2 && MoneyTool.setmoneygold == 0, 5), Play.Screen());
+		Assert.True(Play.Until(() => Play.Count("doredemptioncode.php") == 2 && MoneyTool.setmoneygold == 0, 5), Play.Screen());
 		Play.Frames(5);
 		Assert.False(Play.Shows("兌換金額"), Play.Screen());
 		Assert.Equal(Start, Balance("buyer06"));

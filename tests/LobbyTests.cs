@@ -22,7 +22,6 @@ public class LobbyTests
 		Draw d = Engine.Draws.FirstOrDefault(x => x.Kind == "Button" && x.Rect.Contains(Table(n)) && ((x.Texture ?? "").EndsWith("map2pic/lobby1") || (x.Texture ?? "").EndsWith("map2pic/lobby2")));
 		return d == null ? null : d.Texture.Substring(d.Texture.Length - 6);
 	}
-	static int Self => (int)gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS;
 	static FruitMain Fruit => UnityEngine.Object.FindObjectOfType<FruitMain>();
 	static int Spins => Play.Server.Lines.Count(l => l.Contains(" op4210 bet "));
 
@@ -71,7 +70,6 @@ public class LobbyTests
 		Play.Frames(2);
 	}
 
-	static string MoneyLabel => Engine.Draws.First(d => d.Kind == "Label" && d.Rect.x == 120 && d.Rect.y == 472).Text;
 	static string StakeLabel => Engine.Draws.First(d => d.Kind == "Label" && d.Rect.x == 105 && d.Rect.y == 581).Text;
 
 	// 5 5 5 on the top row only: one line of symbol 5. 3 3 3 on the bottom row too: two lines.
@@ -102,7 +100,7 @@ public class LobbyTests
 		LogIn("spin01");
 		OpenSoldier();
 		SitAt(5);
-		Assert.Equal(Self, Play.Server.TableCharId[4]);
+		Assert.Equal(Play.Self, Play.Server.TableCharId[4]);
 		Assert.Equal(5, gamedata.tableid);
 
 		// Winning: one line of 5s pays FruitMain's ansmul[3 + 5 - 1] on a stake of 8 (unit 1).
@@ -111,7 +109,7 @@ public class LobbyTests
 		Assert.Equal(OneLine, Fruit.showfruit.showfruitobj.Select(o => o.anspos).ToArray());
 		Assert.Equal(ansmul[7], FruitMain.lastwinmoney);
 		Assert.Equal(100000 - 8 + ansmul[7], Play.Server.Accounts["spin01"].balance);
-		Assert.Equal("" + (100000 - 8 + ansmul[7]), MoneyLabel);
+		Assert.Equal("" + (100000 - 8 + ansmul[7]), Play.Map3Money);
 		Assert.Equal(new[] { "f5", "f5", "f5", "f0", "f1", "f2", "f3", "f4", "f6" },
 			Engine.Draws.Where(d => (d.Texture ?? "").StartsWith("fruiticon/")).Select(d => d.Texture.Substring(10)).ToArray());
 
@@ -119,7 +117,7 @@ public class LobbyTests
 		Spin(Losing);
 		Assert.Equal(0, FruitMain.lastwinmoney);
 		Assert.Equal(100000 - 16 + ansmul[7], Play.Server.Accounts["spin01"].balance);
-		Assert.Equal("" + (100000 - 16 + ansmul[7]), MoneyLabel);
+		Assert.Equal("" + (100000 - 16 + ansmul[7]), Play.Map3Money);
 	}
 
 	[Fact]
@@ -156,7 +154,7 @@ public class LobbyTests
 		Spin(OneLine);
 		Assert.Contains(Play.Server.Lines, l => l.Contains("mul01 op4210 bet 16 "));
 		Assert.Equal(2 * Fruit.ansmul[7], FruitMain.lastwinmoney);
-		Assert.Equal("" + (100000 - 16 + 2 * Fruit.ansmul[7]), MoneyLabel);
+		Assert.Equal("" + (100000 - 16 + 2 * Fruit.ansmul[7]), Play.Map3Money);
 		Assert.Equal(100000 - 16 + 2 * Fruit.ansmul[7], Play.Server.Accounts["mul01"].balance);
 
 		// Auto on: spins follow without Start; auto off: they stop.
@@ -227,7 +225,7 @@ public class LobbyTests
 		LogIn("exit01");
 		OpenSoldier();
 		SitAt(4);
-		Assert.Equal(Self, Play.Server.TableCharId[3]);
+		Assert.Equal(Play.Self, Play.Server.TableCharId[3]);
 		Click(Exit);
 		Assert.True(Play.Until(() => Engine.LoadedLevelName == "map2" && TablePic(4) != null, 8), Engine.LoadedLevelName);
 		Assert.Equal(0, Play.Server.TableCharId[3]);
@@ -259,7 +257,7 @@ public class LobbyTests
 			Assert.InRange(lobby, 0, 1);
 			Click(QuickPick);
 			Assert.True(Play.Until(() => Engine.LoadedLevelName == "map3", 8), Play.Screen());
-			int table = Array.IndexOf(Play.Server.TableCharId, Self) + 1;
+			int table = Array.IndexOf(Play.Server.TableCharId, Play.Self) + 1;
 			Assert.Equal(table, gamedata.tableid);
 			Assert.Equal(lobby, (table - 1) / 100);
 			Assert.NotEqual(1, table % 100);

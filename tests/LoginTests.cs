@@ -11,31 +11,6 @@ public class LoginTests
 {
 	const string LoginFailed = "登入失敗,請確認帳密是否正確或稍後再登入";
 
-	// Types the text into the form field at x, y unless it already holds it.
-	static void Set(float x, float y, string text)
-	{
-		Draw field = Engine.Draws.FirstOrDefault(d => d.Kind.EndsWith("Field") && d.Rect.Contains(new Vector2(x, y)));
-		if (field == null || field.Text != text) Play.Field(x, y, text);
-	}
-
-	// The register form of map1 (opened with its create button): fills it and presses OK.
-	static void FillRegister(string account, string password, string nickname, string email)
-	{
-		Set(540, 273, account);
-		Set(540, 319, password);
-		Set(540, 366, nickname);
-		Set(540, 413, email);
-		Play.Click(445, 470);
-	}
-
-	// The log-in form of map1: account, password, then its log-in button.
-	static void FillLogin(string account, string password)
-	{
-		Set(588, 283, account);
-		Set(588, 329, password);
-		Play.Click(454, 389);
-	}
-
 	// Makes the connection 12 s old (CheckOffline counts only from a begintime above 0, and the
 	// clock starts with the run).
 	static void Age(UnitySocket socket)
@@ -43,8 +18,6 @@ public class LoginTests
 		Play.Until(() => gametime.nowgametime > 13, 14);
 		socket.begintime = gametime.nowgametime - 12;
 	}
-
-	static int Count(string part) { lock (Play.Server.Lines) return Play.Server.Lines.Count(l => l.Contains(part)); }
 
 	[Fact]
 	public void RegisterThenLogInReachesTheLobby()
@@ -57,19 +30,16 @@ public class LoginTests
 		// The lobby's head shows the nickname and the balance the server gave.
 		Assert.Contains(Engine.Draws, d => d.Kind == "Label" && d.Text == "Pilot");
 		Assert.Contains(Engine.Draws, d => d.Kind == "Label" && d.Text == "54321");
-		Assert.Equal(1, Count("login pilot01 -> ok"));
+		Assert.Equal(1, Play.Count("login pilot01 -> ok"));
 		// The greeting went out once the handshake was done, and the client answered it.
-		Assert.Equal(1, Count("op49 talk answer"));
+		Assert.Equal(1, Play.Count("op49 talk answer"));
 	}
 
 	[Fact]
 	public void RegisterFormRefusesBadFields()
 	{
 		Play.StartServer();
-		Play.Load("map1");
-		Assert.True(Play.Until(() => UnityEngine.Object.FindObjectOfType<map1gui>().statusrenewstr.Contains("serveron")));
-		Play.ButtonsReady();
-		Play.Click(586, 389);
+		Play.OpenRegister();
 		var refusals = new[] {
 			new[] { "", "secret1", "Pilot", "pilot@mail.test", "Please fill account" },
 			new[] { "pilot01", "12345", "Pilot", "pilot@mail.test", "Please enter at least a 6-digit password" },
@@ -82,14 +52,14 @@ public class LoginTests
 		};
 		foreach (string[] r in refusals)
 		{
-			FillRegister(r[0], r[1], r[2], r[3]);
+			Play.FillRegister(r[0], r[1], r[2], r[3]);
 			Assert.True(Play.Until(() => Play.Shows(r[4]), 3), string.Join(",", r) + "\n" + Play.Screen());
 			Play.CloseMessage();
 		}
-		Assert.Equal(0, Count("addaccount"));
+		Assert.Equal(0, Play.Count("addaccount"));
 		Assert.Empty(Play.Server.Accounts);
 		// Six characters are enough for a password.
-		FillRegister("pilot01", "secre1", "Pilot", "pilot@mail.test");
+		Play.FillRegister("pilot01", "secre1", "Pilot", "pilot@mail.test");
 		Assert.True(Play.Until(() => Play.Shows("create ok!"), 5), Play.Screen());
 		Assert.Equal("secre1", Play.Server.Accounts["pilot01"].password);
 		Assert.Equal("pilot@mail.test", Play.Server.Accounts["pilot01"].email);
@@ -102,29 +72,29 @@ public class LoginTests
 		Play.Register("pilot01", "secret1", "Pilot", "pilot@mail.test");
 		Assert.True(Play.Until(() => Play.Shows("create ok!")), Play.Screen());
 		Play.CloseMessage();
-		FillRegister("pilot01", "secret2", "Other", "other@mail.test");
+		Play.FillRegister("pilot01", "secret2", "Other", "other@mail.test");
 		Assert.True(Play.Until(() => Play.Shows("Account number duplication")), Play.Screen());
 		Play.CloseMessage();
-		FillRegister("pilot02", "secret2", "Pilot", "other@mail.test");
+		Play.FillRegister("pilot02", "secret2", "Pilot", "other@mail.test");
 		Assert.True(Play.Until(() => Play.Shows("Nickname duplication")), Play.Screen());
 		Play.CloseMessage();
 		Assert.Single(Play.Server.Accounts);
 		Assert.Equal("secret1", Play.Server.Accounts["pilot01"].password);
 
 		Play.Click(575, 470);   // back to the log-in form
-		FillLogin("pilot01", "secret9");
+		Play.FillLogin("pilot01", "secret9");
 		Assert.True(Play.Until(() => Play.Shows(LoginFailed)), Play.Screen());
 		Assert.Equal(0, gamedata.LogInAccountID);
 		Play.CloseMessage();
-		FillLogin("nobody", "secret1");
+		Play.FillLogin("nobody", "secret1");
 		Assert.True(Play.Until(() => Play.Shows(LoginFailed)), Play.Screen());
 		Play.CloseMessage();
 		Assert.Equal("map1", Engine.LoadedLevelName);
 		// The right password then logs in over the same connection.
-		FillLogin("pilot01", "secret1");
+		Play.FillLogin("pilot01", "secret1");
 		Assert.True(Play.Until(() => Engine.LoadedLevelName == "map2"), Play.Screen());
 		Assert.Equal(777, gamedata.LogInAccountMoney);
-		Assert.Equal(1, Count("handshake ok"));
+		Assert.Equal(1, Play.Count("handshake ok"));
 	}
 
 	[Fact]
@@ -136,7 +106,7 @@ public class LoginTests
 		map1gui map1 = UnityEngine.Object.FindObjectOfType<map1gui>();
 		Assert.True(Play.Until(() => map1.statuswww != null && map1.statuswww.isDone, 5));
 		Play.ButtonsReady();
-		FillLogin("pilot01", "secret1");
+		Play.FillLogin("pilot01", "secret1");
 		Assert.True(Play.Until(() => Play.Shows("Server maintenance"), 3), Play.Screen());
 		Assert.Equal(0, test.canconnect);
 		Play.CloseMessage();
@@ -156,7 +126,7 @@ public class LoginTests
 		var accepted = silent.AcceptTcpClientAsync();
 		try
 		{
-			FillLogin("pilot01", "secret1");
+			Play.FillLogin("pilot01", "secret1");
 			Assert.True(Play.Until(() => accepted.IsCompleted && test.clientsocket.runstep >= 20, 5), "runstep " + test.clientsocket.runstep);
 			Play.Frames(10);
 			Assert.Equal(0, test.initstep);
@@ -196,14 +166,14 @@ public class LoginTests
 		Assert.Equal(0, test.CheckOffline());
 
 		// A keep-alive (op 2) goes out 5 s after the last one, not sooner.
-		int sent = Count("keep-alive");
+		int sent = Play.Count("keep-alive");
 		socket.sendkeepconnecttime = gametime.nowgametime - 3.5f;
 		Play.Frames(20);
-		Assert.Equal(sent, Count("keep-alive"));
+		Assert.Equal(sent, Play.Count("keep-alive"));
 		socket.sendkeepconnecttime = gametime.nowgametime - 5;
-		Assert.True(Play.Until(() => Count("keep-alive") == sent + 1, 2));
+		Assert.True(Play.Until(() => Play.Count("keep-alive") == sent + 1, 2));
 		Play.Frames(20);
-		Assert.Equal(sent + 1, Count("keep-alive"));
+		Assert.Equal(sent + 1, Play.Count("keep-alive"));
 
 		// 30 s without a byte from the server is reported once (4), then the wait starts over.
 		Age(socket);

@@ -88,18 +88,37 @@ public static class Play
 		Type(text);
 	}
 
-	// map1's register form: account, password, nickname, e-mail, then its OK button.
-	public static void Register(string account, string password, string nickname, string email)
+	// map1's register form, opened with its create button: fills it and presses OK.
+	public static void FillRegister(string account, string password, string nickname, string email)
 	{
-		Load("map1");
-		Until(() => UnityEngine.Object.FindObjectOfType<map1gui>().statusrenewstr.Contains("serveron"));
-		ButtonsReady();
-		Click(586, 389);
 		Field(540, 273, account);
 		Field(540, 319, password);
 		Field(540, 366, nickname);
 		Field(540, 413, email);
 		Click(445, 470);
+	}
+
+	// map1's log-in form: account, password, then its log-in button.
+	public static void FillLogin(string account, string password)
+	{
+		Field(588, 283, account);
+		Field(588, 329, password);
+		Click(454, 389);
+	}
+
+	// Loads map1, waits for its status page and opens the register form.
+	public static void OpenRegister()
+	{
+		Load("map1");
+		Until(() => UnityEngine.Object.FindObjectOfType<map1gui>().statusrenewstr.Contains("serveron"));
+		ButtonsReady();
+		Click(586, 389);
+	}
+
+	public static void Register(string account, string password, string nickname, string email)
+	{
+		OpenRegister();
+		FillRegister(account, password, nickname, email);
 	}
 
 	public static void CloseMessage() => Click(521, 431);
@@ -114,9 +133,7 @@ public static class Play
 		if (!Until(() => Shows("create ok!"))) return false;
 		CloseMessage();
 		Click(575, 470);   // back to the log-in form
-		Field(588, 283, account);
-		Field(588, 329, password);
-		Click(454, 389);
+		FillLogin(account, password);
 		return Until(() => Engine.LoadedLevelName == "map2", 15);
 	}
 
@@ -128,6 +145,12 @@ public static class Play
 		Click(110 + (table - 1) / 2 * 200, 200 + (table - 1) % 2 * 230);
 		return Until(() => Engine.LoadedLevelName == "map" + (gamedata.SelfChannelID <= 1 ? 3 : gamedata.SelfChannelID + 2), 10);
 	}
+
+	// How many lines the server printed that hold the text.
+	public static int Count(string part) { lock (Server.Lines) return Server.Lines.Count(l => l.Contains(part)); }
+	public static int Self => (int)gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS;
+	// map3's money label.
+	public static string Map3Money => Engine.Draws.First(d => d.Kind == "Label" && d.Rect.x == 120 && d.Rect.y == 472).Text;
 
 	public static Draw Find(string kind, string textOrTexture) =>
 		Engine.Draws.FirstOrDefault(d => d.Kind == kind && ((d.Text ?? "").Contains(textOrTexture) || (d.Texture ?? "").EndsWith(textOrTexture)));

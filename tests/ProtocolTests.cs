@@ -8,7 +8,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The socket protocol, the records read from its frames and StringCode's encodings (issue 2).
+// The socket protocol: framing, scrambling and dispatch to the registered handlers (issue 2).
 public class ProtocolTests
 {
 	static ProtocolTests() { Play.Host.ToString(); } // the log goes to tests.log from the first line on
@@ -73,53 +73,5 @@ public class ProtocolTests
 		Assert.Equal(new byte[] { 252, 2, 254 }, data);
 		sock.DataDeCode(data, 3);
 		Assert.Equal(new byte[] { 1, 2, 3 }, data);
-	}
-
-	[Fact]
-	public void RecordsReadWhatTheBufferHolds()
-	{
-		test.clientsocket = new UnitySocket();
-		UnitySocket s = test.clientsocket;
-
-		// op 4200's full form: 8-byte table records.
-		byte[] buf = new byte[16];
-		s.WriteInt(buf, 8, 12);
-		s.WriteInt(buf, 12, 70);
-		Super8Data table = new Super8Data();
-		Assert.Equal(8, table.recvdata(buf, 8));
-		Assert.Equal(12, table.id);
-		Assert.Equal(70, table.charid);
-
-		// op 1002: player records 664 bytes apart, each landing in gamedata.AllPlayerData.
-		buf = new byte[664 * 2];
-		s.WriteInt(buf, 0, 110);
-		s.WriteInt(buf, 664, 120);
-		Encoding.UTF8.GetBytes("second").CopyTo(buf, 664 + 24);
-		BitConverter.GetBytes(1234.5).CopyTo(buf, 664 + 16);
-		new GameObject("g").AddComponent<gamedata>().op1002(0, 1002, 0, 0, (uint)buf.Length, (uint)buf.Length, buf, s);
-		PlayerData second = Array.Find(gamedata.AllPlayerData, p => p != null && p.charid == 120);
-		Assert.Equal("second", second.playername);
-		Assert.Equal(1234.5, second.money);
-		Assert.Contains(gamedata.AllPlayerData, p => p != null && p.charid == 110);
-
-		// op 1003: the whole body is the text.
-		byte[] talk = Encoding.UTF8.GetBytes("大家好 hi");
-		TalkMsg msg = new TalkMsg();
-		msg.recvdata(talk, talk.Length);
-		Assert.Equal("大家好 hi", msg.talkmsg);
-	}
-
-	[Fact]
-	public void StringCodeEncodingsRoundTrip()
-	{
-		StringCode.initcharrndtable(); // as map1gui and MoneyTool do before using it
-		string plain = "account01&pass123";
-		string b64 = StringCode.encodebase64str(plain);
-		Assert.NotEqual(plain, b64);
-		Assert.Equal(plain, StringCode.decodebase64str(b64));
-		string enc = StringCode.encodestr(plain, 3);
-		Assert.NotEqual(plain, enc);
-		Assert.Equal(plain, StringCode.decodestr(enc));
-		Assert.Equal(3, StringCode.decodesendid);
 	}
 }

@@ -43,7 +43,6 @@ public class SocialTests
 		public static bool Has(List<string> list, string item) { lock (list) return list.Contains(item); }
 	}
 
-	static int Self => (int)gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS;
 
 	// The lobby's online-players button, then row 0 (own: full-channel chat) or row 1's talk and
 	// gift buttons; the chat window's field, send and close; the gift dialog's field, OK and close.
@@ -92,7 +91,7 @@ public class SocialTests
 			Assert.True(Play.Shows("Chat-Full channel chat"), Play.Screen());
 			Say("hello all");
 			Assert.True(Play.Until(() => Play.Shows("Alice:hello all"), 3), Play.Screen());
-			Assert.True(Play.Until(() => Other.Has(bob.Chat, Self + ">0 Alice:hello all"), 3), string.Join("|", bob.Chat));
+			Assert.True(Play.Until(() => Other.Has(bob.Chat, Play.Self + ">0 Alice:hello all"), 3), string.Join("|", bob.Chat));
 			bob.Say(0, "Bob:hi all");
 			Assert.True(Play.Until(() => Play.Shows("Bob:hi all"), 3), Play.Screen());
 
@@ -102,9 +101,9 @@ public class SocialTests
 			Assert.True(Play.Shows("Chat-Bob"), Play.Screen());
 			Assert.False(Play.Shows("Alice:hello all"));
 			Say("psst bob");
-			Assert.True(Play.Until(() => Other.Has(bob.Chat, Self + ">" + bob.CharId + " Alice:psst bob"), 3), string.Join("|", bob.Chat));
+			Assert.True(Play.Until(() => Other.Has(bob.Chat, Play.Self + ">" + bob.CharId + " Alice:psst bob"), 3), string.Join("|", bob.Chat));
 			Assert.True(Play.Until(() => Play.Shows("Alice:psst bob"), 3), Play.Screen());
-			bob.Say(Self, "Bob:psst alice");
+			bob.Say(Play.Self, "Bob:psst alice");
 			Assert.True(Play.Until(() => Play.Shows("Bob:psst alice"), 3), Play.Screen());
 			Assert.Equal(2, ((TalkMsgRoom)gamedata.AllTalkMsgRoom[gamedata.GetTalkMsgRoomPos(bob.CharId)]).talkmsgarray.Count);
 			Assert.Equal(2, ((TalkMsgRoom)gamedata.AllTalkMsgRoom[gamedata.GetTalkMsgRoomPos(0)]).talkmsgarray.Count);

@@ -36,7 +36,6 @@ public class PlayerData
 		playername = System.Text.Encoding.UTF8.GetString(recvbyte, recvoffset + anscount, 64);
 		if (playername.IndexOf('\0') >= 0)
 			playername = playername.Substring(0, playername.IndexOf('\0'));
-		anscount += 64;
 		Debug.Log("PlayerData charid:" + charid + ",playername:" + playername + ",money:" + money);
 		return 664;
 	}

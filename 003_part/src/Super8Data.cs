@@ -41,23 +41,15 @@ public class Super8GameData
 	
 	public virtual int recvdata(byte[] recvbyte, int recvoffset)
 	{
-		int anscount = 0;
-		int strlen = 0;
-		id = test.clientsocket.ReadInt(recvbyte, recvoffset + anscount);
-		anscount += 4;
-		datapos = test.clientsocket.ReadInt(recvbyte, recvoffset + anscount);
-		anscount += 4;
-		strlen = test.clientsocket.ReadInt(recvbyte, recvoffset + anscount);
-		anscount += 4;
-		if (strlen < 0 || recvoffset + anscount + strlen > recvbyte.Length)
-			strlen = 0;
-		datastr = System.Text.Encoding.UTF8.GetString(recvbyte, recvoffset + anscount, strlen);
-		anscount += strlen;
-		Debug.Log("Super8GameData id:" + id + ",datapos:" + datapos + ",datastr:" + datastr);
-		return anscount;
+		return recvdata(recvbyte, recvoffset, System.Text.Encoding.UTF8);
 	}
 	
 	public virtual int recvdata2(byte[] recvbyte, int recvoffset)
+	{
+		return recvdata(recvbyte, recvoffset, System.Text.Encoding.Unicode);
+	}
+	
+	int recvdata(byte[] recvbyte, int recvoffset, System.Text.Encoding encoding)
 	{
 		int anscount = 0;
 		int strlen = 0;
@@ -69,9 +61,9 @@ public class Super8GameData
 		anscount += 4;
 		if (strlen < 0 || recvoffset + anscount + strlen > recvbyte.Length)
 			strlen = 0;
-		datastr = System.Text.Encoding.Unicode.GetString(recvbyte, recvoffset + anscount, strlen);
+		datastr = encoding.GetString(recvbyte, recvoffset + anscount, strlen);
 		anscount += strlen;
-		Debug.Log("Super8GameData2 id:" + id + ",datapos:" + datapos + ",datastr:" + datastr);
+		Debug.Log("Super8GameData id:" + id + ",datapos:" + datapos + ",datastr:" + datastr);
 		return anscount;
 	}
 }
