@@ -220,6 +220,36 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void ShotsLowerHpAnEnemyShotDownIsClaimedAndTheOwnShipAtZeroEndsTheGame()
+	{
+		LogIn("war01");
+		Play.Server.ExData[30] = 20;	// enemy 1's hp, as the server sets it: two own shots
+		OpenSoldier();
+		SitAt(8);
+		Assert.True(Play.Until(() => gamedata.NowFruitGame.exdata[30] == 20, 8));
+		SFE_spaceshipScript own = GameObject.Find("SPACESHIP1").GetComponent<SFE_spaceshipScript>(), enemy = null;
+		Func<SFE_spaceshipScript> findEnemy = () => { GameObject e = GameObject.Find("SPACESHIP2_1(Clone)"); return e == null ? null : e.GetComponent<SFE_spaceshipScript>(); };
+
+		// A line of 1s fires weapon 1, which calls enemy 1; that shot hits it, its volleys hit back.
+		Spin(new[] { 1, 1, 1, 0, 2, 3, 4, 5, 6 });
+		Assert.True(Play.Until(() => (enemy = findEnemy()) != null && enemy.hp == 10 && gamedata.shiphp < 100, 6), "enemy " + enemy + ", own hp " + gamedata.shiphp);
+		Assert.Equal(10, gamedata.enemyshiphp);
+
+		// The next shot downs it: destroyed, op 4213 with its level, and the server's answer shows.
+		Spin(Losing);
+		Assert.True(Play.Until(() => Play.Shows("Warship level 1 shot down: +1000"), 6), Play.Screen());
+		Assert.Null(findEnemy());
+		Assert.True(own.hp > 0);
+
+		// A new enemy left alone fires until the own ship is at 0: Game Over, and the table is left.
+		Play.CloseMessage();
+		Spin(new[] { 1, 1, 1, 0, 2, 3, 4, 5, 6 });
+		Assert.True(Play.Until(() => Play.Shows("Game Over"), 15), "own hp " + gamedata.shiphp + "\n" + Play.Screen());
+		Assert.True(Play.Until(() => Engine.LoadedLevelName == "map2", 8), Engine.LoadedLevelName);
+		Assert.Equal(0, Play.Server.TableCharId[7]);
+	}
+
+	[Fact]
 	public void ExitFreesTheSeatBackShowsTheLobbiesAndLogOutGoesToTheLoginScreen()
 	{
 		LogIn("exit01");

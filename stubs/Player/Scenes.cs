@@ -95,7 +95,8 @@ public static class Scenes
     {
         GameObject ship = new GameObject(name);
         ship.transform.position = position;
-        ship.AddComponent<SphereCollider>();
+        // The hull spans the own ship's volley (x-2, x, x+2), so all three shots of it land.
+        ship.AddComponent<SphereCollider>().radius = 2.5f;
         ship.AddComponent<SFE_spaceshipScript>().selfobj = ship;
         return ship;
     }

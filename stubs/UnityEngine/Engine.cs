@@ -91,6 +91,7 @@ namespace UnityEngine
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
             foreach (MonoBehaviour b in Behaviours())
                 if (b.started && b.isActiveAndEnabled) Call(b, "Update");
+            Triggers();
             foreach (Coroutine c in coroutines.ToArray()) c.Step(false);
             coroutines.RemoveAll(c => c.done);
 
@@ -191,18 +192,48 @@ namespace UnityEngine
             Call(b, "Awake");
         }
 
+        static HashSet<long> touching = new HashSet<long>();
+
+        /// <summary>The only physics: two sphere colliders (one a trigger at least) whose spheres,
+        /// radius by the largest scale, start to overlap send OnTriggerEnter(other) to both objects'
+        /// scripts, once until they part.</summary>
+        static void Triggers()
+        {
+            List<SphereCollider> all = new List<SphereCollider>();
+            foreach (GameObject go in objects.ToArray())
+                foreach (Component c in go.components)
+                    if (c is SphereCollider && !c.destroyed) all.Add((SphereCollider)c);
+            HashSet<long> now = new HashSet<long>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    SphereCollider a = all[i], b = all[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    Vector3 sa = a.transform.ScaleAll(), sb = b.transform.ScaleAll();
+                    float reach = a.radius * Math.Max(Math.Abs(sa.x), Math.Max(Math.Abs(sa.y), Math.Abs(sa.z)))
+                                + b.radius * Math.Max(Math.Abs(sb.x), Math.Max(Math.Abs(sb.y), Math.Abs(sb.z)));
+                    if ((a.transform.position - b.transform.position).magnitude >= reach) continue;
+                    long key = ((long)Math.Min(a.id, b.id) << 32) | (uint)Math.Max(a.id, b.id);
+                    now.Add(key);
+                    if (touching.Contains(key)) continue;
+                    foreach (Component c in a.gameObject.components.ToArray()) if (c is MonoBehaviour) Call((MonoBehaviour)c, "OnTriggerEnter", b);
+                    foreach (Component c in b.gameObject.components.ToArray()) if (c is MonoBehaviour) Call((MonoBehaviour)c, "OnTriggerEnter", a);
+                }
+            touching = now;
+        }
+
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
 
-        internal static MethodInfo FindMethod(System.Type t, string name)
+        internal static MethodInfo FindMethod(System.Type t, string name, params System.Type[] args)
         {
-            string key = t.FullName + "::" + name;
+            string key = t.FullName + "::" + name + args.Length;
             MethodInfo m;
             lock (methodCache)
             {
                 if (methodCache.TryGetValue(key, out m)) return m;
                 for (System.Type tt = t; tt != null && tt != typeof(MonoBehaviour); tt = tt.BaseType)
                 {
-                    m = tt.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+                    m = tt.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args, null);
                     if (m != null) break;
                 }
                 methodCache[key] = m;
@@ -212,13 +243,13 @@ namespace UnityEngine
 
         /// <summary>Calls a message method by name (private too), as Unity does; an exception is
         /// logged and the frame goes on. A method returning IEnumerator runs as a coroutine.</summary>
-        internal static void Call(MonoBehaviour b, string name)
+        internal static void Call(MonoBehaviour b, string name, params Collider[] args)
         {
-            MethodInfo m = FindMethod(b.GetType(), name);
+            MethodInfo m = FindMethod(b.GetType(), name, args.Length == 0 ? System.Type.EmptyTypes : new[] { typeof(Collider) });
             if (m == null) return;
             try
             {
-                object r = m.Invoke(b, null);
+                object r = m.Invoke(b, args.Length == 0 ? null : args);
                 IEnumerator e = r as IEnumerator;
                 if (e != null) b.StartCoroutine(e);
             }

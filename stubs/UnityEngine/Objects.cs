@@ -267,7 +267,7 @@ namespace UnityEngine
                 foreach (Transform t in c.AllInHierarchy()) yield return t;
         }
 
-        Vector3 ScaleAll() { return parentValue == null ? localScale : Vector3.Scale(parentValue.ScaleAll(), localScale); }
+        internal Vector3 ScaleAll() { return parentValue == null ? localScale : Vector3.Scale(parentValue.ScaleAll(), localScale); }
 
         public Vector3 position
         {
@@ -465,7 +465,7 @@ namespace UnityEngine
     }
 
     public class Collider : Component { public bool isTrigger; }
-    public class SphereCollider : Collider { }
+    public class SphereCollider : Collider { public float radius = 0.5f; }
 
     public class GUIText : Behaviour { }
 
