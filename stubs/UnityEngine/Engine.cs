@@ -209,10 +209,7 @@ namespace UnityEngine
                 {
                     SphereCollider a = all[i], b = all[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    Vector3 sa = a.transform.ScaleAll(), sb = b.transform.ScaleAll();
-                    float reach = a.radius * Math.Max(Math.Abs(sa.x), Math.Max(Math.Abs(sa.y), Math.Abs(sa.z)))
-                                + b.radius * Math.Max(Math.Abs(sb.x), Math.Max(Math.Abs(sb.y), Math.Abs(sb.z)));
-                    if ((a.transform.position - b.transform.position).magnitude >= reach) continue;
+                    if ((a.transform.position - b.transform.position).magnitude >= a.worldRadius + b.worldRadius) continue;
                     long key = ((long)Math.Min(a.id, b.id) << 32) | (uint)Math.Max(a.id, b.id);
                     now.Add(key);
                     if (touching.Contains(key)) continue;

@@ -465,7 +465,15 @@ namespace UnityEngine
     }
 
     public class Collider : Component { public bool isTrigger; }
-    public class SphereCollider : Collider { public float radius = 0.5f; }
+    public class SphereCollider : Collider
+    {
+        public float radius = 0.5f;
+        /// <summary>The radius in the world: scaled by the transform's largest scale.</summary>
+        internal float worldRadius
+        {
+            get { Vector3 s = transform.ScaleAll(); return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
+        }
+    }
 
     public class GUIText : Behaviour { }
 
