@@ -230,10 +230,14 @@ public class LobbyTests
 		SFE_spaceshipScript own = GameObject.Find("SPACESHIP1").GetComponent<SFE_spaceshipScript>(), enemy = null;
 		Func<SFE_spaceshipScript> findEnemy = () => { GameObject e = GameObject.Find("SPACESHIP2_1(Clone)"); return e == null ? null : e.GetComponent<SFE_spaceshipScript>(); };
 
-		// A line of 1s fires weapon 1, which calls enemy 1; that shot hits it, its volleys hit back.
+		// A line of 1s fires weapon 1, which calls enemy 1; that shot hits it, its volleys hit back,
+		// spread as the own ship's (x - 2, x, x + 2) on frames the own ship does not fire.
+		HashSet<float> volley = new HashSet<float>();
+		Func<bool> watch = () => { foreach (SFE_BulletController b in UnityEngine.Object.FindObjectsOfType(typeof(SFE_BulletController))) if (b.addforcetype == -1) volley.Add(b.transform.position.x); return true; };
 		Spin(new[] { 1, 1, 1, 0, 2, 3, 4, 5, 6 });
-		Assert.True(Play.Until(() => (enemy = findEnemy()) != null && enemy.hp == 10 && gamedata.shiphp < 100, 6), "enemy " + enemy + ", own hp " + gamedata.shiphp);
+		Assert.True(Play.Until(() => watch() && (enemy = findEnemy()) != null && enemy.hp == 10 && gamedata.shiphp < 100, 6), "enemy " + enemy + ", own hp " + gamedata.shiphp);
 		Assert.Equal(10, gamedata.enemyshiphp);
+		Assert.Equal(new[] { -2f, 0f, 2f }, volley.OrderBy(x => x));
 
 		// The next shot downs it: destroyed, op 4213 with its level, and the server's answer shows.
 		Spin(Losing);

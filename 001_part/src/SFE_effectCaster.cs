@@ -130,9 +130,8 @@ public class SFE_effectCaster : MonoBehaviour
             }
         }
 
-        // This is the sideways spread of the three-shot volley. It is 0 unless the player fired
-        // this frame, in which case it is set to 2.
-        float Mutiply = 0;
+        // This is the sideways spread of the three-shot volley, the player's and the enemies'.
+        float Mutiply = 2;
 
 
         // shotbulletid is 1-based and is reset to 0, so each request fires only once.
@@ -140,7 +139,6 @@ public class SFE_effectCaster : MonoBehaviour
         {
             selected = gamedata.shotbulletid - 1;
             gamedata.shotbulletid = 0;
-            Mutiply = 2;
             Debug.Log("self selected:" + selected);
             
 			//自己沒放特殊技能,但設定自動搜尋敵人行動
@@ -304,7 +302,7 @@ public class SFE_effectCaster : MonoBehaviour
                 {
                  effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip2[i].transform.position.x, spaceShip2[i].transform.position.y - 1, fruiticonweapon[i].transform.position.z),
+                    new Vector3(spaceShip2[i].transform.position.x, spaceShip2[i].transform.position.y - 1, spaceShip2[i].transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
                  nowSFE_BulletController = effect.GetComponent(typeof(SFE_BulletController)) as SFE_BulletController;
@@ -341,7 +339,7 @@ public class SFE_effectCaster : MonoBehaviour
                 effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
                     new Vector3(spaceShip2[i].transform.position.x, spaceShip2[i].transform.position.y - 1, spaceShip2[i].transform.position.z),
-					createThis2[selected].transform.rotation
+                    fruiticonweapon[selected].transform.rotation
                     );
                 nowSFE_BulletController = effect.GetComponent(typeof(SFE_BulletController)) as SFE_BulletController;
                 if (nowSFE_BulletController != null) nowSFE_BulletController.addforcetype = -1;
