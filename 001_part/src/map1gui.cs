@@ -26,7 +26,7 @@ public class map1gui : MonoBehaviour
 		yield return addaccountwww;
 		if (addaccountwww.isDone){
 			addaccountstr=""+addaccountwww.text;
-            if(addaccountstr.IndexOf("error")>=0){
+            if(!string.IsNullOrEmpty(addaccountwww.error) || addaccountstr.IndexOf("error")>=0){
                 test.systeminfomode=1000;
                 if(gamedata.GameMode==1){
                     if(addaccountstr.IndexOf("-1")>=0)test.systeminfostr="Account number duplication";
@@ -322,11 +322,11 @@ public class map1gui : MonoBehaviour
                                         addaccounturl+=""+l[1].labelstr[10];
                                         addaccounturl+="&";
                                         addaccounturl+=""+l[1].labelstr[11];
-                                        string encodehttpopstr=StringCode.encodebase64str(addaccounturl);
+                                        string encodehttpopstr=Uri.EscapeDataString(StringCode.encodebase64str(addaccounturl));
                                         encodehttpopstr+="&";
-                                        encodehttpopstr+=""+l[1].labelstr[12];
+                                        encodehttpopstr+=""+Uri.EscapeDataString(l[1].labelstr[12]);
                                         encodehttpopstr+="&";
-                                        encodehttpopstr+=""+l[1].labelstr[13];
+                                        encodehttpopstr+=""+Uri.EscapeDataString(l[1].labelstr[13]);
                                         addaccounturl=""+encodehttpopstr;
                                         addaccountop=1;
                                     }
