@@ -281,14 +281,15 @@ public class LobbyTests
 	public void QuickEnterThenAutoPickSeatsThePlayerAtAFreeTable()
 	{
 		LogIn("quick01");
-		// Quick enter picks lobby 0 or 1; the first table of each is taken.
+		// Quick enter picks one of the three lobbies; the first table of each is taken.
 		using (SeatOther("other02", 1))
 		using (SeatOther("other03", 101))
+		using (SeatOther("other04", 201))
 		{
 			Click(QuickPick);
 			Assert.True(Play.Until(() => TablePic(1) == "lobby2", 8), Play.Screen());
 			int lobby = gamedata.lobbypos;
-			Assert.InRange(lobby, 0, 1);
+			Assert.InRange(lobby, 0, 2);
 			Click(QuickPick);
 			Assert.True(Play.Until(() => Engine.LoadedLevelName == "map3", 8), Play.Screen());
 			int table = Array.IndexOf(Play.Server.TableCharId, Play.Self) + 1;

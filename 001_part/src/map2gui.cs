@@ -68,8 +68,10 @@ if(advwww.progress<1)yield break;
 			advop=5;
 			advtexture = new Texture2D(256, 256, TextureFormat.RGBA32, false);
 			if(!advtexture.LoadImage(advwww.bytes)){
+				Destroy(advtexture);
 				advtexture=null;
 			}else{
+if(v[0].btnpic[15]!=gamedata.gamedatapic[0])Destroy(v[0].btnpic[15]);//the last ad
 v[0].btnpic[15]=advtexture;//請工作人員按鈕
 v[1].btnpic[15]=advtexture;//請工作人員按鈕
 			}
@@ -456,7 +458,7 @@ gamedata.PlaySound(gamedata.GameDataAudio,27,0);
 					if(v[i].pushbtnid==4 && gamedata.tableid==0){//立即進入
 						v[i].closetype=2;
 						v[1].closetype=1;
-						gamedata.lobbypos=Random.Range(0,gamedata.Super8Lobbys-1);
+						gamedata.lobbypos=Random.Range(0,gamedata.Super8Lobbys);
 					}
 					if(v[i].pushbtnid>=11 && gamedata.tableid==0){//進入大廳
 						v[i].closetype=2;
