@@ -16,15 +16,15 @@ public class SFE_fragmentController : MonoBehaviour {
 	public void Start () {
 		int val = UnityEngine.Random.Range(-180,180);
 		Quaternion rot = transform.rotation;
-		rot.x = val;
+		rot *= Quaternion.Euler(val, 0, 0);
 		transform.rotation = rot;
 		val = UnityEngine.Random.Range(-180,180);
 		rot = transform.rotation;
-		rot.y = val;
+		rot *= Quaternion.Euler(0, val, 0);
 		transform.rotation = rot;
 		val = UnityEngine.Random.Range(-180,180);
 		rot = transform.rotation;
-		rot.z = val;
+		rot *= Quaternion.Euler(0, 0, val);
 		transform.rotation = rot;
 		
 		rnd = UnityEngine.Random.Range(-impulseRot,impulseRot);

@@ -121,8 +121,9 @@ public class talkroom : UnityEngine.MonoBehaviour {
         } else if (gamedata.mapid == 2) {
             if (gamedata.mapid == gamedata.oldmapid && gamedata.nowtableid == 0 && talkroomtype != 0) {
                 talkroomtype = 0;
-                // An empty message adds nothing but recomputes the scroll position for the new
-                // view size.
+                // Six rows are visible again; an empty message adds nothing but recomputes the
+                // scroll position for the new view size.
+                viewrecvtalkmsgs = (int)6;
                 talkroom.RecvTalkMsg(string.Empty);
             }
         } else if (gamedata.mapid == 3) {
