@@ -120,6 +120,57 @@ public class LobbyTests
 		Assert.Equal("" + (100000 - 16 + ansmul[7]), Play.Map3Money);
 	}
 
+	// Double-up (map3gui[1]): leave sits where Exit does; its first reel choice.
+	static readonly Vector2 DoubleUp = new Vector2(770, 612), FirstReel = new Vector2(275, 612);
+
+	// The battle layout gives the double-up button no picture, so it is not drawn: it is lent one
+	// for the press (its rect overlaps Start's).
+	static void EnterDoubleUp()
+	{
+		Fruit.map3gui[0].btnpic[9] = Fruit.map3gui[0].btnpic[12];
+		Click(DoubleUp);
+		Fruit.map3gui[0].btnpic[9] = null;
+		Assert.Equal(1, FruitMain.gamemode);
+	}
+
+	// Presses leave, again if a press lands on the frame the reels' blink timer resets.
+	static void Leave()
+	{
+		for (int n = 0; n < 3 && FruitMain.gamemode == 1; n++) { Engine.Click(Exit.x, Exit.y); Play.Frames(2); }
+	}
+
+	[Fact]
+	public void DoubleUpLeftUnplayedPaysNothingAndLeaveWaitsForTheRoundsResult()
+	{
+		LogIn("dbl01");
+		OpenSoldier();
+		SitAt(9);
+		Spin(OneLine);
+		int balance = 100000 - 8 + Fruit.ansmul[7];
+		EnterDoubleUp();
+		// Left before any round: the money shown is the balance the server keeps.
+		Leave();
+		Assert.Equal(0, FruitMain.gamemode);
+		Assert.Equal("" + balance, Play.Map3Money);
+		Assert.True(Play.Until(() => Play.Count("collect -> +0") == 1, 3));
+		Assert.Equal(balance, Play.Server.Accounts["dbl01"].balance);
+
+		// Leave pressed while the round's reels roll is not taken; once judged it is, and the money
+		// shown at once is the server's balance after the collect.
+		Spin(OneLine);
+		EnterDoubleUp();
+		Click(FirstReel);
+		Assert.True(Play.Until(() => Fruit.showfruit2.allstoptime == 0, 3), "double-up reels did not roll");
+		Engine.Click(Exit.x, Exit.y);
+		Play.Frames(2);
+		Assert.Equal(1, FruitMain.gamemode);
+		Assert.True(Play.Until(() => Fruit.showfruit2.allstoptime > 0 && Fruit.checkans2 == 1, 10), "double-up reels did not stop");
+		Leave();
+		string shown = Play.Map3Money;
+		Assert.True(Play.Until(() => Play.Count("collect -> ") == 2, 3));
+		Assert.Equal("" + Play.Server.Accounts["dbl01"].balance, shown);
+	}
+
 	[Fact]
 	public void WholeGridPatternPaysAloneAndTheTwentyFourMultipliersAgree()
 	{

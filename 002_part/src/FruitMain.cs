@@ -1150,7 +1150,8 @@ public class FruitMain : MonoBehaviour
 									checkans2 = 1;
 									// Entering double-up puts twice the last win at stake straight
 									// away. The new stake is the win shown on screen 1, and the
-									// extra above lastwinmoney is what collecting adds.
+									// extra above lastwinmoney is what collecting adds once a
+									// round has been played.
 									doublebetwinmoney = lastwinmoney * 2;
 									SetMenuInfo();
 								}
@@ -1161,17 +1162,17 @@ public class FruitMain : MonoBehaviour
 
 				if (i == 1) {
 					// Collect (5) and leave (3) end double-up only once the double-up reels are
-					// idle. Collect also needs at least one round played and a stake above the
-					// original win. Any gain is added to money and the round closed with a
-					// SendFruitBet2 of stake 0 and choice -1.
+					// idle and no choice awaits its answer. Collect also needs at least one round
+					// played and a stake above the original win. The gain of played rounds is added
+					// to money and the round closed with a SendFruitBet2 of stake 0 and choice -1.
 					if (map3gui[i].pushbtnid == 3 || map3gui[i].pushbtnid == 5) {
 						int isgetresult = 0;
 						int nowansfruitval = showfruit2.GetStops();
-						if (gametime.nowgametime - showfruit2.allstoptime > 0 && nowansfruitval == showfruit2.showfruitobj.Length && checkans2 == 1) {
+						if (gametime.nowgametime - showfruit2.allstoptime > 0 && nowansfruitval == showfruit2.showfruitobj.Length && checkans2 == 1 && getfruitans2 == 0) {
 							isgetresult = 1;
 						}
 						
-						if (showfruit2.allstoptime == 0 && checkans2 == 0) {
+						if (showfruit2.allstoptime == 0 && checkans2 == 0 && nowansfruitval == showfruit2.showfruitobj.Length) {
 							isgetresult = 1;
 						}
 						if (map3gui[i].pushbtnid == 5 && isgetresult == 1) {
@@ -1183,7 +1184,7 @@ public class FruitMain : MonoBehaviour
 							}
 						}
 						if (isgetresult == 1) {
-							if (doublebetwinmoney - lastwinmoney > 0) {
+							if (doublebetcount > 0 && doublebetwinmoney - lastwinmoney > 0) {
 								money += doublebetwinmoney - lastwinmoney;
 							}
 							gamemode = 0;
