@@ -105,6 +105,29 @@ public class ChannelFightTests
 	}
 
 	[Fact]
+	public void AShotHeldBeforeItsShootersPlayerShowsWithEveryObjectOnEntering()
+	{
+		Play.StartServer();
+		Assert.True(Play.Login("fighter3"), Play.Screen());
+		using (Other carl = new Other("carl3"))
+		{
+			// In the lobby the records only gather, one slot each as they come: Carl's shot holds a
+			// slot before Bob's player, and Bob's later shot takes its id and so that slot.
+			carl.Send(0, 1, 1500, 4, 0, 4, 9, 6, 0);
+			using (Other bob = new Other("bob3"))
+			{
+				Play.Until(() => false, 1.6);
+				bob.Send(0, 1, 60000, 8, 0, 8, 360, 6, 0);
+				Assert.True(Play.Until(() => Obj(o => o.accountid == bob.Id && o.type == 1) != null, 3), string.Join("\n", Play.Server.Lines));
+				Play.Load("mapfight");
+				Assert.NotNull(Obj(o => o.accountid == bob.Id && o.type == 1).showobj);
+				Assert.NotNull(Obj(o => o.accountid == bob.Id && o.type == 0).showobj);
+				Assert.NotNull(Own);
+			}
+		}
+	}
+
+	[Fact]
 	public void BulletsHitOtherPlayersAndAHitOnTheOwnPlayerShowsGameOver()
 	{
 		EnterFight("fighter2");

@@ -131,7 +131,7 @@ public class MapFight : MonoBehaviour {
 										if(MapFightData.AllFightObj[i].accountid != gamedata.LogInAccountID) {
 											int posid = GetAccountFightObjPos(MapFightData.AllFightObj[i].accountid); 
 											Debug.Log("other shot:"+posid+",accountid:"+MapFightData.AllFightObj[i].accountid);
-											if(posid >= 0) {
+											if(posid >= 0 && MapFightData.AllFightObj[posid].showobj != null) {
 												Vector3 nowpos = GetNowTargetPos(MapFightData.AllFightObj[posid],MapFightData.AllFightObj[i].showobj.transform.position.y);
 												endpos= new Vector3(MapFightData.AllFightObj[posid].dx,MapFightData.AllFightObj[i].showobj.transform.position.y,MapFightData.AllFightObj[posid].dy);
 												Debug.Log("nowpos:"+nowpos+",endpos:"+endpos+",costtime:"+MapFightData.AllFightObj[posid].costtime+",starttime:"+MapFightData.AllFightObj[posid].starttime);
