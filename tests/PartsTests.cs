@@ -508,6 +508,7 @@ public class PartsTests
 		Assert.Equal(1, w.nowwww);
 		probe.StartCoroutine(w.runwww(next));       // busy: queued
 		Assert.Equal(new[] { next }, w.wwwurllist);
+		Assert.Equal(status, w.runwwwurl);
 		Assert.Equal("", w.getcanrunwwwlisturl());  // not while the first runs
 		string got = "";
 		Assert.True(Play.Until(() => (got = w.checkwwwfinish()) != "", 5), w.errorstr);
@@ -522,6 +523,7 @@ public class PartsTests
 		Assert.True(Play.Until(() => { w.checkwwwfinish(); return w.errorstr != ""; }, 5));
 		Assert.Contains("404", w.errorstr);
 		Assert.Equal(1, w.checkrerunwww());
+		Assert.Equal("http://www.portal.example/casino/nothing.php", w.runwwwurl);   // the one to rerun
 		Assert.Equal("", w.getcanrunwwwlisturl());
 	}
 }

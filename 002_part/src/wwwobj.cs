@@ -40,14 +40,14 @@ public class WWWObj
 		}
 	}
 	public IEnumerator runwww(string urlstr){
-		this.rerunwwwurl=string.Empty;
-		this.rerunwwwbyte=0;
 		Debug.Log("WWWObj runwww nowwww:"+this.nowwww+",urlstr:"+urlstr);
-		this.runwwwurl=string.Empty+urlstr;
 		this.status="start runwww";
-		// Results are cleared only when idle, so queuing a URL does not wipe the output of the
-		// running download.
+		// Results and the URLs are set only when idle, so queuing a URL does not wipe the output
+		// or the URL of the running download.
 		if(this.nowwww==0){
+			this.rerunwwwurl=string.Empty;
+			this.rerunwwwbyte=0;
+			this.runwwwurl=string.Empty+urlstr;
 			this.errorstr=string.Empty;
 			this.wwwretstr=string.Empty;
 			this.wwwretbytearray=null;
