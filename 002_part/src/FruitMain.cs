@@ -802,7 +802,8 @@ public class FruitMain : MonoBehaviour
 						checkans = 1;
 						// A jackpot held by this account starts the 8-second effect once. The
 						// jpcharid slot is cleared and its index sent with op 4213, so the effect
-						// will not start again for the same hit.
+						// will not start again for the same hit; JPShowCount marks the tier whose
+						// labels flash.
 						if (jpeffecttime == 0) {
 							for (i = 0; i < 4; i++) {
 								if (gamedata.NowFruitGame.jpcharid[i] == (int)gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS) {
@@ -812,6 +813,7 @@ public class FruitMain : MonoBehaviour
 									effectobj0 = null;
 									effectobj0 = (GameObject)Instantiate( effect0);
 									gamedata.NowFruitGame.jpcharid[i] = 0;
+									JPShowCount[i] = 1;
 									test.clientsocket.SendOpData( 0, (uint)4213L, (uint)i, 0, 0, 0, (byte[])null, (byte)0);
 									break;
 								}
@@ -1405,7 +1407,7 @@ public class FruitMain : MonoBehaviour
 				if (gametime.nowgametime - jpeffecttime2 > 0.5) {
 					jpeffecttime2 = gametime.nowgametime;
 					for (i = 0; i < 4; i++) {
-						if (gamedata.NowFruitGame.jpcharid[ i] == gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS) {
+						if (JPShowCount[ i] > 0) {
 							JPShowCount[ i] ++;
 							if (JPShowCount[ i] % 2 == 1) {
 								map3gui[0].labelcolor[5 + i] = gamedata.GetColor( 255f, 255f, 255f, 255f);

@@ -74,7 +74,7 @@ public class MoneyTool : MonoBehaviour {
 			string encodestr = wwwobj.checkwwwfinish();
 			if(encodestr.Length > 0) {
 				Debug.Log("encodestr:"+encodestr+","+wwwobj.rerunwwwurl.Length);
-				if(encodestr.IndexOf("error:serverclose") > 0) {
+				if(encodestr.IndexOf("error:serverclose") >= 0) {
 					test.systeminfostr = "伺服器忙碌,請退出程式後重新執行";
 					test.systeminfomode = 2000;
 					Debug.Log("伺服器忙碌,請退出程式後重新執行");

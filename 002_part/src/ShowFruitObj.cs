@@ -150,7 +150,7 @@ public class ShowFruitObj {
             for (i = 0; i < 2; i++) {
                 int nowpos = listbeginpos + i;
                 if (offsety < 0) {
-                    nowpos = nowpos % showposlist.Length;
+                    nowpos = (listbeginpos - i + showposlist.Length) % showposlist.Length;
                     if (drawtexture[nowpos] != null) {
                         if (scalevalue != 100)
                         {

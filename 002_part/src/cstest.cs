@@ -14,4 +14,7 @@ public class cstest : MonoBehaviour
 	void Update(){
 		Debug.Log("tcpclient:"+this.client.Connected);
 	}
+	void OnDestroy(){
+		if(this.client!=null)this.client.Close();
+	}
 }

@@ -326,7 +326,7 @@ public class touchmove : MonoBehaviour {
 		Vector3 oldpos=transform.position;
 		int haspos=0;
 		this.transform.position=Vector3.Lerp(transform.position, pos, moveSpeed * Time.deltaTime);
-		if(this.fightobj!=null && this.fightobj.id==gamedata.LogInAccountID){
+		if(this.fightobj!=null && this.fightobj.accountid==gamedata.LogInAccountID){
 			Camera.main.transform.position=new Vector3(this.transform.position.x,Camera.main.transform.position.y,this.transform.position.z); 
 		}
 	}	

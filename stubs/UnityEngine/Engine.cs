@@ -282,7 +282,7 @@ namespace UnityEngine
                 foreach (Component c in go.components.ToArray())
                 {
                     MonoBehaviour b = c as MonoBehaviour;
-                    if (b != null && b.awoken) Call(b, "OnDisable");
+                    if (b != null && b.awoken) { Call(b, "OnDisable"); Call(b, "OnDestroy"); }
                     c.destroyed = true;
                 }
                 go.destroyed = true;
@@ -296,7 +296,7 @@ namespace UnityEngine
             {
                 if (comp is Transform) { DestroyNow(comp.gameObject); return; }
                 MonoBehaviour b = comp as MonoBehaviour;
-                if (b != null && b.awoken) Call(b, "OnDisable");
+                if (b != null && b.awoken) { Call(b, "OnDisable"); Call(b, "OnDestroy"); }
                 comp.destroyed = true;
                 if (comp.gameObject != null) comp.gameObject.components.Remove(comp);
                 coroutines.RemoveAll(c => c.owner == b);
