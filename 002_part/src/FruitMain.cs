@@ -802,7 +802,8 @@ public class FruitMain : MonoBehaviour
 						checkans = 1;
 						// A jackpot held by this account starts the 8-second effect once. The
 						// jpcharid slot is cleared and its index sent with op 4213, so the effect
-						// will not start again for the same hit.
+						// will not start again for the same hit; JPShowCount marks the tier whose
+						// labels flash.
 						if (jpeffecttime == 0) {
 							for (i = 0; i < 4; i++) {
 								if (gamedata.NowFruitGame.jpcharid[i] == (int)gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS) {
@@ -812,6 +813,7 @@ public class FruitMain : MonoBehaviour
 									effectobj0 = null;
 									effectobj0 = (GameObject)Instantiate( effect0);
 									gamedata.NowFruitGame.jpcharid[i] = 0;
+									JPShowCount[i] = 1;
 									test.clientsocket.SendOpData( 0, (uint)4213L, (uint)i, 0, 0, 0, (byte[])null, (byte)0);
 									break;
 								}
@@ -1150,7 +1152,8 @@ public class FruitMain : MonoBehaviour
 									checkans2 = 1;
 									// Entering double-up puts twice the last win at stake straight
 									// away. The new stake is the win shown on screen 1, and the
-									// extra above lastwinmoney is what collecting adds.
+									// extra above lastwinmoney is what collecting adds once a
+									// round has been played.
 									doublebetwinmoney = lastwinmoney * 2;
 									SetMenuInfo();
 								}
@@ -1161,17 +1164,17 @@ public class FruitMain : MonoBehaviour
 
 				if (i == 1) {
 					// Collect (5) and leave (3) end double-up only once the double-up reels are
-					// idle. Collect also needs at least one round played and a stake above the
-					// original win. Any gain is added to money and the round closed with a
-					// SendFruitBet2 of stake 0 and choice -1.
+					// idle and no choice awaits its answer. Collect also needs at least one round
+					// played and a stake above the original win. The gain of played rounds is added
+					// to money and the round closed with a SendFruitBet2 of stake 0 and choice -1.
 					if (map3gui[i].pushbtnid == 3 || map3gui[i].pushbtnid == 5) {
 						int isgetresult = 0;
 						int nowansfruitval = showfruit2.GetStops();
-						if (gametime.nowgametime - showfruit2.allstoptime > 0 && nowansfruitval == showfruit2.showfruitobj.Length && checkans2 == 1) {
+						if (gametime.nowgametime - showfruit2.allstoptime > 0 && nowansfruitval == showfruit2.showfruitobj.Length && checkans2 == 1 && getfruitans2 == 0) {
 							isgetresult = 1;
 						}
 						
-						if (showfruit2.allstoptime == 0 && checkans2 == 0) {
+						if (showfruit2.allstoptime == 0 && checkans2 == 0 && nowansfruitval == showfruit2.showfruitobj.Length) {
 							isgetresult = 1;
 						}
 						if (map3gui[i].pushbtnid == 5 && isgetresult == 1) {
@@ -1183,7 +1186,7 @@ public class FruitMain : MonoBehaviour
 							}
 						}
 						if (isgetresult == 1) {
-							if (doublebetwinmoney - lastwinmoney > 0) {
+							if (doublebetcount > 0 && doublebetwinmoney - lastwinmoney > 0) {
 								money += doublebetwinmoney - lastwinmoney;
 							}
 							gamemode = 0;
@@ -1404,7 +1407,7 @@ public class FruitMain : MonoBehaviour
 				if (gametime.nowgametime - jpeffecttime2 > 0.5) {
 					jpeffecttime2 = gametime.nowgametime;
 					for (i = 0; i < 4; i++) {
-						if (gamedata.NowFruitGame.jpcharid[ i] == gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS) {
+						if (JPShowCount[ i] > 0) {
 							JPShowCount[ i] ++;
 							if (JPShowCount[ i] % 2 == 1) {
 								map3gui[0].labelcolor[5 + i] = gamedata.GetColor( 255f, 255f, 255f, 255f);
