@@ -1696,8 +1696,8 @@ public class GameMenuObj : object
                         {
                             if ((this.touchbegintime > 0))
                             {
-                                this.touchbegintime = 0;
                                 var movepx = gametime.nowgametime - this.touchbegintime;
+                                this.touchbegintime = 0;
                                 if (movepx > 0)
                                 {
                                     this.touchmove.x = this.touchmove.x / (movepx / 4);
