@@ -74,33 +74,34 @@ public class UnitySocket
 	}
 	/// <summary>
 	/// Packs local time as the decimal digits YYYYMMDDhhmmssmmm. For example, hour 9, minute 5,
-	/// second 7 and ms 42 add 90507042 below the date digits. Each field reads DateTime.Now on its
-	/// own, so a call crossing a boundary can mix two instants.
+	/// second 7 and ms 42 add 90507042 below the date digits. All fields come from one reading of
+	/// DateTime.Now.
 	/// </summary>
 	public ulong GetNowTime()
 	{
 		ulong nt;
 		ulong nu;
+		DateTime now=DateTime.Now;
 		nt=0;
 		nu=1000000;
 		nu=10000000*nu;
-		nt = (ulong)DateTime.Now.Year*nu;
+		nt = (ulong)now.Year*nu;
 		nu=10000;
 		nu=10000000*nu;
-		nt += (ulong)DateTime.Now.Month*nu;
+		nt += (ulong)now.Month*nu;
 		nu=100;
 		nu=10000000*nu;
-		nt += (ulong)DateTime.Now.Day*nu;
+		nt += (ulong)now.Day*nu;
 		nu=100000;
 		nu=100*nu;
-		nt += (ulong)DateTime.Now.Hour*nu;
+		nt += (ulong)now.Hour*nu;
 		nu=1000;
 		nu=100*nu;
-		nt += (ulong)DateTime.Now.Minute*nu;
+		nt += (ulong)now.Minute*nu;
 		nu=10;
 		nu=100*nu;
-		nt += (ulong)DateTime.Now.Second*nu;
-		nt += (ulong)(DateTime.Now.Millisecond);
+		nt += (ulong)now.Second*nu;
+		nt += (ulong)(now.Millisecond);
 		
 
 		return nt;

@@ -63,13 +63,14 @@ public class gametime : MonoBehaviour
 		getnowgametime();
 		nowgametimevalue = 0;
 		long bs = 0;
-		bs = System.DateTime.Now.Year;
+		DateTime now = System.DateTime.Now;
+		bs = now.Year;
 		nowgametimevalue += bs * 10000000000;
-		bs = System.DateTime.Now.Month;
+		bs = now.Month;
 		nowgametimevalue += bs * 100000000;
-		bs = System.DateTime.Now.Day;
+		bs = now.Day;
 		nowgametimevalue += bs * 1000000;
-		nowgametimevalue += System.DateTime.Now.Hour * 10000 + System.DateTime.Now.Minute * 100 + System.DateTime.Now.Second;
+		nowgametimevalue += now.Hour * 10000 + now.Minute * 100 + now.Second;
 		
 		if (nowgametime == 1)
 			Debug.Log("nowgametime=1");
