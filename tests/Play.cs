@@ -190,25 +190,29 @@ public class OtherPlayer : IDisposable
 }
 
 // A peer on loopback in the server's place: a UnitySocket connects to it, the handshake bytes
-// are read into Hello and answered, and the game clock runs while it lives.
+// are read into Hello and answered (the first `reply` of the three reply bytes), and the game
+// clock runs while it lives.
 public class Peer : IDisposable
 {
 	public readonly UnitySocket Sock = new UnitySocket();
+	public readonly TcpClient Conn;
 	public readonly NetworkStream Stream;
 	public readonly byte[] Hello;
 	readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 	bool pumping = true;
 
-	public Peer()
+	public Peer(int reply = 3)
 	{
 		listener.Start();
 		Sock.ip = "127.0.0.1";
 		Sock.port = ((IPEndPoint)listener.LocalEndpoint).Port;
 		new Thread(() => { while (pumping) { gametime.DoUpdate(); Thread.Sleep(10); } }).Start();
 		Sock.Start();
-		Stream = listener.AcceptTcpClient().GetStream();
+		Conn = listener.AcceptTcpClient();
+		Stream = Conn.GetStream();
+		Stream.ReadTimeout = 5000;
 		Hello = Read(24);
-		Stream.Write(new byte[3], 0, 3);
+		Stream.Write(new byte[3], 0, reply);
 	}
 
 	public byte[] Read(int n)

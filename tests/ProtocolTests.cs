@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -73,5 +74,54 @@ public class ProtocolTests
 		Assert.Equal(new byte[] { 252, 2, 254 }, data);
 		sock.DataDeCode(data, 3);
 		Assert.Equal(new byte[] { 1, 2, 3 }, data);
+
+		// Eight bytes little-endian: high half 1, low half 0x80000000.
+		Assert.Equal(0x180000000L, sock.ReadLong(new byte[] { 0, 0, 0, 0x80, 1, 0, 0, 0 }, 0));
+	}
+
+	[Fact]
+	public void HandshakeReplyInTwoPartsKeepsTheFraming()
+	{
+		using (Peer peer = new Peer(1))
+		{
+			uint got = 0;
+			peer.Sock.AddOpFunction(77, (uint s0, uint s1, uint op0, uint op1, uint packsize, uint datasize, byte[] body, UnitySocket u) => { got = op0; return 0; });
+			Thread.Sleep(500); // the client reads the first reply byte alone
+			byte[] rest = new byte[26]; // the other two reply bytes, then an empty op 77 frame
+			peer.Sock.WriteInt(rest, 6, 77);
+			peer.Sock.WriteInt(rest, 10, 9);
+			peer.Sock.DataDeCode(rest, 2, 24);
+			peer.Stream.Write(rest, 0, 26);
+			byte[] head = peer.Read(24);
+			peer.Sock.DataDeCode(head, 4, 20);
+			Assert.Equal(2, peer.Sock.ReadInt(head, 4)); // the handshake's op 2
+			Assert.True(SpinWait.SpinUntil(() => got == 9, 3000));
+		}
+	}
+
+	// The server's connection is reset while idle, and while a frame's body is awaited: the socket
+	// ends as on the server's close, and a send after it throws without blocking the next one.
+	[Fact]
+	public void LostConnectionEndsAsAClose()
+	{
+		foreach (bool midFrame in new[] { false, true })
+			using (Peer peer = new Peer())
+			{
+				UnitySocket sock = peer.Sock;
+				peer.Read(24);
+				if (midFrame)
+				{
+					byte[] head = new byte[24];
+					sock.WriteInt(head, 4, 77);
+					sock.WriteInt(head, 16, 100);
+					sock.DataDeCode(head, 24);
+					peer.Stream.Write(head, 0, 24);
+				}
+				peer.Conn.Client.LingerState = new LingerOption(true, 0);
+				peer.Conn.Client.Close(); // a reset, not a close
+				Assert.True(SpinWait.SpinUntil(() => sock.closed, 3000), "runstep " + sock.runstep);
+				for (int i = 0; i < 2; i++)
+					Assert.True(Task.Run(() => Assert.ThrowsAny<Exception>(() => sock.SendOpData(0, 77, 0, 0, 0, 0, null, 0))).Wait(3000));
+			}
 	}
 }

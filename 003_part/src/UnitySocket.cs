@@ -322,11 +322,11 @@ public class UnitySocket
     	tempint+=databyte[1+offset]<<8;
     	tempint+=databyte[2+offset]<<16;
     	tempint+=databyte[3+offset]<<24;
-    	tempint+=databyte[4+offset]<<0;
-    	tempint+=databyte[5+offset]<<8;
-    	tempint+=databyte[6+offset]<<16;
-    	tempint+=databyte[7+offset]<<24;
-    	tempint2=tempint;
+    	tempint2=databyte[4+offset];
+    	tempint2+=databyte[5+offset]<<8;
+    	tempint2+=databyte[6+offset]<<16;
+    	tempint2+=databyte[7+offset]<<24;
+    	tempint2=(tempint2<<32)+(uint)tempint;
     	return tempint2;
     }
     public void DataDeCode(byte[] data,int datasize)
@@ -392,12 +392,14 @@ public class UnitySocket
 			return;
 
 		// Makes a second sender wait, rechecking every 5 ms, until the current frame is flushed.
-		for(;nowsendop>0;)
+		// The check and the set are one step, so two senders can't both pass.
+		for(;Interlocked.CompareExchange(ref nowsendop,1,0)>0;)
 		{
 			Debug.Log("Wait SendOpData sendopcount:"+sendopcount+" nowsafecode1:"+safecode1);
 			Thread.Sleep(5);
 		}
-		nowsendop=1;
+		try
+		{
 
 
 		// Every frame takes the next number, so the first frame after Start carries 20120706.
@@ -457,7 +459,11 @@ public class UnitySocket
 		theBWriter.Flush();
 		sendoptime = gametime.nowgametime;
 		sendopcount++;
-		nowsendop=0;
+		}finally
+		{
+			// A write that throws frees the next sender too.
+			nowsendop=0;
+		}
 	}
 
 	/// <summary>
@@ -817,9 +823,9 @@ public class UnitySocket
 
 								SendOpData(0, 2, 0, 0, 0, 0, null,0);
 								runstep=26;
+								jsconnectok=1;
+								recvoffset=0;
 							}
-							jsconnectok=1;
-							recvoffset=0;
 						}else
 						{
 							// Keep-alives and updatecount wait until the first handshake bytes
@@ -969,12 +975,17 @@ public class UnitySocket
 				}
 		catch (SocketException err) {
 					UnityEngine.Debug.Log("Socket exception: " + err.Message);
-
+					closed=true;
 				
+				}
+		catch (IOException err) {
+					// A connection lost during a read ends as the peer's close does.
+					UnityEngine.Debug.Log("IO exception: " + err.Message);
+					closed=true;
 				}finally
 					{
-						// Closes only after the peer closed (runstep 9999999 passes the >=10000
-						// test) or after Stop set runstep 0.
+						// Closes only after the peer closed or the connection was lost (closed
+						// set) or after Stop set runstep 0.
 						if(useupdatetime==0)
 							if((closed==true)||
 								(runstep==0)||(runstep>=10000))
