@@ -199,6 +199,12 @@ public class SocialTests
 			Assert.Equal("祝各位中大獎", NextMarquee());
 			Assert.True(Play.Until(() => MarqueeLine() != null && MarqueeLine().Text == "祝各位中大獎", 5), Play.Screen());
 			Assert.Equal("Channel 1: 1 player(s) online", NextMarquee());
+
+			// A later op 2057 with more records than the first (two) is read whole.
+			byte[] b = new byte[3 * 13];
+			for (int i = 0; i < 3; i++) { test.clientsocket.WriteInt(b, i * 13, i + 1); test.clientsocket.WriteInt(b, i * 13 + 4, i + 1); test.clientsocket.WriteInt(b, i * 13 + 8, 1); b[i * 13 + 12] = (byte)('x' + i); }
+			test.clientsocket.recvopfun(0, 2057, 0, 3, (uint)b.Length, (uint)b.Length, b);
+			Assert.Equal("z", gamedata.AllSuper8GameData[2].datastr);
 		}
 	}
 

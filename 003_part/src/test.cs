@@ -80,8 +80,9 @@ public class test : MonoBehaviour {
     int i;
     int n = (int)op1;
     int offsize = 0;
-    // The array is created only on the first reply, sized by that reply's op1.
-    if(gamedata.AllSuper8GameData== null)
+    // The array is created on the first reply, sized by that reply's op1, and again when a later
+    // reply carries more records.
+    if(gamedata.AllSuper8GameData== null || gamedata.AllSuper8GameData.Length < n)
     {
       gamedata.AllSuper8GameData = new Super8GameData[n];
       for(i=0;i<n;i++)
@@ -114,7 +115,7 @@ public class test : MonoBehaviour {
     int i;
     int n = (int)op1;
     int offsize = 0;
-    if(gamedata.AllSuper8GameData== null)
+    if(gamedata.AllSuper8GameData== null || gamedata.AllSuper8GameData.Length < n)
     {
       gamedata.AllSuper8GameData = new Super8GameData[n];
       for(i=0;i<n;i++)
