@@ -62,14 +62,18 @@ public class PartsTests
 		s.WriteInt(m, 0, 99);
 		Assert.Equal(0, Dispatch(2018, 0, 0, m));   // an unknown charid changes nothing
 
-		// op 1008: the charids that left; their record is marked -1 and they leave the online list.
+		// op 1008: the charids that left; their slot is emptied for the next player and they leave
+		// the online list.
 		gamedata.AllOnlinePlayerList[0].AddShowPlayerIndex(new PlayerIndex { charid = 60, playername = "Bob" });
 		byte[] gone = new byte[4];
 		s.WriteInt(gone, 0, 60);
 		Dispatch(1008, 0, 0, gone);
-		Assert.Equal(-1, gamedata.AllPlayerData[0].charid);
+		Assert.Null(gamedata.AllPlayerData[0]);
 		Assert.Null(gamedata.AllOnlinePlayerList[0].GetShowPlayerIndex(60));
 		Assert.Equal(50, gamedata.AllPlayerData[1].charid);
+		s.WriteInt(b, 0, 70);
+		Dispatch(1002, 0, 0, b.Take(664).ToArray());
+		Assert.Equal(70, gamedata.AllPlayerData[0].charid);
 	}
 
 	[Fact]

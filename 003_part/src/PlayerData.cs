@@ -5,7 +5,7 @@ using System;
 /// A player's data record as op 1002 sends it; records are 664 bytes apart. charid int at 0,
 /// guildid at 4, nicepoint at 8, 4 reserved bytes at 12, money double at 16, the name as 64 UTF-8
 /// bytes at 24 (cut at the first zero byte); the rest of the record is not read.
-/// op 1008 marks a player who left with charid -1.
+/// op 1008 empties the slot of a player who left, for the next player to take.
 /// </summary>
 [Serializable]
 public class PlayerData

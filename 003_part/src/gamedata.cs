@@ -496,7 +496,7 @@ public class gamedata:MonoBehaviour
 			charid = (uint)test.clientsocket.ReadInt(recvbyte,i);
 			datapos = GetPlayerDataPos(charid);
 			if(datapos >= 0 && AllPlayerData[datapos]!=null)
-				AllPlayerData[datapos].charid=-1;
+				AllPlayerData[datapos]=null;
 			AllOnlinePlayerList[0].DelShowPlayerIndex((int)charid);
 		}
 		Debug.Log("end op1008:"+datasize);
