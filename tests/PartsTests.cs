@@ -386,7 +386,7 @@ public class PartsTests
 			door.Update();
 			at.Add(door.nowoffset);
 		}
-		Assert.Equal(new[] { 125, 154, 150, 150 }, at);
+		Assert.Equal(new[] { 125, 152, 153, 150 }, at);
 		Assert.Equal(0f, door.alltime);
 		door.mode = 1;                      // linear
 		gametime.nowgametime = 20;

@@ -70,10 +70,10 @@ public class moveoffseobj
 					nowoffset = (int)( initoffset + temp / temp1 * endoffset);
 				else
 				if (temp < temp2)
-					nowoffset = (int)( initoffset + endoffset + temp / (temp2 - 0) * temp4)  ;
+					nowoffset = (int)( initoffset + endoffset + (temp - temp1) / (temp2 - temp1) * temp4)  ;
 				else
 				if (temp < temp3)
-					nowoffset = (int)( initoffset + endoffset + temp4 - temp / (temp3 - 0) * temp4);
+					nowoffset = (int)( initoffset + endoffset + temp4 - (temp - temp2) / (temp3 - temp2) * temp4);
 				else
 				{
 					alltime = 0;
