@@ -43,13 +43,19 @@ public class EditGameMenuObj
 				editbtnpos = 0;
 		}
 		// Plus steps away from zero in whichever range is active, which moves to the next item in
-		// either list.
+		// either list. The last button and the last base picture are the upper limits.
 		if ( Input.GetKeyUp(KeyCode.KeypadPlus) )
 		{
 			if (editbtnpos >= 0)
-				editbtnpos = editbtnpos + 1;
+			{
+				if (editbtnpos < GameMenuObj.GameMenuObj_MaxBtns - 1)
+					editbtnpos = editbtnpos + 1;
+			}
 			else
-				editbtnpos = editbtnpos - 1;
+			{
+				if (editbtnpos > -GameMenuObj.GameMenuObj_MaxBasePics)
+					editbtnpos = editbtnpos - 1;
+			}
 		}
 		// Minus steps back toward the first item without crossing from one list into the other. 0
 		// and -1 are the lower limits.
@@ -75,14 +81,14 @@ public class EditGameMenuObj
 		{
 			movelen = movelen - 1;
 		}
-		// PageUp and PageDown wrap around the menu list in both directions.
-		if( Input.GetKeyUp(KeyCode.PageUp) )
+		// PageUp and PageDown wrap around the menu list in both directions, once it is set.
+		if( Input.GetKeyUp(KeyCode.PageUp) && editgamemenu != null )
 		{
 			editmenupos = editmenupos + 1;
 			if (editmenupos >= editgamemenu.Length)
 				editmenupos = 0;
 		}
-		if( Input.GetKeyUp(KeyCode.PageDown) )
+		if( Input.GetKeyUp(KeyCode.PageDown) && editgamemenu != null )
 		{
 			editmenupos = editmenupos - 1;
 			if (editmenupos < 0)
