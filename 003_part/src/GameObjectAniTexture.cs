@@ -46,7 +46,7 @@ public class GameObjectAniTexture : System.Object
 		}
 		if (begintime == 0f)
 		{
-			begintime = gametime.nowgametime + anisec / (float)anitexture.Length;
+			begintime = gametime.nowgametime + anisec / (float)(RuntimeServices.EqualityOperator(anitexture, null) ? 1 : anitexture.Length);
 		}
 		else
 		{

@@ -197,11 +197,7 @@ public class OnlinePlayerList : System.Object
 		{
 			int num2 = (int)(scrollPosition.y + (scaleMouseY - view_y));
 			int num3 = num2 / line_h;
-			if (num2 % line_h > 0)
-			{
-				num3++;
-			}
-			return num3 - 1;
+			return num3;
 		}
 		else
 		{
