@@ -118,7 +118,7 @@ public class gamedata:MonoBehaviour
 		string outstr = string.Empty;
 		int i = 0;
 		int c = 0;
-		int endpos = 0;
+		int endpos = -1;
 		for(i = 0; i < strin.Length; i++)
 		{
 			c = strin[i];
@@ -135,7 +135,7 @@ public class gamedata:MonoBehaviour
 				}
 			}
 		}
-		if(endpos == 0) endpos = strin.Length;
+		if(endpos < 0) endpos = strin.Length;
 		outstr = strin.Substring(0,endpos);
 		Debug.Log("GetFixString:"+outstr);
 		return outstr;
@@ -743,6 +743,7 @@ public class gamedata:MonoBehaviour
 	{
 		Color oldcolor = GUI.color;
 		Color oldcolor2 = GUI.contentColor;
+		Color oldcolor3 = GUI.skin.label.normal.textColor;
 		position.y = position.y - outlineWidth;
 		GUI.color = outlineColor;
 		GUI.contentColor = outlineColor;
@@ -762,6 +763,7 @@ public class gamedata:MonoBehaviour
 		GUI.Label (position,txt);
 		GUI.color = oldcolor;
 		GUI.contentColor = oldcolor2;
+		GUI.skin.label.normal.textColor = oldcolor3;
 	}
 	
 	public virtual void Update(){
