@@ -1803,11 +1803,7 @@ public class test : MonoBehaviour {
                   if(r_string > 0)
                   {
                     Debug.Log("talkstr:"+talkstr.Length+","+talkstr);
-                    byte[] outputBytes = null;
-                    if(gamedata.GameMode == 0)
-                        outputBytes = System.Text.Encoding.UTF8.GetBytes(""+gamedata.LogInNickName+"說:" +gamemenuobj[3].labelstr[1]);
-                    else
-                        outputBytes = System.Text.Encoding.UTF8.GetBytes(""+gamedata.LogInNickName+":" +gamemenuobj[3].labelstr[1]);
+                    byte[] outputBytes = System.Text.Encoding.UTF8.GetBytes(talkstr);
 
                     // op0 carries the sender charid and op1 the target charid. A target of 0
                     // addresses the full channel.
@@ -1926,6 +1922,9 @@ public class test : MonoBehaviour {
             systeminfostr = string.Empty;
             systeminfoclosetime = 0;
         }
+        btnstyle.normal.background = old_pic[0];
+        btnstyle.hover.background = old_pic[1];
+        btnstyle.active.background = old_pic[2];
 		  
 
 
