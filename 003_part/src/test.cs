@@ -80,8 +80,9 @@ public class test : MonoBehaviour {
     int i;
     int n = (int)op1;
     int offsize = 0;
-    // The array is created only on the first reply, sized by that reply's op1.
-    if(gamedata.AllSuper8GameData== null)
+    // The array is created on the first reply, sized by that reply's op1, and again when a later
+    // reply carries more records.
+    if(gamedata.AllSuper8GameData== null || gamedata.AllSuper8GameData.Length < n)
     {
       gamedata.AllSuper8GameData = new Super8GameData[n];
       for(i=0;i<n;i++)
@@ -114,7 +115,7 @@ public class test : MonoBehaviour {
     int i;
     int n = (int)op1;
     int offsize = 0;
-    if(gamedata.AllSuper8GameData== null)
+    if(gamedata.AllSuper8GameData== null || gamedata.AllSuper8GameData.Length < n)
     {
       gamedata.AllSuper8GameData = new Super8GameData[n];
       for(i=0;i<n;i++)
@@ -1802,11 +1803,7 @@ public class test : MonoBehaviour {
                   if(r_string > 0)
                   {
                     Debug.Log("talkstr:"+talkstr.Length+","+talkstr);
-                    byte[] outputBytes = null;
-                    if(gamedata.GameMode == 0)
-                        outputBytes = System.Text.Encoding.UTF8.GetBytes(""+gamedata.LogInNickName+"說:" +gamemenuobj[3].labelstr[1]);
-                    else
-                        outputBytes = System.Text.Encoding.UTF8.GetBytes(""+gamedata.LogInNickName+":" +gamemenuobj[3].labelstr[1]);
+                    byte[] outputBytes = System.Text.Encoding.UTF8.GetBytes(talkstr);
 
                     // op0 carries the sender charid and op1 the target charid. A target of 0
                     // addresses the full channel.
@@ -1925,6 +1922,9 @@ public class test : MonoBehaviour {
             systeminfostr = string.Empty;
             systeminfoclosetime = 0;
         }
+        btnstyle.normal.background = old_pic[0];
+        btnstyle.hover.background = old_pic[1];
+        btnstyle.active.background = old_pic[2];
 		  
 
 
