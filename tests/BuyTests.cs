@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Buying coins (the lobby's ad page and buy menu through Billing and the billing plug-in's
-// stand-in), the ad links, and MoneyTool's redemption codes in map3 (issue 7).
+// stand-in), the ad links, and MoneyTool's redemption codes in map3.
 public class BuyTests
 {
 	const int Start = 100000;

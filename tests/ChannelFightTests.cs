@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The slot channels (2 and 3: op 4201, Slot5x3Data, map4/map5) and the fight map (MapFight,
-// touchmove, MapFightData, FightObj; op 2080) against the server stand-in (issue 8).
+// touchmove, MapFightData, FightObj; op 2080) against the server stand-in.
 public class ChannelFightTests
 {
 	[Theory]

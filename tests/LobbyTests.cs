@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The lobby (map2gui), its tables and the fruit machine with the warship battle on map3 (issue 5).
+// The lobby (map2gui), its tables and the fruit machine with the warship battle on map3.
 public class LobbyTests
 {
 	// map2: the three lobby buttons; in a lobby's grid the back button; the same spot is quick

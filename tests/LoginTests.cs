@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // map1: server status, register and log in against the server stand-in, and the connection's
-// upkeep (issue 4).
+// upkeep.
 public class LoginTests
 {
 	const string LoginFailed = "登入失敗,請確認帳密是否正確或稍後再登入";

@@ -9,7 +9,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The remaining parts, each through its own rules (issue 8): gamedata's op handlers, the Mahjong
+// The remaining parts, each through its own rules: gamedata's op handlers, the Mahjong
 // sends and record, the FPS counters, PreserveMessenger, textureplay, GameObjectAniTexture,
 // FontTexture, NumberPic, EditGameMenuObj, MessageBoxObj, moveoffseobj, ShowTimeStr, FlagObj,
 // talkroom, WWWObj, FunctionArray and gametime's helpers.

@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The socket protocol: framing, scrambling and dispatch to the registered handlers (issue 2).
+// The socket protocol: framing, scrambling and dispatch to the registered handlers.
 public class ProtocolTests
 {
 	static ProtocolTests() { Play.Host.ToString(); } // the log goes to tests.log from the first line on

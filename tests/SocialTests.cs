@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // test.ShowInfoWindow's overlays after log in: the online player list, chat, gifts, the marquee
-// and the jackpots, fed by the server stand-in (issue 6).
+// and the jackpots, fed by the server stand-in.
 public class SocialTests
 {
 	// A second player keeping what the server sends it.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The start: map0's logos, preload, the login form; Escape quits on map1 (issue 3).
+// The start: map0's logos, preload, the login form; Escape quits on map1.
 public class StartTests
 {
 	[Fact]
