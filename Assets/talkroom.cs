@@ -13,10 +13,10 @@ public class talkroom : UnityEngine.MonoBehaviour {
     public static string sendtalkmsg = string.Empty;
 
     [System.NonSerialized]
-    public static int maxrecvtalkmsgs = (int)8;
+    public static int maxrecvtalkmsgs = 8;
 
     [System.NonSerialized]
-    public static int viewrecvtalkmsgs = (int)6;
+    public static int viewrecvtalkmsgs = 6;
 
     [System.NonSerialized]
     public static UnityEngine.Texture2D[] talkroombasepic = new UnityEngine.Texture2D[10];
@@ -28,10 +28,10 @@ public class talkroom : UnityEngine.MonoBehaviour {
     public static UnityEngine.Texture2D[] talkroombtnpic2 = new UnityEngine.Texture2D[4];
 
     public static void RecvTalkMsg(string recvmsg) {
-        int tempcount = (int)0;
+        int tempcount = 0;
         int setitemcount = -1;
         // Builds 8 empty slots on first use, so the method works even before DrawStart has run.
-        if (Boo.Lang.Runtime.RuntimeServices.op_Equality(recvtalkmsg, null) || 0 == ((System.Array)recvtalkmsg).Length) {
+        if (Boo.Lang.Runtime.RuntimeServices.op_Equality(recvtalkmsg, null) || 0 == recvtalkmsg.Length) {
             maxrecvtalkmsgs = 8;
             viewrecvtalkmsgs = 6;
             recvtalkmsg = new string[maxrecvtalkmsgs];
@@ -41,10 +41,10 @@ public class talkroom : UnityEngine.MonoBehaviour {
         }
         // Fills the first empty slot; an empty message only finds that slot's index and stores
         // nothing.
-        for (tempcount = 0; tempcount < ((System.Array)recvtalkmsg).Length; tempcount++) {
-            if (recvtalkmsg[tempcount] == (string.Empty)) {
+        for (tempcount = 0; tempcount < recvtalkmsg.Length; tempcount++) {
+            if (recvtalkmsg[tempcount] == string.Empty) {
                 setitemcount = tempcount;
-                if (recvmsg != (string.Empty)) {
+                if (recvmsg != string.Empty) {
                     recvtalkmsg[tempcount] = recvmsg;
                 }
                 break;
@@ -53,13 +53,13 @@ public class talkroom : UnityEngine.MonoBehaviour {
         // No empty slot left: shift every message up one, dropping the oldest, and put the new one
         // last.
         if (-1 == setitemcount) {
-            if (recvmsg != (string.Empty)) {
-                for (tempcount = 0; tempcount < ((System.Array)recvtalkmsg).Length - 1; tempcount++) {
+            if (recvmsg != string.Empty) {
+                for (tempcount = 0; tempcount < recvtalkmsg.Length - 1; tempcount++) {
                     recvtalkmsg[tempcount] = recvtalkmsg[tempcount + 1];
                 }
-                recvtalkmsg[((System.Array)recvtalkmsg).Length - 1] = recvmsg;
+                recvtalkmsg[recvtalkmsg.Length - 1] = recvmsg;
             }
-            setitemcount = ((System.Array)recvtalkmsg).Length - 1;
+            setitemcount = recvtalkmsg.Length - 1;
         }
         if (setitemcount >= viewrecvtalkmsgs) {
             // Each row is taken as 24 units high: with 8 slots and 6 visible, a message in slot 7
@@ -69,17 +69,17 @@ public class talkroom : UnityEngine.MonoBehaviour {
     }
 
     public static int op1003(uint safecode0, uint safecode1, uint op0, uint op1, uint packsize, uint datasize, byte[] recvbyte, UnitySocket unitysocket) {
-        UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("op1003:", datasize), " "), ((System.Array)recvbyte).Length));
+        UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("op1003:", datasize), " "), recvbyte.Length));
         // Decodes at most the bytes actually received, even when the stated size is larger.
-        int msglength = (datasize > (uint)((System.Array)recvbyte).Length) ? ((System.Array)recvbyte).Length : (int)((uint)datasize);
-        string strchatmsg = new System.Text.UTF8Encoding().GetString((byte[])recvbyte, (int)0, msglength);
+        int msglength = (datasize > (uint)recvbyte.Length) ? recvbyte.Length : (int)datasize;
+        string strchatmsg = new System.Text.UTF8Encoding().GetString(recvbyte, 0, msglength);
         RecvTalkMsg(strchatmsg);
         return 0;
     }
 
     public static void DrawStart() {
-        int tempcount = (int)0;
-        if (Boo.Lang.Runtime.RuntimeServices.op_Equality(recvtalkmsg, null) || 0 == ((System.Array)recvtalkmsg).Length) {
+        int tempcount = 0;
+        if (Boo.Lang.Runtime.RuntimeServices.op_Equality(recvtalkmsg, null) || 0 == recvtalkmsg.Length) {
             maxrecvtalkmsgs = 8;
             viewrecvtalkmsgs = 6;
             recvtalkmsg = new string[maxrecvtalkmsgs];
@@ -89,11 +89,11 @@ public class talkroom : UnityEngine.MonoBehaviour {
         }
         if (test.clientsocket != null) {
             // Registers the chat handler for op 1003, and only when a socket exists.
-            test.clientsocket.AddOpFunction((int)1003, new CompilerGenerated.k(op1003).Invoke);
+            test.clientsocket.AddOpFunction(1003, new CompilerGenerated.k(op1003).Invoke);
         }
         // Artwork and the eight greeting lines load only once, while the first base texture is
         // still null.
-        if (talkroombasepic[0] == (null)) {
+        if (talkroombasepic[0] == null) {
             talkroom.RecvTalkMsg("財神說:歡迎光臨!!");
             talkroom.RecvTalkMsg("財神說:祝大家一路發發發!!");
             talkroom.RecvTalkMsg("財神說:祝大家一路發發發!!");
@@ -123,14 +123,14 @@ public class talkroom : UnityEngine.MonoBehaviour {
                 talkroomtype = 0;
                 // Six rows are visible again; an empty message adds nothing but recomputes the
                 // scroll position for the new view size.
-                viewrecvtalkmsgs = (int)6;
+                viewrecvtalkmsgs = 6;
                 talkroom.RecvTalkMsg(string.Empty);
             }
         } else if (gamedata.mapid == 3) {
             if (gamedata.mapid == gamedata.oldmapid && gamedata.nowtableid > 0 && talkroomtype == 0) {
                 talkroomtype = 1;
                 // Only one row stays visible here, so the scroll jumps to show the newest message.
-                viewrecvtalkmsgs = (int)1;
+                viewrecvtalkmsgs = 1;
                 talkroom.RecvTalkMsg(string.Empty);
             }
         }
