@@ -31,7 +31,7 @@ public class talkroom : UnityEngine.MonoBehaviour {
         int tempcount = 0;
         int setitemcount = -1;
         // Builds 8 empty slots on first use, so the method works even before DrawStart has run.
-        if (Boo.Lang.Runtime.RuntimeServices.op_Equality(recvtalkmsg, null) || 0 == recvtalkmsg.Length) {
+        if (recvtalkmsg == null || 0 == recvtalkmsg.Length) {
             maxrecvtalkmsgs = 8;
             viewrecvtalkmsgs = 6;
             recvtalkmsg = new string[maxrecvtalkmsgs];
@@ -69,7 +69,7 @@ public class talkroom : UnityEngine.MonoBehaviour {
     }
 
     public static int op1003(uint safecode0, uint safecode1, uint op0, uint op1, uint packsize, uint datasize, byte[] recvbyte, UnitySocket unitysocket) {
-        UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("op1003:", datasize), " "), recvbyte.Length));
+        UnityEngine.Debug.Log("op1003:" + datasize + " " + recvbyte.Length);
         // Decodes at most the bytes actually received, even when the stated size is larger.
         int msglength = (datasize > (uint)recvbyte.Length) ? recvbyte.Length : (int)datasize;
         string strchatmsg = new System.Text.UTF8Encoding().GetString(recvbyte, 0, msglength);
@@ -79,7 +79,7 @@ public class talkroom : UnityEngine.MonoBehaviour {
 
     public static void DrawStart() {
         int tempcount = 0;
-        if (Boo.Lang.Runtime.RuntimeServices.op_Equality(recvtalkmsg, null) || 0 == recvtalkmsg.Length) {
+        if (recvtalkmsg == null || 0 == recvtalkmsg.Length) {
             maxrecvtalkmsgs = 8;
             viewrecvtalkmsgs = 6;
             recvtalkmsg = new string[maxrecvtalkmsgs];
