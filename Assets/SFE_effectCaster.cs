@@ -284,9 +284,8 @@ public class SFE_effectCaster : MonoBehaviour
 			gamedata.enemyshotbulletid=0;
             Debug.Log("selected:" + selected);
 				
-            int logtext = 0;
+            int firedships = 0;
             // Ships with hp at or below 0 are skipped, while ships without the script still fire.
-            // logtext counts the ships that fired.
             for (i = 0; i < spaceShip2.Length; i++)
             if (spaceShip2[i] != null)
             {
@@ -295,7 +294,7 @@ public class SFE_effectCaster : MonoBehaviour
                 Debug.Log("nowSFE_spaceshipScript:" + nowSFE_spaceshipScript);
                 if (nowSFE_spaceshipScript != null && nowSFE_spaceshipScript.hp <= 0)
                     continue;
-                logtext++;
+                firedships++;
 
 				// Weapon 12 always fires a single shot, whatever enemyweaponpower is.
 				if(gamedata.enemyweaponpower <= 1 || selected==12)
@@ -373,7 +372,7 @@ public class SFE_effectCaster : MonoBehaviour
 			
 			// If an enemy is active but no ship fired, it counts as shot down. The level is
 			// negated, which keeps the id and still blocks new spawns.
-			if(gamedata.enemyshiplv>0 && logtext==0)
+			if(gamedata.enemyshiplv>0 && firedships==0)
 			{
 				gamedata.enemyshiplv=-gamedata.enemyshiplv;
 				Debug.Log("findenemy敵人被擊落 gamedata.enemyshiplv:"+gamedata.enemyshiplv+",spaceShip2[0]:"+spaceShip2[0]+",nowSFE_spaceshipScript:"+nowSFE_spaceshipScript);
