@@ -131,7 +131,7 @@ public class SFE_effectCaster : MonoBehaviour
         }
 
         // This is the sideways spread of the three-shot volley, the player's and the enemies'.
-        float Mutiply = 2;
+        float spread = 2;
 
 
         // shotbulletid is 1-based and is reset to 0, so each request fires only once.
@@ -225,7 +225,7 @@ public class SFE_effectCaster : MonoBehaviour
                 {
                     effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip.transform.position.x - Mutiply, spaceShip.transform.position.y + 1, spaceShip.transform.position.z),
+                    new Vector3(spaceShip.transform.position.x - spread, spaceShip.transform.position.y + 1, spaceShip.transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
                     nowSFE_BulletController = effect.GetComponent(typeof(SFE_BulletController)) as SFE_BulletController;
@@ -241,7 +241,7 @@ public class SFE_effectCaster : MonoBehaviour
 
                     effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip.transform.position.x + Mutiply, spaceShip.transform.position.y + 1, spaceShip.transform.position.z),
+                    new Vector3(spaceShip.transform.position.x + spread, spaceShip.transform.position.y + 1, spaceShip.transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
                     nowSFE_BulletController = effect.GetComponent(typeof(SFE_BulletController)) as SFE_BulletController;
@@ -329,7 +329,7 @@ public class SFE_effectCaster : MonoBehaviour
 				{
                 effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip2[i].transform.position.x - Mutiply, spaceShip2[i].transform.position.y - 1, spaceShip2[i].transform.position.z),
+                    new Vector3(spaceShip2[i].transform.position.x - spread, spaceShip2[i].transform.position.y - 1, spaceShip2[i].transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
                 nowSFE_BulletController = effect.GetComponent(typeof(SFE_BulletController)) as SFE_BulletController;
@@ -345,7 +345,7 @@ public class SFE_effectCaster : MonoBehaviour
 
                 effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip2[i].transform.position.x + Mutiply,  
+                    new Vector3(spaceShip2[i].transform.position.x + spread,  
 					spaceShip2[i].transform.position.y - 1, spaceShip2[i].transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
