@@ -113,7 +113,7 @@ public class SFE_effectCaster : MonoBehaviour
             {
                 // A new enemy always takes slot 0 and replaces what was there. enemyshiplv records
                 // its id, which later limits the enemy bullet choice.
-                spaceShip2[0] = (GameObject)effect;
+                spaceShip2[0] = effect;
                 
 				gamedata.enemyshiplv = agentnr;
                  nowSFE_spaceshipScript = effect.GetComponent(typeof(SFE_spaceshipScript)) as SFE_spaceshipScript;
