@@ -33,17 +33,17 @@ public class SFE_spaceshipScript : MonoBehaviour
 		// Runs only when hp changed since the previous frame.
 		if (oldhp != hp)
 		{
-			string spy;
+			string shipname;
 			oldhp = hp;
-			spy = "" + this;
+			shipname = "" + this;
 			// Enemy ships are recognised by SPACESHIP2 in this component's string form, which
 			// includes its object name.
-			if (spy.IndexOf("SPACESHIP2") >= 0)
+			if (shipname.IndexOf("SPACESHIP2") >= 0)
 			{
 				if (hp <= 0)
 				{
 					gamedata.PlaySound(gamedata.GameDataAudio, 35, 0);
-					Debug.Log("dead shipname:" + spy + "," + transform.parent);
+					Debug.Log("dead shipname:" + shipname + "," + transform.parent);
 					if (selfobj != null)
 					{
 						Destroy(selfobj);
