@@ -28,7 +28,6 @@ public class map0gui : MonoBehaviour
 		// Static array: textures load once and stay cached when the scene is reentered.
 		if (map0pic[0] == null)
 		{
-			c = 0;
 			while (c < 2)
 			{
 				map0pic[c] = (Texture2D)Resources.Load("language" + preload.languagetype + "/map0pic/logo" + c, typeof(Texture2D));

@@ -277,7 +277,6 @@ public class map1gui : MonoBehaviour
                             gamedata.LogInPasswordEdit=""+l[1].labelstr[11];
                             gamedata.LogInNickName=""+l[1].labelstr[12];
                             int PhoneNum=0;
-                            PhoneNum=0;
                             int.TryParse(l[1].labelstr[13],out PhoneNum);
                             if(gamedata.GameMode==1
                                 && (l[1].labelstr[13].IndexOf("@")<0
