@@ -71,7 +71,7 @@ if(advwww.progress<1)yield break;
 				Destroy(advtexture);
 				advtexture=null;
 			}else{
-if(v[0].btnpic[15]!=gamedata.gamedatapic[0])Destroy(v[0].btnpic[15]);//the last ad
+if(v[0].btnpic[15]!=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE])Destroy(v[0].btnpic[15]);//the last ad
 v[0].btnpic[15]=advtexture;//請工作人員按鈕
 v[1].btnpic[15]=advtexture;//請工作人員按鈕
 			}
@@ -169,7 +169,7 @@ v[1].btnpic[15]=advtexture;//請工作人員按鈕
 		v[0].btnrect[4].Set(960, 5, 55, 55);//登出
 		v[0].btnpic[12]=gamedata.gamedatabtnpic[23];
 		v[0].btnrect[5].Set(630-8, 562, 201, 61);//問號
-		v[0].btnpic[15]=gamedata.gamedatapic[0];
+		v[0].btnpic[15]=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
 		v[0].btnrect[6].Set(532, 558, 74, 73);//投訴
 		v[0].btnpic[18]=gamedata.gamedatabtnpic[27];
 
@@ -198,7 +198,7 @@ v[1].btnpic[15]=advtexture;//請工作人員按鈕
 		v[1].btnrect[4].Set(960, 5, 55, 55);//登出
 		v[1].btnpic[12]=gamedata.gamedatabtnpic[23];
 		v[1].btnrect[5].Set(630-8, 562, 201, 61);//問號
-		v[1].btnpic[15]=gamedata.gamedatapic[0];
+		v[1].btnpic[15]=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
 		v[1].btnrect[6].Set(532, 558, 74, 73);//投訴
 		v[1].btnpic[18]=gamedata.gamedatabtnpic[27];
 
