@@ -96,7 +96,6 @@ v[1].btnpic[15]=advtexture;//請工作人員按鈕
 
 	
 	public void  Awake (){
-		int i=0;
 		Application.runInBackground=true;
 		gamedata.standardResolutionX=1024;
 		gamedata.standardResolutionY=640;
