@@ -113,7 +113,7 @@ public class SFE_effectCaster : MonoBehaviour
             {
                 // A new enemy always takes slot 0 and replaces what was there. enemyshiplv records
                 // its id, which later limits the enemy bullet choice.
-                spaceShip2[0] = (GameObject)effect;
+                spaceShip2[0] = effect;
                 
 				gamedata.enemyshiplv = agentnr;
                  nowSFE_spaceshipScript = effect.GetComponent(typeof(SFE_spaceshipScript)) as SFE_spaceshipScript;
@@ -131,7 +131,7 @@ public class SFE_effectCaster : MonoBehaviour
         }
 
         // This is the sideways spread of the three-shot volley, the player's and the enemies'.
-        float Mutiply = 2;
+        float spread = 2;
 
 
         // shotbulletid is 1-based and is reset to 0, so each request fires only once.
@@ -225,7 +225,7 @@ public class SFE_effectCaster : MonoBehaviour
                 {
                     effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip.transform.position.x - Mutiply, spaceShip.transform.position.y + 1, spaceShip.transform.position.z),
+                    new Vector3(spaceShip.transform.position.x - spread, spaceShip.transform.position.y + 1, spaceShip.transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
                     nowSFE_BulletController = effect.GetComponent(typeof(SFE_BulletController)) as SFE_BulletController;
@@ -241,7 +241,7 @@ public class SFE_effectCaster : MonoBehaviour
 
                     effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip.transform.position.x + Mutiply, spaceShip.transform.position.y + 1, spaceShip.transform.position.z),
+                    new Vector3(spaceShip.transform.position.x + spread, spaceShip.transform.position.y + 1, spaceShip.transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
                     nowSFE_BulletController = effect.GetComponent(typeof(SFE_BulletController)) as SFE_BulletController;
@@ -284,9 +284,8 @@ public class SFE_effectCaster : MonoBehaviour
 			gamedata.enemyshotbulletid=0;
             Debug.Log("selected:" + selected);
 				
-            int logtext = 0;
+            int firedships = 0;
             // Ships with hp at or below 0 are skipped, while ships without the script still fire.
-            // logtext counts the ships that fired.
             for (i = 0; i < spaceShip2.Length; i++)
             if (spaceShip2[i] != null)
             {
@@ -295,7 +294,7 @@ public class SFE_effectCaster : MonoBehaviour
                 Debug.Log("nowSFE_spaceshipScript:" + nowSFE_spaceshipScript);
                 if (nowSFE_spaceshipScript != null && nowSFE_spaceshipScript.hp <= 0)
                     continue;
-                logtext++;
+                firedships++;
 
 				// Weapon 12 always fires a single shot, whatever enemyweaponpower is.
 				if(gamedata.enemyweaponpower <= 1 || selected==12)
@@ -330,7 +329,7 @@ public class SFE_effectCaster : MonoBehaviour
 				{
                 effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip2[i].transform.position.x - Mutiply, spaceShip2[i].transform.position.y - 1, spaceShip2[i].transform.position.z),
+                    new Vector3(spaceShip2[i].transform.position.x - spread, spaceShip2[i].transform.position.y - 1, spaceShip2[i].transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
                 nowSFE_BulletController = effect.GetComponent(typeof(SFE_BulletController)) as SFE_BulletController;
@@ -346,7 +345,7 @@ public class SFE_effectCaster : MonoBehaviour
 
                 effect = (GameObject)Instantiate(
                     fruiticonweapon[selected],
-                    new Vector3(spaceShip2[i].transform.position.x + Mutiply,  
+                    new Vector3(spaceShip2[i].transform.position.x + spread,  
 					spaceShip2[i].transform.position.y - 1, spaceShip2[i].transform.position.z),
                     fruiticonweapon[selected].transform.rotation
                     );
@@ -373,7 +372,7 @@ public class SFE_effectCaster : MonoBehaviour
 			
 			// If an enemy is active but no ship fired, it counts as shot down. The level is
 			// negated, which keeps the id and still blocks new spawns.
-			if(gamedata.enemyshiplv>0 && logtext==0)
+			if(gamedata.enemyshiplv>0 && firedships==0)
 			{
 				gamedata.enemyshiplv=-gamedata.enemyshiplv;
 				Debug.Log("findenemy敵人被擊落 gamedata.enemyshiplv:"+gamedata.enemyshiplv+",spaceShip2[0]:"+spaceShip2[0]+",nowSFE_spaceshipScript:"+nowSFE_spaceshipScript);
