@@ -75,9 +75,9 @@ public class FruitMain : MonoBehaviour
 	{
 		if (automode == 0) { 
 			if (gamedata.GameMode == 0) {
-				map3gui[0].btnpic[15] = (Texture2D)gamedata.gamedatabtnpic[0];
+				map3gui[0].btnpic[15] = gamedata.gamedatabtnpic[0];
 			} else if (gamedata.GameMode == 1) {
-				map3gui[0].btnpic[15] = (Texture2D)gamedata.gamedatabtnpic[31];
+				map3gui[0].btnpic[15] = gamedata.gamedatabtnpic[31];
 			}
 			if (lastwinmoney > 0) {
 				map3gui[0].btncolor[3] = Color.white;	
@@ -87,9 +87,9 @@ public class FruitMain : MonoBehaviour
 			map3gui[0].btncolor[4] = Color.white;	
 		} else {
 			if (gamedata.GameMode == 0) {
-				map3gui[0].btnpic[15] = (Texture2D)gamedata.gamedatabtnpic[5];
+				map3gui[0].btnpic[15] = gamedata.gamedatabtnpic[5];
 			} else if (gamedata.GameMode == 1) {
-				map3gui[0].btnpic[15] = (Texture2D)gamedata.gamedatabtnpic[34];
+				map3gui[0].btnpic[15] = gamedata.gamedatabtnpic[34];
 			}
 			map3gui[0].btncolor[3] = Color.gray;	
 			map3gui[0].btncolor[4] = Color.gray;	
@@ -442,7 +442,7 @@ public class FruitMain : MonoBehaviour
 					
 					// The reels form a 3x3 grid in row-major order: column i%3, row i/3, each cell
 					// 160x118 with 37/16 pixel gaps.
-					showfruit.showfruitobj[i].startpos = new Vector2( showfruit.startpos.x + (i % 3) * (getsize.x + xadjust), showfruit.startpos.y + (int)(i / 3) * (getsize.y + yadjust));
+					showfruit.showfruitobj[i].startpos = new Vector2( showfruit.startpos.x + (i % 3) * (getsize.x + xadjust), showfruit.startpos.y + (i / 3) * (getsize.y + yadjust));
 					showfruit.showfruitobj[i].showsize = new Vector2( getsize.x, getsize.y);
 					showfruit.showfruitobj[i].DoStart();
 				}
@@ -454,7 +454,7 @@ public class FruitMain : MonoBehaviour
 					yadjust = 0;
 					
 					for (i = 0; i < showfruit.showfruitobj.Length; i++) {
-						showfruit.showfruitobj[i].startpos = new Vector2( showfruit.startpos.x + (i % 3) * (getsize.x + xadjust), showfruit.startpos.y + (int)(i / 3) * (getsize.y + yadjust));
+						showfruit.showfruitobj[i].startpos = new Vector2( showfruit.startpos.x + (i % 3) * (getsize.x + xadjust), showfruit.startpos.y + (i / 3) * (getsize.y + yadjust));
 						showfruit.showfruitobj[i].showsize = new Vector2( getsize.x, getsize.y);
 					}
 				}
@@ -501,7 +501,7 @@ public class FruitMain : MonoBehaviour
 						showfruit2.showfruitobj[i].showposlist[j] = i;
 					}
 
-					showfruit2.showfruitobj[i].startpos = new Vector2( getspecstartpos.x + (i % 3) * (getsize.x + xadjust), getspecstartpos.y + (int)(i / 3) * (getsize.y + yadjust));
+					showfruit2.showfruitobj[i].startpos = new Vector2( getspecstartpos.x + (i % 3) * (getsize.x + xadjust), getspecstartpos.y + (i / 3) * (getsize.y + yadjust));
 					showfruit2.showfruitobj[i].showsize = new Vector2( getsize.x, getsize.y);
 					showfruit2.showfruitobj[i].DoStart();
 				}
@@ -644,7 +644,7 @@ public class FruitMain : MonoBehaviour
 				if (nowsuper8data.charid != gamedata.LogInAccountID * gamedata.ACCOUNTCHARIDS) {
 					automode = 0;
 					if (automode == 0) {
-						map3gui[0].btnpic[15] = (Texture2D)gamedata.gamedatabtnpic[0];
+						map3gui[0].btnpic[15] = gamedata.gamedatabtnpic[0];
 						map3gui[0].btncolor[3] = Color.gray;	
 						map3gui[0].btncolor[4] = Color.white;	
 					}
@@ -704,7 +704,7 @@ public class FruitMain : MonoBehaviour
 							getansvalue = showfruit.CheckSpecAns();
 							if (getansvalue >= 0) {
 								int getanspos = getansvalue % 100;
-								int getcontinues = (int)(getansvalue / 100);
+								int getcontinues = getansvalue / 100;
 								Debug.Log( "ansvalue:" + getansvalue + ",continues:" + getcontinues);
 								int nowansmul = ansmul[ 3 + getanspos - 1];
 								// Symbol 0 with a run count uses the low table instead. For
@@ -719,7 +719,7 @@ public class FruitMain : MonoBehaviour
 								// submoney/8 is the base unit. The stakes 8, 80 and 800 give units
 								// of 1, 10 and 100, so a multiplier of 50 on an 80 stake with
 								// submul 2 adds 10*2*50 = 1000.
-								money += (int)(submoney/8) * submul * nowansmul;
+								money += (submoney/8) * submul * nowansmul;
 								checkans = 1;
 							}
 						}
@@ -729,7 +729,7 @@ public class FruitMain : MonoBehaviour
 								getansvalue = this.showfruit.CheckLineAns( i);
 								if (getansvalue >= 0) {
 									int getanspos = getansvalue % 100;
-									int getcontinues = (int)(getansvalue / 100);
+									int getcontinues = getansvalue / 100;
 									Debug.Log( "ansvalue:" + getansvalue + ",continues:" + getcontinues);
 									int nowansmul = ansmul[ 3 + getanspos - 1];
 									if (getanspos == 0 && getcontinues > 0) {
@@ -750,7 +750,7 @@ public class FruitMain : MonoBehaviour
 									
 									getaddvalue += nowansmul;
 									Debug.Log( "1submoney:" + submoney + ",submul:" + submul + ",nowansmul:" + nowansmul);
-									money += (int)(submoney/8) * submul * nowansmul;
+									money += (submoney/8) * submul * nowansmul;
 									checkans = 1;
 									Debug.Log( "i:" + i + ",ansvalue:" + getansvalue + "," + showfruit.lineboxpos.Length);
 								}
@@ -776,7 +776,7 @@ public class FruitMain : MonoBehaviour
 						// logged.
 						if (getaddvalue == nowfruitans.winmul) {
 							money = oldmoney;
-							int nowwinvalue = (int)(submoney/8) * betsubmul * getaddvalue;
+							int nowwinvalue = (submoney/8) * betsubmul * getaddvalue;
 							if (getaddvalue > 0) {
 								lastwinmoney = nowwinvalue;
 								money += nowwinvalue;
@@ -814,7 +814,7 @@ public class FruitMain : MonoBehaviour
 									effectobj0 = (GameObject)Instantiate( effect0);
 									gamedata.NowFruitGame.jpcharid[i] = 0;
 									JPShowCount[i] = 1;
-									test.clientsocket.SendOpData( 0, (uint)4213L, (uint)i, 0, 0, 0, (byte[])null, (byte)0);
+									test.clientsocket.SendOpData( 0, 4213, (uint)i, 0, 0, 0, null, 0);
 									break;
 								}
 							}
@@ -836,7 +836,7 @@ public class FruitMain : MonoBehaviour
 				effectobj0 = (GameObject)Instantiate( effect0);
 
 				gamedata.enemyshiplv = -gamedata.enemyshiplv;
-				test.clientsocket.SendOpData( 0, (uint)4213L, (uint)gamedata.enemyshiplv, 0, 0, 0, (byte[])null, (byte)0);
+				test.clientsocket.SendOpData( 0, 4213, (uint)gamedata.enemyshiplv, 0, 0, 0, null, 0);
 				gamedata.enemyshiplv = 0;
 				gamedata.enemyshiptime = gametime.nowgametime;
 			}
@@ -883,7 +883,7 @@ public class FruitMain : MonoBehaviour
 					if (getansvalue >= 0) {
 						map3gui[1].labelstr[8] = "你贏了";
 						for (i = 0; i < 3; i++) {
-							map3gui[1].btnpic[(10 + i) * 3] = (Texture2D)gamedata.gamedatabtnpic[15 + i];
+							map3gui[1].btnpic[(10 + i) * 3] = gamedata.gamedatabtnpic[15 + i];
 						}
 
 						doublebetcount++;
@@ -895,7 +895,7 @@ public class FruitMain : MonoBehaviour
 					} else if (getansvalue2 > showfruit2.aianspos) {
 						map3gui[1].labelstr[8] = "你贏了";
 						for (i = 0; i < 3; i++) {
-							map3gui[1].btnpic[(10 + i) * 3] = (Texture2D)gamedata.gamedatabtnpic[15 + i];
+							map3gui[1].btnpic[(10 + i) * 3] = gamedata.gamedatabtnpic[15 + i];
 						}
 						
 						doublebetcount++;
@@ -911,7 +911,7 @@ public class FruitMain : MonoBehaviour
 						}
 						map3gui[1].labelstr[8] = "平手";
 						for (i = 0; i < 3; i++) {
-							map3gui[1].btnpic[(10 + i) * 3] = (Texture2D)gamedata.gamedatabtnpic[15 + i];
+							map3gui[1].btnpic[(10 + i) * 3] = gamedata.gamedatabtnpic[15 + i];
 						}
 						
 						doublebetcount++;
@@ -1145,7 +1145,7 @@ public class FruitMain : MonoBehaviour
 									map3gui[1].labelstr[12] = "";
 									map3gui[1].btncolor[4] = Color.gray;	
 									for (j = 0; j < 3; j++) {
-										map3gui[1].btnpic[(10 + j) * 3] = (Texture2D)gamedata.gamedatabtnpic[15 + j];
+										map3gui[1].btnpic[(10 + j) * 3] = gamedata.gamedatabtnpic[15 + j];
 									}
 									map3gui[1].labelstr[8] = "";
 									doublebetcount = 0;

@@ -154,7 +154,7 @@ public class touchmove : MonoBehaviour {
 						float movelenpersec=this.fightobj.movelenpersec;
 						// Travel time in ms is distance over speed; 3 units at 2 units/s gives
 						// 1500.
-						this.fightobj.costtime=(uint)(((float)dist/movelenpersec)*1000);
+						this.fightobj.costtime=(uint)((dist/movelenpersec)*1000);
 						int offset=0;
 						test.clientsocket.WriteInt(sendarray,offset,this.fightobj.id);
 						offset+=4;
