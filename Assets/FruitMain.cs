@@ -101,8 +101,7 @@ public class FruitMain : MonoBehaviour
 	/// </summary>
 	private int GetMinSubMul()
 	{
-		int getmul = 1;
-		return getmul;
+		return 1;
 	}
 	
 	void Awake()
@@ -1363,8 +1362,7 @@ public class FruitMain : MonoBehaviour
 						// betsubmul keeps the multiplier of this bet. The payout check uses it
 						// even if submul changes later.
 						betsubmul = submul;
-						int oldmoney = -lastbetmoney;
-						money += oldmoney;
+						money -= lastbetmoney;
 						Debug.Log( "數值變更 money:" + money);
 						SetMenuInfo();
 						for (j = 0; j < showfruit.showfruitobj.Length; j++) {

@@ -69,8 +69,7 @@ public class touchmove : MonoBehaviour {
 	/// </summary>
 	Vector3 GetAnglePos(Vector3 pos,float angle,float len){
 		Vector2 newpos=GetRotatePointFLOAT(new Vector2(0,0),len,len,angle);
-		Vector3 zeropoint=new Vector3(newpos.x,pos.y,newpos.y);
-		return zeropoint;
+		return new Vector3(newpos.x,pos.y,newpos.y);
 	}
 	void Start () {
 		mainCamera = Camera.main;
