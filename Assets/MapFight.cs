@@ -120,8 +120,8 @@ public class MapFight : MonoBehaviour {
 										}
 									}
 									Debug.Log("new id:"+MapFightData.AllFightObj[i].id+",accountid:"+MapFightData.AllFightObj[i].accountid+",pos:"+MapFightData.AllFightObj[i].showobj.transform.position+",endpos:"+endpos+",starttime:"+MapFightData.AllFightObj[i].starttime);
-									touchmove fivewordspic111 = MapFightData.AllFightObj[i].showobj.GetComponent<touchmove>();
-									fivewordspic111.lastmovedir = new Vector3(MapFightData.AllFightObj[i].dx-MapFightData.AllFightObj[i].sx,0f,MapFightData.AllFightObj[i].dy-MapFightData.AllFightObj[i].sy);
+									touchmove touchmoveobj = MapFightData.AllFightObj[i].showobj.GetComponent<touchmove>();
+									touchmoveobj.lastmovedir = new Vector3(MapFightData.AllFightObj[i].dx-MapFightData.AllFightObj[i].sx,0f,MapFightData.AllFightObj[i].dy-MapFightData.AllFightObj[i].sy);
 									Vector3 lookfor = new Vector3(MapFightData.AllFightObj[i].showobj.transform.position.x+ (MapFightData.AllFightObj[i].dx-MapFightData.AllFightObj[i].sx),MapFightData.AllFightObj[i].showobj.transform.position.y,MapFightData.AllFightObj[i].showobj.transform.position.z+ (MapFightData.AllFightObj[i].dy-MapFightData.AllFightObj[i].sy));
 									MapFightData.AllFightObj[i].showobj.transform.LookAt(lookfor);
 									if(MapFightData.AllFightObj[i].type == 1) {//子彈
