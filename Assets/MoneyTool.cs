@@ -127,10 +127,10 @@ public class MoneyTool : MonoBehaviour {
 							}
 							if(type == 7011) {
 								Debug.Log("7011:"+revencodestr);
-								int guard = 0;
-								int.TryParse(strarray[1],out guard);
-								int dist = guard - (int)gamedata.LogInAccountMoney;
-								gamedata.LogInAccountMoney = guard;
+								int newmoney = 0;
+								int.TryParse(strarray[1],out newmoney);
+								int dist = newmoney - (int)gamedata.LogInAccountMoney;
+								gamedata.LogInAccountMoney = newmoney;
 								test.moneychange = 1;
 								test.systeminfomode = 1000;
 								test.systeminfostr = "兌換金額:"+dist;
