@@ -1168,12 +1168,12 @@ public class FruitMain : MonoBehaviour
 					// to money and the round closed with a SendFruitBet2 of stake 0 and choice -1.
 					if (map3gui[i].pushbtnid == 3 || map3gui[i].pushbtnid == 5) {
 						int isgetresult = 0;
-						int nowansfruitval = showfruit2.GetStops();
-						if (gametime.nowgametime - showfruit2.allstoptime > 0 && nowansfruitval == showfruit2.showfruitobj.Length && checkans2 == 1 && getfruitans2 == 0) {
+						int nowstops = showfruit2.GetStops();
+						if (gametime.nowgametime - showfruit2.allstoptime > 0 && nowstops == showfruit2.showfruitobj.Length && checkans2 == 1 && getfruitans2 == 0) {
 							isgetresult = 1;
 						}
 						
-						if (showfruit2.allstoptime == 0 && checkans2 == 0 && nowansfruitval == showfruit2.showfruitobj.Length) {
+						if (showfruit2.allstoptime == 0 && checkans2 == 0 && nowstops == showfruit2.showfruitobj.Length) {
 							isgetresult = 1;
 						}
 						if (map3gui[i].pushbtnid == 5 && isgetresult == 1) {
