@@ -136,8 +136,8 @@ public class ShowFruitObj {
     public void DoOnGUI(int scalevalue = 100) {
         int i = 0;
         if (showposlist != null && drawtexture != null) {
-            Rect aa = new Rect(startpos.x, startpos.y, showsize.x, showsize.y);
-            GUI.BeginGroup(aa);
+            Rect grouprect = new Rect(startpos.x, startpos.y, showsize.x, showsize.y);
+            GUI.BeginGroup(grouprect);
             int listbeginpos = getbeginlistpos();
 
             int everypos = offsety % (int)(showsize.y);
