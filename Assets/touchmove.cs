@@ -69,8 +69,7 @@ public class touchmove : MonoBehaviour {
 	/// </summary>
 	Vector3 GetAnglePos(Vector3 pos,float angle,float len){
 		Vector2 newpos=GetRotatePointFLOAT(new Vector2(0,0),len,len,angle);
-		Vector3 zeropoint=new Vector3(newpos.x,pos.y,newpos.y);
-		return zeropoint;
+		return new Vector3(newpos.x,pos.y,newpos.y);
 	}
 	void Start () {
 		mainCamera = Camera.main;
@@ -154,7 +153,7 @@ public class touchmove : MonoBehaviour {
 						float movelenpersec=this.fightobj.movelenpersec;
 						// Travel time in ms is distance over speed; 3 units at 2 units/s gives
 						// 1500.
-						this.fightobj.costtime=(uint)(((float)dist/movelenpersec)*1000);
+						this.fightobj.costtime=(uint)((dist/movelenpersec)*1000);
 						int offset=0;
 						test.clientsocket.WriteInt(sendarray,offset,this.fightobj.id);
 						offset+=4;
