@@ -1160,14 +1160,14 @@ public class test : MonoBehaviour {
           gamemenuobj[0].labelcolor[0] = gamedata.GetColor(255,255,255,255);
           gamemenuobj[0].labelstr[0] = "線上玩家";
 
-          gamemenuobj[0].btnpic[0] = gamedata.gamedatapic[(int)Texturepos.tex_26];
+          gamemenuobj[0].btnpic[0] = gamedata.gamedatapic[(int)DEFTEXTUREID.SIDEBG];
           gamemenuobj[0].btnrect[0] = new Rect(0, 0, gamemenuobj[0].baserect[0].width , gamemenuobj[0].baserect[0].height);
           
           gamemenuobj[0].dontcheckbtn[0] = 1;
           gamemenuobj[0].btncolor[0] = gamedata.GetColor(255,255,255,255);
           if(gamedata.GameMode == 1)gamemenuobj[0].labelstr[0] = "Online player";
 
-          gamemenuobj[0].btnpic[3] = gamedata.gamedatapic[(int)Texturepos.tex_0];
+          gamemenuobj[0].btnpic[3] = gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
           gamemenuobj[0].btnrect[1] = new Rect(gamemenuobj[0].baserect[0].width-45, 5 , 50 , 50);
 
 
@@ -1200,13 +1200,13 @@ public class test : MonoBehaviour {
           gamemenuobj[1].labelcolor[1] = gamedata.GetColor(255,255,255,255);
           gamemenuobj[1].labelstr[1] = "送禮給你的好友!(因防止洗幣,送禮金額不可低於5000)";
 
-          gamemenuobj[1].btnpic[0] = gamedata.gamedatapic[(int)Texturepos.tex_1];
+          gamemenuobj[1].btnpic[0] = gamedata.gamedatapic[(int)DEFTEXTUREID.MSGBG];
           gamemenuobj[1].btnrect[0] = new Rect(0, 0, gamemenuobj[1].baserect[0].width , gamemenuobj[1].baserect[0].height);
           gamemenuobj[1].dontcheckbtn[0] = 1;
           gamemenuobj[1].btncolor[0] = gamedata.GetColor(255,255,255,255);
 
 
-          gamemenuobj[1].btnpic[6] = gamedata.gamedatapic[(int)Texturepos.tex_22];
+          gamemenuobj[1].btnpic[6] = gamedata.gamedatapic[(int)DEFTEXTUREID.WHITE];
           gamemenuobj[1].btnrect[2] = new Rect(0+10, 130 , gamemenuobj[1].baserect[0].width-20 , 40);
           gamemenuobj[1].dontcheckbtn[2] = 1;
           gamemenuobj[1].btncolor[2] = gamedata.GetColor(255,255,255,255);
@@ -1217,10 +1217,10 @@ public class test : MonoBehaviour {
           gamemenuobj[1].labelstr[2] = string.Empty;
           gamemenuobj[1].labelmode[2] = 8;
 
-          gamemenuobj[1].btnpic[3] = gamedata.gamedatapic[(int)Texturepos.tex_0];
+          gamemenuobj[1].btnpic[3] = gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
           gamemenuobj[1].btnrect[1] = new Rect(gamemenuobj[1].baserect[0].width-60, 5 , 50 , 50);
 
-          gamemenuobj[1].btnpic[9] = gamedata.gamedatapic[(int)Texturepos.tex_0];
+          gamemenuobj[1].btnpic[9] = gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
           gamemenuobj[1].btnrect[3] = new Rect((gamemenuobj[1].baserect[0].width-136)/2, 235 , 100 , 50);
 
 
@@ -1296,12 +1296,12 @@ public class test : MonoBehaviour {
           gamemenuobj[3].labelcolor[0] = gamedata.GetColor(255,255,255,255);
           gamemenuobj[3].labelstr[0] = "聊天";
 
-          gamemenuobj[3].btnpic[0] = gamedata.gamedatapic[(int)Texturepos.tex_27];
+          gamemenuobj[3].btnpic[0] = gamedata.gamedatapic[(int)DEFTEXTUREID.SIDE];
           gamemenuobj[3].btnrect[0] = new Rect(0, 0, gamemenuobj[3].baserect[0].width , gamemenuobj[3].baserect[0].height);
           gamemenuobj[3].dontcheckbtn[0] = 1;
           gamemenuobj[3].btncolor[0] = gamedata.GetColor(255,255,255,255);
 
-          gamemenuobj[3].btnpic[3] = gamedata.gamedatapic[(int)Texturepos.tex_0];
+          gamemenuobj[3].btnpic[3] = gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
           gamemenuobj[3].btnrect[1] = new Rect(gamemenuobj[3].baserect[0].width-80, 5 , 60 , 60);
 
           gamemenuobj[3].labelrect[1] = new Rect(20 , 428, gamemenuobj[3].baserect[0].width-100-24 , 42);
@@ -1334,7 +1334,7 @@ public class test : MonoBehaviour {
         {
           gamemenuobj[4] = new GameMenuObj();
           gamemenuobj[4].baserect[0] = new Rect((gamedata.standardResolutionX-600)/2,(gamedata.standardResolutionY-600)/2 , 600 , 600);
-          gamemenuobj[4].basepic[0] = gamedata.gamedatapic[(int)Texturepos.tex_28];
+          gamemenuobj[4].basepic[0] = gamedata.gamedatapic[(int)DEFTEXTUREID.EFFECT0];
           gamemenuobj[4].labelrect[0] = new Rect(0, 18 , gamemenuobj[4].baserect[0].width , 42);
           gamemenuobj[4].labelfontsize[0] = 26;
           gamemenuobj[4].labelcenter[0] = 1;
@@ -1342,7 +1342,7 @@ public class test : MonoBehaviour {
           gamemenuobj[4].labelstr[0] = "儲值";
           if(gamedata.GameMode == 1)gamemenuobj[4].labelstr[0] = "Buy";
 
-          gamemenuobj[4].btnpic[3] = gamedata.gamedatapic[(int)Texturepos.tex_0];
+          gamemenuobj[4].btnpic[3] = gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
           gamemenuobj[4].btnrect[1] = new Rect(gamemenuobj[4].baserect[0].width-60, 5 , 60 , 60);
 
           gamemenuobj[4].closetype = 2;
@@ -1459,7 +1459,7 @@ public class test : MonoBehaviour {
                   gamemenuobj[2].labarallrect = new Rect(200 , 0, 620 , 30);
                   gamemenuobj[2].labelrect[10] = new Rect(200+horsetextobj.nowoffset , 0, 1620 , 30);
                   gamemenuobj[2].labelfontsize[10] = 22;
-                  gamemenuobj[2].btnpic[0] = gamedata.gamedatapic[(int)Texturepos.tex_22];
+                  gamemenuobj[2].btnpic[0] = gamedata.gamedatapic[(int)DEFTEXTUREID.WHITE];
                 }
                 Debug.Log("changemap :"+gamemenuobj[2].labarviewrect+",gamemenuobj[2].labelrect[10]:"+gamemenuobj[2].labelrect[10]);
               }
