@@ -1892,16 +1892,16 @@ public class test : MonoBehaviour {
         old_pic[0] = btnstyle.normal.background;
         old_pic[1] = btnstyle.hover.background;
         old_pic[2] = btnstyle.active.background;
-        btnstyle.normal.background = gamedata.gamedatapic[0];
-        btnstyle.hover.background = gamedata.gamedatapic[0];
-        btnstyle.active.background = gamedata.gamedatapic[0];
+        btnstyle.normal.background = gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
+        btnstyle.hover.background = gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
+        btnstyle.active.background = gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
 
         // The 400x300 box is centred on the standard resolution. For a width of 1024 it starts at
         // x 312.
         int wflowoff_x = (int ) ((gamedata.standardResolutionX - 400)/2);
         int wflowoff_y = (int ) ((gamedata.standardResolutionY - 300)/2+0);
 
-        GUI.DrawTexture(new Rect(wflowoff_x , wflowoff_y , 400 , 300), gamedata.gamedatapic[1]);
+        GUI.DrawTexture(new Rect(wflowoff_x , wflowoff_y , 400 , 300), gamedata.gamedatapic[(int)DEFTEXTUREID.MSGBG]);
 
         gamedata.MakeStroke(new Rect(wflowoff_x + 160, wflowoff_y + 10 , 400 , 40), string.Empty+systeminfoheadstr, Color.white , gamedata.GetColor(255,255,255,255), 1);
 	      gamedata.MakeStroke(new Rect(wflowoff_x + 20 , wflowoff_y + 60, 360 , 160), string.Empty+systeminfostr, Color.black , gamedata.GetColor(255,255,255,255), 1);
