@@ -377,7 +377,6 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op1017:"+datasize+" datapos:"+op0);
 		int i = 0;
-		i = 0;
 		PlayerIndex onedata = (new PlayerIndex());
 		{
 			onedata.recvdata(recvbyte,i);
@@ -406,7 +405,6 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op1002:"+datasize);
 		int i = 0;
-		i = 0;
 		uint charid = 0;
 		for(;i < datasize;i+= 664)
 		{
@@ -488,7 +486,6 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op1008:"+datasize);
 		int i = 0;
-		i = 0;
 		uint charid = 0;
 		int datapos = -1;
 		for(;i < datasize;i+= 4)
@@ -507,7 +504,6 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op2000:"+datasize);
 		int i = 0;
-		i = 0;
 		int tableid = 0;
 		for(;i < datasize;i+= 696)
 		{
