@@ -15,7 +15,7 @@ public class moveoffseobj
 	/// </summary>
 	public virtual  void  Start ( int  init ,   int  end ,   float  all  )
 	{
-		if( all == (int)(0) )
+		if( all == 0 )
 		{
 			alltime = 0;
 			inittime = 0;
