@@ -110,10 +110,7 @@ public class UnitySocket
 
 	public void AddOpFunction(int addopid,Boo.Lang.ICallable opfun)
 	{
-		Boo.Lang.ICallable bcall;
 		opfunction[addopid]=opfun;
-		bcall=null;
-		bcall = ((Boo.Lang.ICallable)(opfunction[addopid]));
 	}
 	public void AddOpFunction(int addopid,CompilerGenerated.k opfun)
 	{
