@@ -126,10 +126,10 @@ public class UnitySocket
 		Boo.Lang.ICallable bcall;
 		if((int)safecode1<opfunction.length)
 		{
-			bcall = ((Boo.Lang.ICallable)(opfunction[(int)safecode1]));
-			if((bcall) != (null))
+			bcall = (Boo.Lang.ICallable)opfunction[(int)safecode1];
+			if(bcall != null)
 			{
-				return (((int)(bcall.Call(new object[] {safecode0,safecode1,op0,op1,packsize,datasize,recvbyte,this}))));
+				return (int)bcall.Call(new object[] {safecode0,safecode1,op0,op1,packsize,datasize,recvbyte,this});
 			}else
 			{
 				UnityEngine.Debug.Log("no fun:" + safecode1);
