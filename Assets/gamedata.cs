@@ -288,11 +288,11 @@ public class gamedata:MonoBehaviour
 		GUI.Box(new Rect(x-4,y-4,x+150,y+56),abc);
 		GUI.DrawTexture(new Rect(x,y+2,x+32,y+32),chickentexture);
 		x+= 50;
-		GUI.Label(new Rect(x,y,x+200,y+20),"chicken name:"+allchickendata[(int)(LogInAccountID*10)].nickname);
+		GUI.Label(new Rect(x,y,x+200,y+20),"chicken name:"+allchickendata[(int)(LogInAccountID*ACCOUNTCHARIDS)].nickname);
 		y+= 20;
-		GUI.Label(new Rect(x,y,x+200,y+20),"money:"+allchickendata[(int)(LogInAccountID*10)].money);
+		GUI.Label(new Rect(x,y,x+200,y+20),"money:"+allchickendata[(int)(LogInAccountID*ACCOUNTCHARIDS)].money);
 		y+= 20;
-		GUI.Label(new Rect(x,y,x+200,y+20),"power:"+allchickendata[(int)(LogInAccountID*10)].power);
+		GUI.Label(new Rect(x,y,x+200,y+20),"power:"+allchickendata[(int)(LogInAccountID*ACCOUNTCHARIDS)].power);
 		
 	}
 	
