@@ -99,7 +99,7 @@ public class gamedata:MonoBehaviour
 	 
 	[NonSerialized]public static float gamestarttime = 0;
 	[NonSerialized]public static int AllGameSounds = 250;
-	[NonSerialized]public static AudioClip[] AllGameSound = new AudioClip[(int)AllGameSounds];
+	[NonSerialized]public static AudioClip[] AllGameSound = new AudioClip[AllGameSounds];
 	[NonSerialized]public static AudioSource GameDataAudio = new AudioSource();
 	[NonSerialized]public static AudioSource GameDataMusicAudio = new AudioSource();
 	[NonSerialized]public static float musicvol = (float)0.5;
@@ -397,7 +397,7 @@ public class gamedata:MonoBehaviour
 					Debug.Log("op1017 no name datapos:"+datapos);
 			}
 		}
-		recvplayerdata = (float)gametime.nowgametime;
+		recvplayerdata = gametime.nowgametime;
 		return 0;
 	}
 	
@@ -420,7 +420,7 @@ public class gamedata:MonoBehaviour
 					SelfPlayerDataPos = datapos;
 			}
 		}
-		recvplayerdata = (float)gametime.nowgametime;
+		recvplayerdata = gametime.nowgametime;
 		Debug.Log("ok op1002:"+datasize+" addcharid:"+charid);
 		return 0;
 	}
@@ -617,7 +617,7 @@ public class gamedata:MonoBehaviour
 		}
 		else
 		{
-		scrmulw = (float)scrheight/standardResolutionY;
+		scrmulw = scrheight/standardResolutionY;
 		scrmulh = (float)1.0;
 		scroffsetx = (scrwidth-standardResolutionX*scrmulw)/2.0f;
 		scroffsety = (float)0.0;
@@ -625,7 +625,7 @@ public class gamedata:MonoBehaviour
 		GUI.matrix = Matrix4x4.TRS (new Vector3(scroffsetx,0,0), Quaternion.identity, new Vector3(scrmulw,scrheight/standardResolutionY,1));
 		else
 		{
-		scrmulh = (float)scrwidth/standardResolutionX;
+		scrmulh = scrwidth/standardResolutionX;
 		scroffsetx = 0;
 		scroffsety = (scrheight-standardResolutionY*scrmulh)/(float)2.0;
 		scrmulw = (float)1.0;
