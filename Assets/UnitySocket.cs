@@ -469,7 +469,7 @@ public class UnitySocket
 	/// </summary>
 	public void Update()
 	{
-		bool shootingfish_logstep=true;
+		bool bTrue=true;
 		int tempint;
 		if((client!=null)&&(running==true))
 		{
@@ -550,7 +550,7 @@ public class UnitySocket
 				{
 					runstep=21;
 
-					if(theStream.DataAvailable==shootingfish_logstep)
+					if(theStream.DataAvailable==bTrue)
 					{
 						runstep=22;
 						// Reads until 3 reply bytes arrive. After that an empty op-2 frame goes
@@ -580,7 +580,7 @@ public class UnitySocket
 					{
 						runstep=50;
 
-						if(theStream.DataAvailable==shootingfish_logstep)
+						if(theStream.DataAvailable==bTrue)
 						{
 							renewtime = gametime.nowgametime;
 
@@ -722,7 +722,7 @@ public class UnitySocket
 	/// </summary>
 	void ThreadListener ()
 	{
-		bool shootingfish_logstep=true;
+		bool bTrue=true;
 		int tempint;
 
 		client = new TcpClient();
@@ -802,7 +802,7 @@ public class UnitySocket
 					{
 						runstep=21;
 
-						if(theStream.DataAvailable==shootingfish_logstep)
+						if(theStream.DataAvailable==bTrue)
 						{
 							runstep=22;
 							readlen=(uint)theStream.Read(recvByte,recvoffset,(3-recvoffset));
@@ -836,7 +836,7 @@ public class UnitySocket
 						{
 							runstep=50;
 
-							if(theStream.DataAvailable==shootingfish_logstep)
+							if(theStream.DataAvailable==bTrue)
 							{
 								renewtime = gametime.nowgametime;
 
