@@ -280,12 +280,12 @@ public class gamedata:MonoBehaviour
 	
 	public static void showmainchickeninfo(Texture2D chickentexture)
 	{
-		GUIContent abc = new GUIContent();
+		GUIContent boxcontent = new GUIContent();
 		int x = 10;
 		int y = 10;
-		abc.text = string.Empty;
-		abc.image = null;
-		GUI.Box(new Rect(x-4,y-4,x+150,y+56),abc);
+		boxcontent.text = string.Empty;
+		boxcontent.image = null;
+		GUI.Box(new Rect(x-4,y-4,x+150,y+56),boxcontent);
 		GUI.DrawTexture(new Rect(x,y+2,x+32,y+32),chickentexture);
 		x+= 50;
 		GUI.Label(new Rect(x,y,x+200,y+20),"chicken name:"+allchickendata[(int)(LogInAccountID*ACCOUNTCHARIDS)].nickname);
