@@ -6,7 +6,7 @@ using System;
 public class gamedata:MonoBehaviour
 {
 	[NonSerialized]public static GUISkin gameSkin = null;
-	[NonSerialized]public static ShowFPS showfps = (new ShowFPS());
+	[NonSerialized]public static ShowFPS showfps = new ShowFPS();
 	[NonSerialized]public static string mobileid = string.Empty;
 	[NonSerialized]public static string DebugMsg = string.Empty;
 	[NonSerialized]public static int NowGameType = 5;
@@ -377,7 +377,7 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op1017:"+datasize+" datapos:"+op0);
 		int i = 0;
-		PlayerIndex onedata = (new PlayerIndex());
+		PlayerIndex onedata = new PlayerIndex();
 		{
 			onedata.recvdata(recvbyte,i);
 			int datapos = GetEmptyPlayerDataPos((uint)onedata.charid);
@@ -456,7 +456,7 @@ public class gamedata:MonoBehaviour
 		talkmsgroompos = GetTalkMsgRoomPos(roomcharid);
 		if(talkmsgroompos<0)
 		{
-			talkmsgroom = (new TalkMsgRoom());
+			talkmsgroom = new TalkMsgRoom();
 			talkmsgroom.charid = roomcharid;
 			AllTalkMsgRoom.Add(talkmsgroom);
 			talkmsgroompos = AllTalkMsgRoom.Count-1;
@@ -594,8 +594,8 @@ public class gamedata:MonoBehaviour
 				AllGameSound[i] = (AudioClip)Resources.Load(("sound/sound"+i));
 			Debug.Log("初始聲音資料:"+AllGameSound[0]);
 		};
-		if(AllMessageBoxObj[0]==null)AllMessageBoxObj[0] = (new MessageBoxObj());
-		if(AllOnlinePlayerList[0]==null)AllOnlinePlayerList[0] = (new OnlinePlayerList());
+		if(AllMessageBoxObj[0]==null)AllMessageBoxObj[0] = new MessageBoxObj();
+		if(AllOnlinePlayerList[0]==null)AllOnlinePlayerList[0] = new OnlinePlayerList();
 	}
 	public static void SetRenderScale()
 	{
