@@ -561,7 +561,7 @@ public class UnitySocket
 						if(recvoffset==3)
 						{
 							runstep=23;
-							recvByte[3]=(byte)0;
+							recvByte[3]=0;
 
 							begintime=gametime.nowgametime;
 
@@ -599,8 +599,8 @@ public class UnitySocket
 									DataDeCode(recvFlashSocketDataHead,24);
 									recvsafecode0=(uint)ReadInt(recvFlashSocketDataHead,0);
 									recvsafecode1=(uint)ReadInt(recvFlashSocketDataHead,4);
-									recvop0=(int)ReadInt(recvFlashSocketDataHead,8);
-									recvop1=(int)ReadInt(recvFlashSocketDataHead,12);
+									recvop0=ReadInt(recvFlashSocketDataHead,8);
+									recvop1=ReadInt(recvFlashSocketDataHead,12);
 									recvpacksize=(uint)ReadInt(recvFlashSocketDataHead,16);
 									recvdatasize=(uint)ReadInt(recvFlashSocketDataHead,20);
 									// A header claiming more than recvByte holds ends the
@@ -811,7 +811,7 @@ public class UnitySocket
 							if(recvoffset==3)
 							{
 								runstep=23;
-								recvByte[3]=(byte)0;
+								recvByte[3]=0;
 
 								begintime=gametime.nowgametime;
 
@@ -855,8 +855,8 @@ public class UnitySocket
 										DataDeCode(recvFlashSocketDataHead,24);
 										recvsafecode0=(uint)ReadInt(recvFlashSocketDataHead,0);
 										recvsafecode1=(uint)ReadInt(recvFlashSocketDataHead,4);
-										recvop0=(int)ReadInt(recvFlashSocketDataHead,8);
-										recvop1=(int)ReadInt(recvFlashSocketDataHead,12);
+										recvop0=ReadInt(recvFlashSocketDataHead,8);
+										recvop1=ReadInt(recvFlashSocketDataHead,12);
 										recvpacksize=(uint)ReadInt(recvFlashSocketDataHead,16);
 										recvdatasize=(uint)ReadInt(recvFlashSocketDataHead,20);
 										if(recvpacksize>(uint)recvByte.Length)
