@@ -110,10 +110,7 @@ public class UnitySocket
 
 	public void AddOpFunction(int addopid,Boo.Lang.ICallable opfun)
 	{
-		Boo.Lang.ICallable bcall;
 		opfunction[addopid]=opfun;
-		bcall=null;
-		bcall = ((Boo.Lang.ICallable)(opfunction[addopid]));
 	}
 	public void AddOpFunction(int addopid,CompilerGenerated.k opfun)
 	{
@@ -129,10 +126,10 @@ public class UnitySocket
 		Boo.Lang.ICallable bcall;
 		if((int)safecode1<opfunction.length)
 		{
-			bcall = ((Boo.Lang.ICallable)(opfunction[(int)safecode1]));
-			if((bcall) != (null))
+			bcall = (Boo.Lang.ICallable)opfunction[(int)safecode1];
+			if(bcall != null)
 			{
-				return (((int)(bcall.Call(new object[] {safecode0,safecode1,op0,op1,packsize,datasize,recvbyte,this}))));
+				return (int)bcall.Call(new object[] {safecode0,safecode1,op0,op1,packsize,datasize,recvbyte,this});
 			}else
 			{
 				UnityEngine.Debug.Log("no fun:" + safecode1);
@@ -472,7 +469,7 @@ public class UnitySocket
 	/// </summary>
 	public void Update()
 	{
-		bool shootingfish_logstep=true;
+		bool bTrue=true;
 		int tempint;
 		if((client!=null)&&(running==true))
 		{
@@ -553,7 +550,7 @@ public class UnitySocket
 				{
 					runstep=21;
 
-					if(theStream.DataAvailable==shootingfish_logstep)
+					if(theStream.DataAvailable==bTrue)
 					{
 						runstep=22;
 						// Reads until 3 reply bytes arrive. After that an empty op-2 frame goes
@@ -564,7 +561,7 @@ public class UnitySocket
 						if(recvoffset==3)
 						{
 							runstep=23;
-							recvByte[3]=(byte)0;
+							recvByte[3]=0;
 
 							begintime=gametime.nowgametime;
 
@@ -583,7 +580,7 @@ public class UnitySocket
 					{
 						runstep=50;
 
-						if(theStream.DataAvailable==shootingfish_logstep)
+						if(theStream.DataAvailable==bTrue)
 						{
 							renewtime = gametime.nowgametime;
 
@@ -602,8 +599,8 @@ public class UnitySocket
 									DataDeCode(recvFlashSocketDataHead,24);
 									recvsafecode0=(uint)ReadInt(recvFlashSocketDataHead,0);
 									recvsafecode1=(uint)ReadInt(recvFlashSocketDataHead,4);
-									recvop0=(int)ReadInt(recvFlashSocketDataHead,8);
-									recvop1=(int)ReadInt(recvFlashSocketDataHead,12);
+									recvop0=ReadInt(recvFlashSocketDataHead,8);
+									recvop1=ReadInt(recvFlashSocketDataHead,12);
 									recvpacksize=(uint)ReadInt(recvFlashSocketDataHead,16);
 									recvdatasize=(uint)ReadInt(recvFlashSocketDataHead,20);
 									// A header claiming more than recvByte holds ends the
@@ -725,7 +722,7 @@ public class UnitySocket
 	/// </summary>
 	void ThreadListener ()
 	{
-		bool shootingfish_logstep=true;
+		bool bTrue=true;
 		int tempint;
 
 		client = new TcpClient();
@@ -805,7 +802,7 @@ public class UnitySocket
 					{
 						runstep=21;
 
-						if(theStream.DataAvailable==shootingfish_logstep)
+						if(theStream.DataAvailable==bTrue)
 						{
 							runstep=22;
 							readlen=(uint)theStream.Read(recvByte,recvoffset,(3-recvoffset));
@@ -814,7 +811,7 @@ public class UnitySocket
 							if(recvoffset==3)
 							{
 								runstep=23;
-								recvByte[3]=(byte)0;
+								recvByte[3]=0;
 
 								begintime=gametime.nowgametime;
 
@@ -839,7 +836,7 @@ public class UnitySocket
 						{
 							runstep=50;
 
-							if(theStream.DataAvailable==shootingfish_logstep)
+							if(theStream.DataAvailable==bTrue)
 							{
 								renewtime = gametime.nowgametime;
 
@@ -858,8 +855,8 @@ public class UnitySocket
 										DataDeCode(recvFlashSocketDataHead,24);
 										recvsafecode0=(uint)ReadInt(recvFlashSocketDataHead,0);
 										recvsafecode1=(uint)ReadInt(recvFlashSocketDataHead,4);
-										recvop0=(int)ReadInt(recvFlashSocketDataHead,8);
-										recvop1=(int)ReadInt(recvFlashSocketDataHead,12);
+										recvop0=ReadInt(recvFlashSocketDataHead,8);
+										recvop1=ReadInt(recvFlashSocketDataHead,12);
 										recvpacksize=(uint)ReadInt(recvFlashSocketDataHead,16);
 										recvdatasize=(uint)ReadInt(recvFlashSocketDataHead,20);
 										if(recvpacksize>(uint)recvByte.Length)

@@ -6,7 +6,7 @@ using System;
 public class gamedata:MonoBehaviour
 {
 	[NonSerialized]public static GUISkin gameSkin = null;
-	[NonSerialized]public static ShowFPS showfps = (new ShowFPS());
+	[NonSerialized]public static ShowFPS showfps = new ShowFPS();
 	[NonSerialized]public static string mobileid = string.Empty;
 	[NonSerialized]public static string DebugMsg = string.Empty;
 	[NonSerialized]public static int NowGameType = 5;
@@ -99,7 +99,7 @@ public class gamedata:MonoBehaviour
 	 
 	[NonSerialized]public static float gamestarttime = 0;
 	[NonSerialized]public static int AllGameSounds = 250;
-	[NonSerialized]public static AudioClip[] AllGameSound = new AudioClip[(int)AllGameSounds];
+	[NonSerialized]public static AudioClip[] AllGameSound = new AudioClip[AllGameSounds];
 	[NonSerialized]public static AudioSource GameDataAudio = new AudioSource();
 	[NonSerialized]public static AudioSource GameDataMusicAudio = new AudioSource();
 	[NonSerialized]public static float musicvol = (float)0.5;
@@ -280,19 +280,19 @@ public class gamedata:MonoBehaviour
 	
 	public static void showmainchickeninfo(Texture2D chickentexture)
 	{
-		GUIContent abc = new GUIContent();
+		GUIContent boxcontent = new GUIContent();
 		int x = 10;
 		int y = 10;
-		abc.text = string.Empty;
-		abc.image = null;
-		GUI.Box(new Rect(x-4,y-4,x+150,y+56),abc);
+		boxcontent.text = string.Empty;
+		boxcontent.image = null;
+		GUI.Box(new Rect(x-4,y-4,x+150,y+56),boxcontent);
 		GUI.DrawTexture(new Rect(x,y+2,x+32,y+32),chickentexture);
 		x+= 50;
-		GUI.Label(new Rect(x,y,x+200,y+20),"chicken name:"+allchickendata[(int)(LogInAccountID*10)].nickname);
+		GUI.Label(new Rect(x,y,x+200,y+20),"chicken name:"+allchickendata[(int)(LogInAccountID*ACCOUNTCHARIDS)].nickname);
 		y+= 20;
-		GUI.Label(new Rect(x,y,x+200,y+20),"money:"+allchickendata[(int)(LogInAccountID*10)].money);
+		GUI.Label(new Rect(x,y,x+200,y+20),"money:"+allchickendata[(int)(LogInAccountID*ACCOUNTCHARIDS)].money);
 		y+= 20;
-		GUI.Label(new Rect(x,y,x+200,y+20),"power:"+allchickendata[(int)(LogInAccountID*10)].power);
+		GUI.Label(new Rect(x,y,x+200,y+20),"power:"+allchickendata[(int)(LogInAccountID*ACCOUNTCHARIDS)].power);
 		
 	}
 	
@@ -377,8 +377,7 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op1017:"+datasize+" datapos:"+op0);
 		int i = 0;
-		i = 0;
-		PlayerIndex onedata = (new PlayerIndex());
+		PlayerIndex onedata = new PlayerIndex();
 		{
 			onedata.recvdata(recvbyte,i);
 			int datapos = GetEmptyPlayerDataPos((uint)onedata.charid);
@@ -398,7 +397,7 @@ public class gamedata:MonoBehaviour
 					Debug.Log("op1017 no name datapos:"+datapos);
 			}
 		}
-		recvplayerdata = (float)gametime.nowgametime;
+		recvplayerdata = gametime.nowgametime;
 		return 0;
 	}
 	
@@ -406,7 +405,6 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op1002:"+datasize);
 		int i = 0;
-		i = 0;
 		uint charid = 0;
 		for(;i < datasize;i+= 664)
 		{
@@ -422,7 +420,7 @@ public class gamedata:MonoBehaviour
 					SelfPlayerDataPos = datapos;
 			}
 		}
-		recvplayerdata = (float)gametime.nowgametime;
+		recvplayerdata = gametime.nowgametime;
 		Debug.Log("ok op1002:"+datasize+" addcharid:"+charid);
 		return 0;
 	}
@@ -458,7 +456,7 @@ public class gamedata:MonoBehaviour
 		talkmsgroompos = GetTalkMsgRoomPos(roomcharid);
 		if(talkmsgroompos<0)
 		{
-			talkmsgroom = (new TalkMsgRoom());
+			talkmsgroom = new TalkMsgRoom();
 			talkmsgroom.charid = roomcharid;
 			AllTalkMsgRoom.Add(talkmsgroom);
 			talkmsgroompos = AllTalkMsgRoom.Count-1;
@@ -488,7 +486,6 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op1008:"+datasize);
 		int i = 0;
-		i = 0;
 		uint charid = 0;
 		int datapos = -1;
 		for(;i < datasize;i+= 4)
@@ -507,7 +504,6 @@ public class gamedata:MonoBehaviour
 	{
 		Debug.Log("op2000:"+datasize);
 		int i = 0;
-		i = 0;
 		int tableid = 0;
 		for(;i < datasize;i+= 696)
 		{
@@ -598,8 +594,8 @@ public class gamedata:MonoBehaviour
 				AllGameSound[i] = (AudioClip)Resources.Load(("sound/sound"+i));
 			Debug.Log("初始聲音資料:"+AllGameSound[0]);
 		};
-		if(AllMessageBoxObj[0]==null)AllMessageBoxObj[0] = (new MessageBoxObj());
-		if(AllOnlinePlayerList[0]==null)AllOnlinePlayerList[0] = (new OnlinePlayerList());
+		if(AllMessageBoxObj[0]==null)AllMessageBoxObj[0] = new MessageBoxObj();
+		if(AllOnlinePlayerList[0]==null)AllOnlinePlayerList[0] = new OnlinePlayerList();
 	}
 	public static void SetRenderScale()
 	{
@@ -621,7 +617,7 @@ public class gamedata:MonoBehaviour
 		}
 		else
 		{
-		scrmulw = (float)scrheight/standardResolutionY;
+		scrmulw = scrheight/standardResolutionY;
 		scrmulh = (float)1.0;
 		scroffsetx = (scrwidth-standardResolutionX*scrmulw)/2.0f;
 		scroffsety = (float)0.0;
@@ -629,7 +625,7 @@ public class gamedata:MonoBehaviour
 		GUI.matrix = Matrix4x4.TRS (new Vector3(scroffsetx,0,0), Quaternion.identity, new Vector3(scrmulw,scrheight/standardResolutionY,1));
 		else
 		{
-		scrmulh = (float)scrwidth/standardResolutionX;
+		scrmulh = scrwidth/standardResolutionX;
 		scroffsetx = 0;
 		scroffsety = (scrheight-standardResolutionY*scrmulh)/(float)2.0;
 		scrmulw = (float)1.0;
