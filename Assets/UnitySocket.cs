@@ -112,9 +112,9 @@ public class UnitySocket
 	{
 		opfunction[addopid]=opfun;
 	}
-	public void AddOpFunction(int addopid,CompilerGenerated.k opfun)
+	public void AddOpFunction(int addopid,CompilerGenerated.OpFunction opfun)
 	{
-		AddOpFunction(addopid,new CompilerGenerated.kCallable(opfun));
+		AddOpFunction(addopid,new CompilerGenerated.OpFunctionCallable(opfun));
 	}
 	/// <summary>
 	/// Dispatches by safecode1 (header bytes 4..7), not by op0. Returns the handler's result, or -1

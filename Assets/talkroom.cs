@@ -89,7 +89,7 @@ public class talkroom : UnityEngine.MonoBehaviour {
         }
         if (test.clientsocket != null) {
             // Registers the chat handler for op 1003, and only when a socket exists.
-            test.clientsocket.AddOpFunction(1003, new CompilerGenerated.k(op1003).Invoke);
+            test.clientsocket.AddOpFunction(1003, new CompilerGenerated.OpFunction(op1003).Invoke);
         }
         // Artwork and the eight greeting lines load only once, while the first base texture is
         // still null.

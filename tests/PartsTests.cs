@@ -458,10 +458,10 @@ public class PartsTests
 	{
 		FunctionArray table = new FunctionArray();
 		Assert.Equal(-1, table.RunOpFunction(0, 5, 0, 0, 0, 0, new byte[0]));   // past the table
-		table.AddOpFunction(7, new CompilerGenerated.kCallable((s0, s1, op0, op1, ps, ds, b, u) => (int)op0 + b.Length));
+		table.AddOpFunction(7, new CompilerGenerated.OpFunctionCallable((s0, s1, op0, op1, ps, ds, b, u) => (int)op0 + b.Length));
 		Assert.Equal(-1, table.RunOpFunction(0, 3, 0, 0, 0, 0, new byte[0])); // inside, none there
 		Assert.Equal(44, table.RunOpFunction(0, 7, 41, 0, 3, 3, new byte[3]));
-		table.AddOpFunction(7, new CompilerGenerated.kCallable((s0, s1, op0, op1, ps, ds, b, u) => (int)op1));
+		table.AddOpFunction(7, new CompilerGenerated.OpFunctionCallable((s0, s1, op0, op1, ps, ds, b, u) => (int)op1));
 		Assert.Equal(9, table.RunOpFunction(0, 7, 41, 9, 0, 0, new byte[0]));
 	}
 

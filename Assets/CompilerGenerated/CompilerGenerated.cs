@@ -1,17 +1,17 @@
 /// <summary>
-/// k is the callable type of the op handlers, int (uint,uint,uint,uint,uint,uint,byte[],UnitySocket),
-/// as the UnityScript compiler named it. kCallable puts one in UnitySocket's op table, whose
-/// recvopfun runs it through Boo.Lang.ICallable.Call.
+/// OpFunction is the callable type of the op handlers, int (uint,uint,uint,uint,uint,uint,byte[],UnitySocket).
+/// OpFunctionCallable puts one in UnitySocket's op table, whose recvopfun runs it through
+/// Boo.Lang.ICallable.Call.
 /// </summary>
 namespace CompilerGenerated
 {
-	public delegate int k(uint safecode0, uint safecode1, uint op0, uint op1, uint packsize, uint datasize, byte[] recvbyte, UnitySocket unitysocket);
+	public delegate int OpFunction(uint safecode0, uint safecode1, uint op0, uint op1, uint packsize, uint datasize, byte[] recvbyte, UnitySocket unitysocket);
 	
-	public class kCallable : Boo.Lang.ICallable
+	public class OpFunctionCallable : Boo.Lang.ICallable
 	{
-		public k opfun;
+		public OpFunction opfun;
 		
-		public kCallable(k opfun)
+		public OpFunctionCallable(OpFunction opfun)
 		{
 			this.opfun = opfun;
 		}
