@@ -10,7 +10,7 @@ public class map1gui : MonoBehaviour
     public static float loginsendagaintime;//重送點
     public static int verid;
     public static Texture2D[] map1pic = new Texture2D[10];
-    public static GameMenuObj[] l= new GameMenuObj[10];
+    public static GameMenuObj[] menus= new GameMenuObj[10];
     public WWW statuswww;
     public float statusrenewtime;
     public string statusrenewstr="";
@@ -80,77 +80,77 @@ public class map1gui : MonoBehaviour
         loginstep=0;
         loginsendagaintime=0;
         
-        if(l[0]==null){
-            l[0]=new GameMenuObj();
-            l[0].baserect[0]=new Rect(0,0,gamedata.standardResolutionX,gamedata.standardResolutionY);
-            l[0].basepic[0]=map1pic[0];
-            l[0].closetype=1;
-            l[0].labelstr[10]="";
-            l[0].labelrect[10]=new Rect(450,341,276,48);
-            l[0].labelstr[10]=""+gamedata.LogInAccountEdit;
-            l[0].labelmode[10]=30;
-            l[0].labelfontsize[10]=24;
-            l[0].labelcolor[10]=Color.black;
-            l[0].labelstr[11]="";
-            l[0].labelrect[11]=new Rect(450,400,276,48);
-            l[0].labelstr[11]=""+gamedata.LogInPasswordEdit;
-            l[0].labelmode[11]=-12;
-            l[0].labelfontsize[11]=24;
-            l[0].labelcolor[11]=Color.black;
-            l[0].btnrect[10]=new Rect(390,460,128,48);
-            l[0].btnpic[30]=gamedata.gamedatabtnpic[9];
-            l[0].btnrect[11]=new Rect(522,460,128,48);
-            l[0].btnpic[33]=gamedata.gamedatabtnpic[10];
+        if(menus[0]==null){
+            menus[0]=new GameMenuObj();
+            menus[0].baserect[0]=new Rect(0,0,gamedata.standardResolutionX,gamedata.standardResolutionY);
+            menus[0].basepic[0]=map1pic[0];
+            menus[0].closetype=1;
+            menus[0].labelstr[10]="";
+            menus[0].labelrect[10]=new Rect(450,341,276,48);
+            menus[0].labelstr[10]=""+gamedata.LogInAccountEdit;
+            menus[0].labelmode[10]=30;
+            menus[0].labelfontsize[10]=24;
+            menus[0].labelcolor[10]=Color.black;
+            menus[0].labelstr[11]="";
+            menus[0].labelrect[11]=new Rect(450,400,276,48);
+            menus[0].labelstr[11]=""+gamedata.LogInPasswordEdit;
+            menus[0].labelmode[11]=-12;
+            menus[0].labelfontsize[11]=24;
+            menus[0].labelcolor[11]=Color.black;
+            menus[0].btnrect[10]=new Rect(390,460,128,48);
+            menus[0].btnpic[30]=gamedata.gamedatabtnpic[9];
+            menus[0].btnrect[11]=new Rect(522,460,128,48);
+            menus[0].btnpic[33]=gamedata.gamedatabtnpic[10];
             if(gamedata.GameMode==1){
-                l[0].labelrect[10]=new Rect(450,259,276,48);
-                l[0].labelrect[11]=new Rect(450,305,276,48);
-                l[0].btnrect[10]=new Rect(390,365,128,48);
-                l[0].btnrect[11]=new Rect(522,365,128,48);
+                menus[0].labelrect[10]=new Rect(450,259,276,48);
+                menus[0].labelrect[11]=new Rect(450,305,276,48);
+                menus[0].btnrect[10]=new Rect(390,365,128,48);
+                menus[0].btnrect[11]=new Rect(522,365,128,48);
             }
             else {
-                l[0].btnrect[12]=new Rect(384,580,256,64);
-                l[0].btnpic[36]=gamedata.gamedatabtnpic[29];//遊戲條款
-                l[0].labelstr[12]="登入前請按會員條款,登入即同意會員條款";
-                l[0].labelcolor[12]=Color.white;
-                l[0].labelrect[12]=new Rect(256,550,512,30);
-                l[0].labelcenter[12]=1;
-                l[0].labelfontsize[12]=24;
+                menus[0].btnrect[12]=new Rect(384,580,256,64);
+                menus[0].btnpic[36]=gamedata.gamedatabtnpic[29];//遊戲條款
+                menus[0].labelstr[12]="登入前請按會員條款,登入即同意會員條款";
+                menus[0].labelcolor[12]=Color.white;
+                menus[0].labelrect[12]=new Rect(256,550,512,30);
+                menus[0].labelcenter[12]=1;
+                menus[0].labelfontsize[12]=24;
             }
-            l[1]=new GameMenuObj();
-            l[1].baserect[0]=new Rect(0,0,gamedata.standardResolutionX,gamedata.standardResolutionY);
-            l[1].basepic[0]=map1pic[1];
-            l[1].closetype=2;
-            l[1].labelstr[10]="";
-            l[1].labelrect[10]=new Rect(420,258,246,30);
-            l[1].labelstr[10]=""+gamedata.LogInAccountEdit;
-            l[1].labelmode[10]=30;
-            l[1].labelfontsize[10]=24;
-            l[1].labelcolor[10]=Color.black;
-            l[1].labelstr[11]="";
-            l[1].labelrect[11]=new Rect(420,304,246,30);
-            l[1].labelstr[11]=""+gamedata.LogInPasswordEdit;
-            l[1].labelmode[11]=-12;
-            l[1].labelfontsize[11]=24;
-            l[1].labelcolor[11]=Color.black;
-            l[1].labelstr[12]="";
-            l[1].labelrect[12]=new Rect(420,351,246,30);
-            l[1].labelstr[12]=""+gamedata.LogInNickName;
-            l[1].labelmode[12]=12;
-            l[1].labelfontsize[12]=24;
-            l[1].labelcolor[12]=Color.black;
-            l[1].labelstr[13]="";
-            l[1].labelrect[13]=new Rect(420,398,246,30);
-            if(gamedata.GameMode==1)l[1].labelmode[13]=30;
+            menus[1]=new GameMenuObj();
+            menus[1].baserect[0]=new Rect(0,0,gamedata.standardResolutionX,gamedata.standardResolutionY);
+            menus[1].basepic[0]=map1pic[1];
+            menus[1].closetype=2;
+            menus[1].labelstr[10]="";
+            menus[1].labelrect[10]=new Rect(420,258,246,30);
+            menus[1].labelstr[10]=""+gamedata.LogInAccountEdit;
+            menus[1].labelmode[10]=30;
+            menus[1].labelfontsize[10]=24;
+            menus[1].labelcolor[10]=Color.black;
+            menus[1].labelstr[11]="";
+            menus[1].labelrect[11]=new Rect(420,304,246,30);
+            menus[1].labelstr[11]=""+gamedata.LogInPasswordEdit;
+            menus[1].labelmode[11]=-12;
+            menus[1].labelfontsize[11]=24;
+            menus[1].labelcolor[11]=Color.black;
+            menus[1].labelstr[12]="";
+            menus[1].labelrect[12]=new Rect(420,351,246,30);
+            menus[1].labelstr[12]=""+gamedata.LogInNickName;
+            menus[1].labelmode[12]=12;
+            menus[1].labelfontsize[12]=24;
+            menus[1].labelcolor[12]=Color.black;
+            menus[1].labelstr[13]="";
+            menus[1].labelrect[13]=new Rect(420,398,246,30);
+            if(gamedata.GameMode==1)menus[1].labelmode[13]=30;
             else{
-                l[1].labelstr[13]="身份認證使用";
-                l[1].labelmode[13]=10;
+                menus[1].labelstr[13]="身份認證使用";
+                menus[1].labelmode[13]=10;
             }
-            l[1].labelfontsize[13]=24;
-            l[1].labelcolor[13]=Color.black;
-            l[1].btnrect[10]=new Rect(380,445,130,50);
-            l[1].btnpic[30]=gamedata.gamedatabtnpic[10];
-            l[1].btnrect[11]=new Rect(510,445,130,50);
-            l[1].btnpic[33]=gamedata.gamedatabtnpic[11];
+            menus[1].labelfontsize[13]=24;
+            menus[1].labelcolor[13]=Color.black;
+            menus[1].btnrect[10]=new Rect(380,445,130,50);
+            menus[1].btnpic[30]=gamedata.gamedatabtnpic[10];
+            menus[1].btnrect[11]=new Rect(510,445,130,50);
+            menus[1].btnpic[33]=gamedata.gamedatabtnpic[11];
         }
         gamedata.musicvol=1;
         gamedata.soundvol=1;
@@ -195,21 +195,21 @@ public class map1gui : MonoBehaviour
         GUI.skin.textField.onHover.background=map1pic[9];
         int i=0;
         int checkoffline=test.CheckOffline();
-        for(i=0;i<l.Length;i++)if(l[i]!=null){
+        for(i=0;i<menus.Length;i++)if(menus[i]!=null){
             if(gamedata.moneytoolstatus==1 || test.systeminfomode!=0){
-                l[i].alldontcheckbtn=1;
-                l[i].dontcheckbtn[10]=1;
-                l[i].dontcheckbtn[11]=1;
+                menus[i].alldontcheckbtn=1;
+                menus[i].dontcheckbtn[10]=1;
+                menus[i].dontcheckbtn[11]=1;
             }
             else{
-                l[i].alldontcheckbtn=0;
-                l[i].dontcheckbtn[10]=0;
-                l[i].dontcheckbtn[11]=0;
+                menus[i].alldontcheckbtn=0;
+                menus[i].dontcheckbtn[10]=0;
+                menus[i].dontcheckbtn[11]=0;
             }
-            if(test.systeminfomode>0)l[i].alldontcheckbtn=1;
-            else if(l[i].closetype!=2)l[i].alldontcheckbtn=0;
+            if(test.systeminfomode>0)menus[i].alldontcheckbtn=1;
+            else if(menus[i].closetype!=2)menus[i].alldontcheckbtn=0;
             
-            l[i].Show(0);
+            menus[i].Show(0);
             if(statusrenewstr.IndexOf("serveron")<0){
                 //由於程式還沒有啟動,所以讀伺服器狀态,如果有異常就再開啟
                 if(statusop>0){
@@ -219,26 +219,26 @@ public class map1gui : MonoBehaviour
                         Debug.Log("statusrenewstr:"+statusrenewstr);
                         statusrenewstr="serveroff";
                     }
-                    if(l[i].pushbtnid!=0){
+                    if(menus[i].pushbtnid!=0){
                         test.systeminfomode=1000;
                         if(gamedata.GameMode==1)test.systeminfostr="Server maintenance";
                         else test.systeminfostr="伺服器維護中";
 					}
 					
 				}
-                l[i].pushbtnid=0;
+                menus[i].pushbtnid=0;
             }
-            if(l[i].pushbtnid!=0){
-                Debug.Log("i:"+i+","+l[i].pushbtnid);
+            if(menus[i].pushbtnid!=0){
+                Debug.Log("i:"+i+","+menus[i].pushbtnid);
                 //播放按鈕音效
                 gamedata.PlaySound(gamedata.GameDataAudio,27,0);
-                if(gamedata.moneytoolstatus==1)l[i].pushbtnid=0;
+                if(gamedata.moneytoolstatus==1)menus[i].pushbtnid=0;
                 if(i==0){
-                    if(l[i].pushbtnid==11 
+                    if(menus[i].pushbtnid==11 
                     && loginstep<10 && test.systeminfomode==0){
                         //login set
-                        gamedata.LogInAccountEdit=""+l[0].labelstr[10];
-                        gamedata.LogInPasswordEdit=""+l[0].labelstr[11];
+                        gamedata.LogInAccountEdit=""+menus[0].labelstr[10];
+                        gamedata.LogInPasswordEdit=""+menus[0].labelstr[11];
                         if(gamedata.LogInAccountEdit.Length==0){
                             test.systeminfomode=1000;
                             if(gamedata.GameMode==1)test.systeminfostr="Please fill account";
@@ -255,38 +255,38 @@ public class map1gui : MonoBehaviour
                             if(test.initstep>1)test.initstep=1;
                         }    
                     }
-                    if(l[i].pushbtnid==12 
+                    if(menus[i].pushbtnid==12 
                     && loginstep<10 && test.systeminfomode==0 && loginstep==1){
                         //創建帳號
                         loginstep=2;
                         if(gamedata.LogInNickName.Length==0)gamedata.LogInNickName="";
-                        if(l[1]!=null){
-                            l[1].closetype=1;
-                            l[i].closetype=2;
+                        if(menus[1]!=null){
+                            menus[1].closetype=1;
+                            menus[i].closetype=2;
                         }
                     }
-                    if(l[i].pushbtnid==13 && gamedata.GameMode==0)Application.OpenURL("http://www.lobby.example/gamerule.html");
+                    if(menus[i].pushbtnid==13 && gamedata.GameMode==0)Application.OpenURL("http://www.lobby.example/gamerule.html");
                 }
                 if(i==1){
-                    if(l[i].pushbtnid==11){
+                    if(menus[i].pushbtnid==11){
                         //create set
                         Debug.Log("loginstep:"+loginstep+","+test.systeminfomode);
                         if(loginstep<10 && test.systeminfomode==0){
                             //local field
-                            gamedata.LogInAccountEdit=""+l[1].labelstr[10];
-                            gamedata.LogInPasswordEdit=""+l[1].labelstr[11];
-                            gamedata.LogInNickName=""+l[1].labelstr[12];
+                            gamedata.LogInAccountEdit=""+menus[1].labelstr[10];
+                            gamedata.LogInPasswordEdit=""+menus[1].labelstr[11];
+                            gamedata.LogInNickName=""+menus[1].labelstr[12];
                             int PhoneNum=0;
-                            int.TryParse(l[1].labelstr[13],out PhoneNum);
+                            int.TryParse(menus[1].labelstr[13],out PhoneNum);
                             if(gamedata.GameMode==1
-                                && (l[1].labelstr[13].IndexOf("@")<0
-                                ||l[1].labelstr[13].IndexOf(".")<0)){
+                                && (menus[1].labelstr[13].IndexOf("@")<0
+                                ||menus[1].labelstr[13].IndexOf(".")<0)){
                                 //email
                                 test.systeminfomode=1000;
                                 test.systeminfostr="Please fill email";
                             }
                             else if(gamedata.GameMode==0
-                                && (l[1].labelstr[13].Length<5 || PhoneNum<=100000000)){
+                                && (menus[1].labelstr[13].Length<5 || PhoneNum<=100000000)){
                                 test.systeminfomode=1000;
                                 if(gamedata.GameMode==1)test.systeminfostr="Please fill email";
                                 else test.systeminfostr="請填寫正確手機做為身份認證";
@@ -318,14 +318,14 @@ public class map1gui : MonoBehaviour
                                 if(addaccountop==0){
                                     if(gamedata.LogInAccountEdit.Length>0){
                                         addaccounturl="";
-                                        addaccounturl+=""+l[1].labelstr[10];
+                                        addaccounturl+=""+menus[1].labelstr[10];
                                         addaccounturl+="&";
-                                        addaccounturl+=""+l[1].labelstr[11];
+                                        addaccounturl+=""+menus[1].labelstr[11];
                                         string encodehttpopstr=Uri.EscapeDataString(StringCode.encodebase64str(addaccounturl));
                                         encodehttpopstr+="&";
-                                        encodehttpopstr+=""+Uri.EscapeDataString(l[1].labelstr[12]);
+                                        encodehttpopstr+=""+Uri.EscapeDataString(menus[1].labelstr[12]);
                                         encodehttpopstr+="&";
-                                        encodehttpopstr+=""+Uri.EscapeDataString(l[1].labelstr[13]);
+                                        encodehttpopstr+=""+Uri.EscapeDataString(menus[1].labelstr[13]);
                                         addaccounturl=""+encodehttpopstr;
                                         addaccountop=1;
                                     }
@@ -333,17 +333,17 @@ public class map1gui : MonoBehaviour
                             }
                         }
                     }
-                    if(l[i].pushbtnid==12 
+                    if(menus[i].pushbtnid==12 
                     && loginstep<10 && test.systeminfomode==0){
 						//回登入頁
                         if(loginstep==2)loginstep=1;
-                        if(l[0]!=null){
-                            l[0].closetype=1;
-                            l[i].closetype=2;
+                        if(menus[0]!=null){
+                            menus[0].closetype=1;
+                            menus[i].closetype=2;
                         }
                     }
                 }
-                l[i].pushbtnid=0;
+                menus[i].pushbtnid=0;
             }
 
         }
@@ -445,13 +445,13 @@ public class map1gui : MonoBehaviour
                     }
 					
 					//emailorphonenum
-					byte[] bytesemail2=System.Text.Encoding.Default.GetBytes(""+l[1].labelstr[13]);
+					byte[] bytesemail2=System.Text.Encoding.Default.GetBytes(""+menus[1].labelstr[13]);
 					byte[] bytes2email2=System.Text.Encoding.Convert(System.Text.Encoding.Default,System.Text.Encoding.GetEncoding("UTF-8"), bytesemail2);			
                     for(i=0;i<16;i++){
                         senddatabyte[68+i]=0;
                         if(i<bytes2email2.Length)senddatabyte[68+i]=bytes2email2[i];
                     }
-					Debug.Log("map1gui[1].labelstr[13]:"+l[1].labelstr[13]);
+					Debug.Log("map1gui[1].labelstr[13]:"+menus[1].labelstr[13]);
                     
                     int senddatabytelength=84;
 					

@@ -10,7 +10,7 @@ public class map2gui : MonoBehaviour {
 	static public int selfchooseroleid=1;
 	public GUISkin map2Skin;
 	[System.NonSerialized]
-	static public GameMenuObj[] v = new GameMenuObj[10];
+	static public GameMenuObj[] menus = new GameMenuObj[10];
 	[System.NonSerialized]
 	static public int machines=100;
 	[System.NonSerialized]
@@ -71,9 +71,9 @@ if(advwww.progress<1)yield break;
 				Destroy(advtexture);
 				advtexture=null;
 			}else{
-if(v[0].btnpic[15]!=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE])Destroy(v[0].btnpic[15]);//the last ad
-v[0].btnpic[15]=advtexture;//請工作人員按鈕
-v[1].btnpic[15]=advtexture;//請工作人員按鈕
+if(menus[0].btnpic[15]!=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE])Destroy(menus[0].btnpic[15]);//the last ad
+menus[0].btnpic[15]=advtexture;//請工作人員按鈕
+menus[1].btnpic[15]=advtexture;//請工作人員按鈕
 			}
 			advrenewtime=gametime.nowgametime;
 			Debug.Log("LoadADVTexture:"+advtexture+","+advrenewstr.Length);
@@ -130,131 +130,131 @@ v[1].btnpic[15]=advtexture;//請工作人員按鈕
 			map2pic[i]=(Texture2D)Resources.Load("language" + preload.languagetype + "/map2pic/lobby" + i, typeof(Texture2D));
 		map2pic[9]=(Texture2D)Resources.Load("language" + preload.languagetype + "/map2pic/empty", typeof(Texture2D));
 	}
-	if(v[0]==null){
-		v[0]=new GameMenuObj();
-		v[0].baserect[0].Set(0,0,gamedata.standardResolutionX,gamedata.standardResolutionY);
-		v[0].basepic[0]=map2pic[0];
-		v[0].closetype=1;
+	if(menus[0]==null){
+		menus[0]=new GameMenuObj();
+		menus[0].baserect[0].Set(0,0,gamedata.standardResolutionX,gamedata.standardResolutionY);
+		menus[0].basepic[0]=map2pic[0];
+		menus[0].closetype=1;
 		for(i=0;i<3;i++){
-			v[0].btnrect[10+i].Set(10+i*335,110,330,400);
-			v[0].btnpic[(10+i)*3+0]=map2pic[4];
-			v[0].labelrect[10+i].Set(10+i*335+90,132,150,50);
-			v[0].labelcenter[10+i]=1;
-			v[0].labelfontsize[10+i]=24;
+			menus[0].btnrect[10+i].Set(10+i*335,110,330,400);
+			menus[0].btnpic[(10+i)*3+0]=map2pic[4];
+			menus[0].labelrect[10+i].Set(10+i*335+90,132,150,50);
+			menus[0].labelcenter[10+i]=1;
+			menus[0].labelfontsize[10+i]=24;
 		}
-		v[0].labelstr[10]=test.lobbyname[0];
-		v[0].labelstr[11]=test.lobbyname[1];
-		v[0].labelstr[12]=test.lobbyname[2];
+		menus[0].labelstr[10]=test.lobbyname[0];
+		menus[0].labelstr[11]=test.lobbyname[1];
+		menus[0].labelstr[12]=test.lobbyname[2];
 
 		
-		v[0].labelrect[3].Set(270,570,550,45);
-		v[0].labelstr[3]=""+gamedata.LogInAccountMoney;
+		menus[0].labelrect[3].Set(270,570,550,45);
+		menus[0].labelstr[3]=""+gamedata.LogInAccountMoney;
 		showmoney=(int)gamedata.LogInAccountMoney;
-		v[0].labelfontsize[3]=30;
-		v[0].labelcolor[3]=Color.yellow;
-		v[0].labelrect[4].Set(20,570,146,45);
-		v[0].labelstr[4]=""+gamedata.LogInNickName;
-		v[0].labelfontsize[4]=30;
-		v[0].labelcenter[4]=1;
-		v[0].labelcolor[4]=Color.white;
-		v[0].labelrect[5].Set(195,10,795,50);
-		v[0].labelfontsize[5]=30;
-		v[0].labelcenter[5]=1;
-		v[0].labelcolor[5]=Color.white;
-		v[0].btnrect[2].Set(30, 30, 132, 42);//登出
-		v[0].btnpic[6]=gamedata.gamedatabtnpic[8];
-		v[0].btnrect[3].Set(831, 551, 188, 82);//客服中心
-		v[0].btnpic[9]=gamedata.gamedatabtnpic[12];
-		v[0].btnrect[4].Set(960, 5, 55, 55);//登出
-		v[0].btnpic[12]=gamedata.gamedatabtnpic[23];
-		v[0].btnrect[5].Set(630-8, 562, 201, 61);//問號
-		v[0].btnpic[15]=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
-		v[0].btnrect[6].Set(532, 558, 74, 73);//投訴
-		v[0].btnpic[18]=gamedata.gamedatabtnpic[27];
+		menus[0].labelfontsize[3]=30;
+		menus[0].labelcolor[3]=Color.yellow;
+		menus[0].labelrect[4].Set(20,570,146,45);
+		menus[0].labelstr[4]=""+gamedata.LogInNickName;
+		menus[0].labelfontsize[4]=30;
+		menus[0].labelcenter[4]=1;
+		menus[0].labelcolor[4]=Color.white;
+		menus[0].labelrect[5].Set(195,10,795,50);
+		menus[0].labelfontsize[5]=30;
+		menus[0].labelcenter[5]=1;
+		menus[0].labelcolor[5]=Color.white;
+		menus[0].btnrect[2].Set(30, 30, 132, 42);//登出
+		menus[0].btnpic[6]=gamedata.gamedatabtnpic[8];
+		menus[0].btnrect[3].Set(831, 551, 188, 82);//客服中心
+		menus[0].btnpic[9]=gamedata.gamedatabtnpic[12];
+		menus[0].btnrect[4].Set(960, 5, 55, 55);//登出
+		menus[0].btnpic[12]=gamedata.gamedatabtnpic[23];
+		menus[0].btnrect[5].Set(630-8, 562, 201, 61);//問號
+		menus[0].btnpic[15]=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
+		menus[0].btnrect[6].Set(532, 558, 74, 73);//投訴
+		menus[0].btnpic[18]=gamedata.gamedatabtnpic[27];
 
-		v[1]=new GameMenuObj();
-		v[1].baserect[0].Set(0,0,gamedata.standardResolutionX,gamedata.standardResolutionY);
-		v[1].basepic[0]=map2pic[0];
-		v[1].closetype=1;
+		menus[1]=new GameMenuObj();
+		menus[1].baserect[0].Set(0,0,gamedata.standardResolutionX,gamedata.standardResolutionY);
+		menus[1].basepic[0]=map2pic[0];
+		menus[1].closetype=1;
 
-		v[1].labelrect[3].Set(270,570,550,45);
-		v[1].labelstr[3]=""+gamedata.LogInAccountMoney;
-		v[1].labelfontsize[3]=30;
-		v[1].labelcolor[3]=Color.yellow;
-		v[1].labelrect[4].Set(20,570,146,45);
-		v[1].labelstr[4]=""+gamedata.LogInNickName;
-		v[1].labelfontsize[4]=30;
-		v[1].labelcenter[4]=1;
-		v[1].labelcolor[4]=Color.white;
-		v[1].labelrect[5].Set(195,10,795,50);
-		v[1].labelfontsize[5]=30;
-		v[1].labelcenter[5]=1;
-		v[1].labelcolor[5]=Color.white;
-		v[1].btnrect[2].Set(30, 30, 132, 42);//登出
-		v[1].btnpic[6]=gamedata.gamedatabtnpic[8];
-		v[1].btnrect[3].Set(831, 551, 188, 82);//客服中心
-		v[1].btnpic[9]=gamedata.gamedatabtnpic[12];
-		v[1].btnrect[4].Set(960, 5, 55, 55);//登出
-		v[1].btnpic[12]=gamedata.gamedatabtnpic[23];
-		v[1].btnrect[5].Set(630-8, 562, 201, 61);//問號
-		v[1].btnpic[15]=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
-		v[1].btnrect[6].Set(532, 558, 74, 73);//投訴
-		v[1].btnpic[18]=gamedata.gamedatabtnpic[27];
+		menus[1].labelrect[3].Set(270,570,550,45);
+		menus[1].labelstr[3]=""+gamedata.LogInAccountMoney;
+		menus[1].labelfontsize[3]=30;
+		menus[1].labelcolor[3]=Color.yellow;
+		menus[1].labelrect[4].Set(20,570,146,45);
+		menus[1].labelstr[4]=""+gamedata.LogInNickName;
+		menus[1].labelfontsize[4]=30;
+		menus[1].labelcenter[4]=1;
+		menus[1].labelcolor[4]=Color.white;
+		menus[1].labelrect[5].Set(195,10,795,50);
+		menus[1].labelfontsize[5]=30;
+		menus[1].labelcenter[5]=1;
+		menus[1].labelcolor[5]=Color.white;
+		menus[1].btnrect[2].Set(30, 30, 132, 42);//登出
+		menus[1].btnpic[6]=gamedata.gamedatabtnpic[8];
+		menus[1].btnrect[3].Set(831, 551, 188, 82);//客服中心
+		menus[1].btnpic[9]=gamedata.gamedatabtnpic[12];
+		menus[1].btnrect[4].Set(960, 5, 55, 55);//登出
+		menus[1].btnpic[12]=gamedata.gamedatabtnpic[23];
+		menus[1].btnrect[5].Set(630-8, 562, 201, 61);//問號
+		menus[1].btnpic[15]=gamedata.gamedatapic[(int)DEFTEXTUREID.NULLTEXTURE];
+		menus[1].btnrect[6].Set(532, 558, 74, 73);//投訴
+		menus[1].btnpic[18]=gamedata.gamedatabtnpic[27];
 
 		for(i=0;i<machines;i++){
-			v[1].btnrect[10+i*onemachineobjs+0].Set(10+(i/2)*200,85+(i%2)*230,200,230);
-			v[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[1];
-			v[1].labelrect[10+i*onemachineobjs+0].Set(10+(i/2)*200+24,85+(i%2)*230+13,150,30);
-			v[1].labelstr[10+i*onemachineobjs+0]=""+(i+1);
-			v[1].labelcenter[10+i*onemachineobjs+0]=1;
-			v[1].labelfontsize[10+i*onemachineobjs+0]=20;
+			menus[1].btnrect[10+i*onemachineobjs+0].Set(10+(i/2)*200,85+(i%2)*230,200,230);
+			menus[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[1];
+			menus[1].labelrect[10+i*onemachineobjs+0].Set(10+(i/2)*200+24,85+(i%2)*230+13,150,30);
+			menus[1].labelstr[10+i*onemachineobjs+0]=""+(i+1);
+			menus[1].labelcenter[10+i*onemachineobjs+0]=1;
+			menus[1].labelfontsize[10+i*onemachineobjs+0]=20;
 		}
-		v[1].menutype=1;//有桌子
-		v[1].labarbegindatapos=10;
-		v[1].labarbegindatas=machines*onemachineobjs;
-		v[1].labarviewrect.Set(0,75,gamedata.standardResolutionX,480);
-		v[1].labarallrect.Set(0,85,200*(machines/2),460);
-		v[1].labarscalerect.Set(150,150,gamedata.standardResolutionX-400,gamedata.standardResolutionY-400);
-		v[1].labarscalesize=0;
-		v[1].dontshowlabar=0;
-		v[1].closetype=2;
+		menus[1].menutype=1;//有桌子
+		menus[1].labarbegindatapos=10;
+		menus[1].labarbegindatas=machines*onemachineobjs;
+		menus[1].labarviewrect.Set(0,75,gamedata.standardResolutionX,480);
+		menus[1].labarallrect.Set(0,85,200*(machines/2),460);
+		menus[1].labarscalerect.Set(150,150,gamedata.standardResolutionX-400,gamedata.standardResolutionY-400);
+		menus[1].labarscalesize=0;
+		menus[1].dontshowlabar=0;
+		menus[1].closetype=2;
 		
 	if(gamedata.GameMode==1){
-		v[0].labelrect[3].Set(240,0,130,70);
-		v[0].labelfontsize[3]=30;
-		v[0].labelcenter[3]=1;
-		v[0].labelrect[4].Set(42,0,100,70);//名稱
-		v[0].labelfontsize[4]=30;
-		v[0].btnrect[2].Set(890,520,120,120);
-		v[0].btnrect[3].Set(240,530,100,100);//客服部
-		v[0].btnrect[4].Set(125,530,100,100);//登出
-		v[0].btnrect[5].Set(622,554,201,61);//兌換比例
-		v[0].btnrect[6].Set(9,530,100,100);//投訴
-		v[0].btnrect[7].Set(355,530,100,100);//答題
-		v[0].btnpic[21]=gamedata.gamedatabtnpic[39];
+		menus[0].labelrect[3].Set(240,0,130,70);
+		menus[0].labelfontsize[3]=30;
+		menus[0].labelcenter[3]=1;
+		menus[0].labelrect[4].Set(42,0,100,70);//名稱
+		menus[0].labelfontsize[4]=30;
+		menus[0].btnrect[2].Set(890,520,120,120);
+		menus[0].btnrect[3].Set(240,530,100,100);//客服部
+		menus[0].btnrect[4].Set(125,530,100,100);//登出
+		menus[0].btnrect[5].Set(622,554,201,61);//兌換比例
+		menus[0].btnrect[6].Set(9,530,100,100);//投訴
+		menus[0].btnrect[7].Set(355,530,100,100);//答題
+		menus[0].btnpic[21]=gamedata.gamedatabtnpic[39];
 
-		v[1].labelrect[3].Set(240,0,130,70);
-		v[1].labelfontsize[3]=30;
-		v[1].labelcenter[3]=1;
-		v[1].labelrect[4].Set(42,0,100,70);//名稱
-		v[1].labelfontsize[4]=30;
-		v[1].btnrect[2].Set(-9110,520,120,120);//離開
-		v[1].btnrect[3].Set(-9760,530,100,100);//客服部
-		v[1].btnrect[4].Set(-9875,530,100,100);//登出
-		v[1].btnrect[5].Set(622,554,201,61);//兌換比例
-		v[1].btnrect[6].Set(-9991,530,100,100);//投訴
+		menus[1].labelrect[3].Set(240,0,130,70);
+		menus[1].labelfontsize[3]=30;
+		menus[1].labelcenter[3]=1;
+		menus[1].labelrect[4].Set(42,0,100,70);//名稱
+		menus[1].labelfontsize[4]=30;
+		menus[1].btnrect[2].Set(-9110,520,120,120);//離開
+		menus[1].btnrect[3].Set(-9760,530,100,100);//客服部
+		menus[1].btnrect[4].Set(-9875,530,100,100);//登出
+		menus[1].btnrect[5].Set(622,554,201,61);//兌換比例
+		menus[1].btnrect[6].Set(-9991,530,100,100);//投訴
 
-		int pn=v[1].labarbegindatapos+v[1].labarbegindatas;
-		v[1].btnrect[pn+2].Set(890,520,120,120);//離開
-		v[1].btnpic[(pn+2)*3+0]=v[1].btnpic[6];//離開
-		v[1].btnrect[pn+3].Set(240,530,100,100);//客服部
-		v[1].btnpic[(pn+3)*3+0]=gamedata.gamedatabtnpic[12];//客服部
-		v[1].btnrect[pn+4].Set(125,530,100,100);//登出
-		v[1].btnpic[(pn+4)*3+0]=gamedata.gamedatabtnpic[23];//登出
-		v[1].btnrect[pn+6].Set(9,530,100,100);//投訴
-		v[1].btnpic[(pn+6)*3+0]=gamedata.gamedatabtnpic[27];//投訴
-		v[1].btnrect[pn+7].Set(355,530,100,100);//答題
-		v[1].btnpic[(pn+7)*3+0]=gamedata.gamedatabtnpic[39];//答題
+		int pn=menus[1].labarbegindatapos+menus[1].labarbegindatas;
+		menus[1].btnrect[pn+2].Set(890,520,120,120);//離開
+		menus[1].btnpic[(pn+2)*3+0]=menus[1].btnpic[6];//離開
+		menus[1].btnrect[pn+3].Set(240,530,100,100);//客服部
+		menus[1].btnpic[(pn+3)*3+0]=gamedata.gamedatabtnpic[12];//客服部
+		menus[1].btnrect[pn+4].Set(125,530,100,100);//登出
+		menus[1].btnpic[(pn+4)*3+0]=gamedata.gamedatabtnpic[23];//登出
+		menus[1].btnrect[pn+6].Set(9,530,100,100);//投訴
+		menus[1].btnpic[(pn+6)*3+0]=gamedata.gamedatabtnpic[27];//投訴
+		menus[1].btnrect[pn+7].Set(355,530,100,100);//答題
+		menus[1].btnpic[(pn+7)*3+0]=gamedata.gamedatabtnpic[39];//答題
 	}
 	}
 	if(test.exitgametime!=0)test.exitgametime=gametime.nowgametime;
@@ -299,20 +299,20 @@ Debug.Log("advrenewtime:"+advrenewtime);
 		for(i=0;i<2;i++)if(dooroffset[i].alltime!=0)dooroffset[i].Update();//開門動畫	
 
 		if(showmoney!=gamedata.LogInAccountMoney || test.moneychange>0){
-			v[0].labelstr[3]=""+gamedata.LogInAccountMoney;
-			v[1].labelstr[3]=""+gamedata.LogInAccountMoney;
+			menus[0].labelstr[3]=""+gamedata.LogInAccountMoney;
+			menus[1].labelstr[3]=""+gamedata.LogInAccountMoney;
 			showmoney=(int)gamedata.LogInAccountMoney;
 			test.moneychange=0;
 		}
 
-		if(gamedata.tableid>0 && v[0].closetype==1){
-			v[0].closetype=2;
-			v[1].closetype=1;
-			v[1].labelstr[5]="";
+		if(gamedata.tableid>0 && menus[0].closetype==1){
+			menus[0].closetype=2;
+			menus[1].closetype=1;
+			menus[1].labelstr[5]="";
 			Debug.Log("gamedata.tableid:"+gamedata.tableid);
 		}
 
-		if(v[1]!=null && v[1].closetype==1){
+		if(menus[1]!=null && menus[1].closetype==1){
 			if(gametime.nowgametime-renewlobbytabletime>5){//試8機5秒
 				renewlobbytabletime=gametime.nowgametime;
 				test.SendNeedLobbyTableCharID();//捉有誰在線上
@@ -328,10 +328,10 @@ Debug.Log("advrenewtime:"+advrenewtime);
 				Debug.Log("renew lobbypos:"+lobbypos+",gamedata.tableid:"+gamedata.tableid);
 				for(i=0;i<machines;i++){
 					thisdata=gamedata.AllSuper8Data[lobbypos*gamedata.Super8OneLobbyTables+i];
-					if(thisdata==null || thisdata.charid==0)v[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[1];//空位
+					if(thisdata==null || thisdata.charid==0)menus[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[1];//空位
 					else {
 						Debug.Log("有人 i:"+i+",lobbypos:"+lobbypos+",charid:"+thisdata.charid);
-						v[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[2];//有人
+						menus[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[2];//有人
 						if(gamedata.LogInAccountID*gamedata.ACCOUNTCHARIDS==thisdata.charid)j=i+1;
 					}
 				}
@@ -339,8 +339,8 @@ Debug.Log("advrenewtime:"+advrenewtime);
 				if(j>0 && test.exitgametime==0){//有同帳號的charid
 					Debug.Log("進遊戲:"+(gametime.nowgametime-test.exitgametime));
 					test.exitgametime=0;//登出時間
-	v[0].closetype=2;
-	v[1].closetype=1;
+	menus[0].closetype=2;
+	menus[1].closetype=1;
 
 	test.systeminfomode=0;
 	test.systeminfostr="";
@@ -368,10 +368,10 @@ Debug.Log("advrenewtime:"+advrenewtime);
 				Debug.Log("renew lobbypos:"+lobbypos+",gamedata.tableid:"+gamedata.tableid);
 				for(i=0;i<machines;i++){
 					thisdata=gamedata.AllSlot5x3Data[lobbypos*gamedata.Slot5x3OneLobbyTables+i];
-					if(thisdata==null || thisdata.charid==0)v[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[1];//空位
+					if(thisdata==null || thisdata.charid==0)menus[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[1];//空位
 					else{
 						Debug.Log("有人 i:"+i+",lobbypos:"+lobbypos+",charid:"+thisdata.charid);
-						v[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[2];//有人
+						menus[1].btnpic[(10+i*onemachineobjs+0)*3+0]=map2pic[2];//有人
 						if(gamedata.LogInAccountID*gamedata.ACCOUNTCHARIDS==thisdata.charid)j=i+1;
 					}
 				}
@@ -379,8 +379,8 @@ Debug.Log("advrenewtime:"+advrenewtime);
 				if(j>0 && test.exitgametime==0){//有同帳號的charid
 					Debug.Log("進遊戲:"+(gametime.nowgametime-test.exitgametime));
 					test.exitgametime=0;//登出時間
-					v[0].closetype=2;
-					v[1].closetype=1;
+					menus[0].closetype=2;
+					menus[1].closetype=1;
 
 					test.systeminfomode=0;
 					test.systeminfostr="";
@@ -403,93 +403,93 @@ Debug.Log("advrenewtime:"+advrenewtime);
 	public void  OnGUI (){
 		gamedata.SetRenderScale();
 		int i=0;
-		for(i=0;i<v.Length;i++)if(v[i]!=null){
+		for(i=0;i<menus.Length;i++)if(menus[i]!=null){
 			if(gamedata.moneytoolstatus==1 || test.systeminfomode!=0 ||
     (test.gamemenuobj[4]!=null && test.gamemenuobj[4].closetype==1) ||
     (test.gamemenuobj[0]!=null && test.gamemenuobj[0].closetype==1) ||
     (test.gamemenuobj[3]!=null && test.gamemenuobj[3].closetype==1)){
-			v[i].alldontcheckbtn=1;
-		}else v[i].alldontcheckbtn=0;
-			v[i].Show(0);
-			if(test.findnoshowtalk==1)v[i].btncolor[4]=gamedata.GetColor(255,255,0,255);
-			else v[i].btncolor[4]=gamedata.GetColor(255,255,255,255);
-			if(v[i].pushbtnid!=0){
-				Debug.Log("map2gui i:"+i+",pushbtnid:"+v[i].pushbtnid);
+			menus[i].alldontcheckbtn=1;
+		}else menus[i].alldontcheckbtn=0;
+			menus[i].Show(0);
+			if(test.findnoshowtalk==1)menus[i].btncolor[4]=gamedata.GetColor(255,255,0,255);
+			else menus[i].btncolor[4]=gamedata.GetColor(255,255,255,255);
+			if(menus[i].pushbtnid!=0){
+				Debug.Log("map2gui i:"+i+",pushbtnid:"+menus[i].pushbtnid);
 gamedata.PlaySound(gamedata.GameDataAudio,27,0);
 
 			if(gamedata.moneytoolstatus==1){
-				v[i].pushbtnid=0;
+				menus[i].pushbtnid=0;
 				Debug.Log("有儲值,取消按鈕");
 			}
 			if(test.systeminfomode!=0){
-				v[i].pushbtnid=0;
+				menus[i].pushbtnid=0;
 				Debug.Log("有對話,取消按鈕");
 			}
 				if(i==0){
-					if(v[i].pushbtnid==8 && advrenewstr!=null && advrenewstr.Length>=12){
+					if(menus[i].pushbtnid==8 && advrenewstr!=null && advrenewstr.Length>=12){
 						Application.OpenURL(""+advrenewstr[11]);
 						Debug.Log("OpenURL:"+advrenewstr[11]);
 					}
 
-					if(v[i].pushbtnid==7){
+					if(menus[i].pushbtnid==7){
 						Debug.Log("advrenewtime:"+advrenewtime+",advop:"+advop+","+gametime.nowgametime+",test.billininfo[0]:"+test.billininfo[0]);
 						if(test.billininfo[0]!=null)test.gamemenuobj[4].closetype=1;
 					}
 
 
-					if(v[i].pushbtnid==6 && advrenewstr!=null && advrenewstr.Length>=3){
+					if(menus[i].pushbtnid==6 && advrenewstr!=null && advrenewstr.Length>=3){
 						Application.OpenURL(""+advrenewstr[1]);
 						Debug.Log("OpenURL:"+advrenewstr[1]);
 					}
 
-					if(v[i].pushbtnid==5)test.gamemenuobj[0].closetype=1;
-					if(v[i].pushbtnid==3){//登出按鈕
+					if(menus[i].pushbtnid==5)test.gamemenuobj[0].closetype=1;
+					if(menus[i].pushbtnid==3){//登出按鈕
 						gamedata.LogInStatus=0;
 						gamedata.LogInAccountID=0;
-						v[1].closetype=2;
-						v[0].closetype=1;
+						menus[1].closetype=2;
+						menus[0].closetype=1;
 						gamedata.mapid=1;//登入畫面
 
 					test.gamemenuobj[2].closetype=2;//停止show讀取
 					Application.LoadLevel("preload");
 					Application.Quit();
 					}
-					if(v[i].pushbtnid==4 && gamedata.tableid==0){//立即進入
-						v[i].closetype=2;
-						v[1].closetype=1;
+					if(menus[i].pushbtnid==4 && gamedata.tableid==0){//立即進入
+						menus[i].closetype=2;
+						menus[1].closetype=1;
 						gamedata.lobbypos=Random.Range(0,gamedata.Super8Lobbys);
 					}
-					if(v[i].pushbtnid>=11 && gamedata.tableid==0){//進入大廳
-						v[i].closetype=2;
-						v[1].closetype=1;					
-						gamedata.lobbypos=v[i].pushbtnid-11;
+					if(menus[i].pushbtnid>=11 && gamedata.tableid==0){//進入大廳
+						menus[i].closetype=2;
+						menus[1].closetype=1;					
+						gamedata.lobbypos=menus[i].pushbtnid-11;
 						Debug.Log("gamedata.moneytoolstatus:"+gamedata.moneytoolstatus+",gamedata.lobbypos:"+gamedata.lobbypos);
 					}
 				}else if(i==1){
-					int upbtnpos=v[1].labarbegindatapos+v[1].labarbegindatas;
+					int upbtnpos=menus[1].labarbegindatapos+menus[1].labarbegindatas;
 if(gamedata.GameMode==0)upbtnpos=0;
-					if(v[i].pushbtnid!=0)Debug.Log("upbtnpos:"+upbtnpos+",gamedata.GameMode:"+gamedata.GameMode);
-					if(v[i].pushbtnid==upbtnpos+8 && advrenewstr!=null && advrenewstr.Length>=12){
+					if(menus[i].pushbtnid!=0)Debug.Log("upbtnpos:"+upbtnpos+",gamedata.GameMode:"+gamedata.GameMode);
+					if(menus[i].pushbtnid==upbtnpos+8 && advrenewstr!=null && advrenewstr.Length>=12){
 						Application.OpenURL(""+advrenewstr[11]);
 						Debug.Log("OpenURL:"+advrenewstr[11]);
 					}
-					if(v[i].pushbtnid==upbtnpos+7){
+					if(menus[i].pushbtnid==upbtnpos+7){
 						Debug.Log("advrenewtime:"+advrenewtime+",advop:"+advop+","+gametime.nowgametime+",test.billininfo[0]:"+test.billininfo[0]);
 						if(test.billininfo[0]!=null)test.gamemenuobj[4].closetype=1;
 					}
-					if(v[i].pushbtnid==6 && advrenewstr!=null && advrenewstr.Length>=3){
+					if(menus[i].pushbtnid==6 && advrenewstr!=null && advrenewstr.Length>=3){
 						Application.OpenURL(""+advrenewstr[1]);
 						Debug.Log("OpenURL:"+advrenewstr[1]);
 					}
-					if(v[i].pushbtnid==upbtnpos+5)test.gamemenuobj[0].closetype=1;
-					if(v[i].pushbtnid==upbtnpos+3){//回選擇大廳
-						v[i].closetype=2;
-						v[0].closetype=1;
+					if(menus[i].pushbtnid==upbtnpos+5)test.gamemenuobj[0].closetype=1;
+					if(menus[i].pushbtnid==upbtnpos+3){//回選擇大廳
+						menus[i].closetype=2;
+						menus[0].closetype=1;
 						Debug.Log("回選擇大廳");
 test.ExitLobbyTable();
 					}
-					if(v[i].pushbtnid==upbtnpos+4){//自動挑機
-						v[i].pushbtnid=0;
+					if(menus[i].pushbtnid==upbtnpos+4){//自動挑機
+						menus[i].pushbtnid=0;
 						if(gamedata.tableid==0){//有在大廳才開
 							int gettableid=0;
 							if(gamedata.SelfChannelID<=1){//新手廳挑機
@@ -520,23 +520,23 @@ test.ExitLobbyTable();
 							if(gettableid>0){
 								Debug.Log("gettableid:"+gettableid+",SelfChannelID:"+gamedata.SelfChannelID);
 								i=1;
-								v[1].pushbtnid=10+(gettableid-1)*onemachineobjs+1;//挑機
+								menus[1].pushbtnid=10+(gettableid-1)*onemachineobjs+1;//挑機
 							}
 							
 							
 						}
 					}
 					i=1;
-					if(v[i].pushbtnid>=11)if(upbtnpos==0 || v[i].pushbtnid<upbtnpos+1)
+					if(menus[i].pushbtnid>=11)if(upbtnpos==0 || menus[i].pushbtnid<upbtnpos+1)
 					{
 						if(gamedata.tableid==0){
-							int startid=(v[i].pushbtnid-11)/onemachineobjs+1;
+							int startid=(menus[i].pushbtnid-11)/onemachineobjs+1;
 							Debug.Log("gamedata.SelfChannelID:"+gamedata.SelfChannelID+",startid:"+startid);
 							if(gamedata.SelfChannelID<=1){
 								gamedata.machineid=startid+gamedata.lobbypos*gamedata.Super8OneLobbyTables;
 								gamedata.tableid=startid+gamedata.lobbypos*gamedata.Super8OneLobbyTables;
-								Debug.Log("startid:"+startid+",pushbtnid:"+v[i].pushbtnid+","+gamedata.lobbypos);
-								if(v[i].touchmovefasttime==0){//代表沒有劃螢幕
+								Debug.Log("startid:"+startid+",pushbtnid:"+menus[i].pushbtnid+","+gamedata.lobbypos);
+								if(menus[i].touchmovefasttime==0){//代表沒有劃螢幕
 									Debug.Log("LogInAccountID:"+gamedata.LogInAccountID+","+gametime.nowgametime+",SelfChannelID:"+gamedata.SelfChannelID);
 									test.exitgametime=0;//登出時間
 									test.AddLobbyTable();//加入桌子指示
@@ -549,8 +549,8 @@ test.ExitLobbyTable();
 								gamedata.machineid=startid+gamedata.lobbypos*gamedata.Slot5x3OneLobbyTables;
 								gamedata.tableid=startid+gamedata.lobbypos*gamedata.Slot5x3OneLobbyTables;
 
-								Debug.Log("startid:"+startid+",pushbtnid:"+v[i].pushbtnid+","+gamedata.lobbypos);
-								if(v[i].touchmovefasttime==0){//代表沒有劃螢幕
+								Debug.Log("startid:"+startid+",pushbtnid:"+menus[i].pushbtnid+","+gamedata.lobbypos);
+								if(menus[i].touchmovefasttime==0){//代表沒有劃螢幕
 									Debug.Log("LogInAccountID:"+gamedata.LogInAccountID+","+gametime.nowgametime+",SelfChannelID:"+gamedata.SelfChannelID);
 									test.exitgametime=0;//登出時間
 									test.AddLobbyTable();//加入桌子指示
@@ -563,7 +563,7 @@ test.ExitLobbyTable();
 						}
 					}
 				}
-				v[i].pushbtnid=0;
+				menus[i].pushbtnid=0;
 			}
 		}
 

@@ -33,7 +33,7 @@ public class BuyTests
 		Lobby("buyer01");
 		// The ad page named the banner, which the lobby shows on its button 5.
 		Assert.Equal(1, Play.Count("getadv1.php"));
-		Assert.NotNull(map2gui.v[0].btnpic[15].imageBytes);
+		Assert.NotNull(map2gui.menus[0].btnpic[15].imageBytes);
 		Play.Click(59, 580);
 		Assert.True(Play.Until(() => Play.Shows("Buy"), 3), Play.Screen());
 		for (int i = 0; i < 4; i++)
