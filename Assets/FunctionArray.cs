@@ -19,9 +19,7 @@ public class FunctionArray
 	/// </summary>
 	public virtual  void  AddOpFunction ( int  addopid ,   Boo.Lang.ICallable  opfun  )
 	{
-		Boo.Lang.ICallable  tobj= null;
-		opfunction[(int)(addopid)] = opfun;
-        tobj = (Boo.Lang.ICallable)(opfunction[(int)addopid]);
+		opfunction[addopid] = opfun;
 	}
 
 	/// <summary>
