@@ -13,17 +13,17 @@ public class FlagObj
 	/// </summary>
 	public virtual  void  Flag_ON ( uint[]  temp ,   uint  number  )
 	{
-		temp[(int)(number>>(int)(5))] = (uint)(((int)(temp[(int)(number>>(int)(5))])) | (1 << ((int)((int)(number) % (int)(32)))));
+		temp[(int)(number>>5)] = (uint)(((int)(temp[(int)(number>>5)])) | (1 << ((int)(number) % 32)));
 	}
 
 	public virtual  void  Flag_OFF ( uint[]  temp ,   uint  number  )
 	{
-		temp[(int)(number>>(int)(5))] = (uint)(((int)(temp[(int)(number>>(int)(5))])) & ((0 - 1) - (1 << ((int)((int)(number) % (int)(32)))))) ;
+		temp[(int)(number>>5)] = (uint)(((int)(temp[(int)(number>>5)])) & ((0 - 1) - (1 << ((int)(number) % 32)))) ;
 	}
 
 	public virtual  int  Get_Flag ( uint[]  temp ,   uint  number  )
 	{
-		return  ((((int)(temp[(int)(number>>(int)(5))])) & (1 << ((int)((int)(number) % (int)(32)))))==0)?0:1  ;
+		return  ((((int)(temp[(int)(number>>5)])) & (1 << ((int)(number) % 32)))==0)?0:1  ;
 	}
 	
 
