@@ -23,34 +23,34 @@ public class FontTexture
 		if(fontid<128)
 			fontxsize = fontsize/2;
 		TextAsset  fontasset = (TextAsset)Resources.Load((("big5font" + fontsize) + "/" + fontid) + "_"+fontsize, typeof(TextAsset))  ;
-		if( (bool)(fontasset != null) && (int)(fontasset.bytes.Length) >= (int)(fontsize) )
+		if( fontasset != null && fontasset.bytes.Length >= fontsize )
 		{
 			byte[]  fontdata = fontasset.bytes;
 			// Pixels are packed one bit each into 32-bit words. At fontsize 64 a full-width glyph
 			// needs 64*64/32 = 128 words.
-			uint[]  fontdata2 = new uint[(int)(fontxsize) * (int)(fontsize) / 8/4];
+			uint[]  fontdata2 = new uint[fontxsize * fontsize / 8/4];
 			k = 0;
-			while (k < (int)(fontxsize) * (int)(fontsize) / 8/4)
+			while (k < fontxsize * fontsize / 8/4)
 			{
-				fontdata2[(int)(k)] = BitConverter.ToUInt32(fontdata,(int)(k*4))  ;
+				fontdata2[k] = BitConverter.ToUInt32(fontdata,k*4)  ;
 				k++;
 			}
-			if( (bool)(fonttexture == null) )
+			if( fonttexture == null )
 				fonttexture = new Texture2D(fontxsize,fontsize,TextureFormat.ARGB32, false)  ;
 			int  tempdata2 = 0;
 			k = 0;
-			while (k < (int)(fontxsize))
+			while (k < fontxsize)
 			{
 				j = 0;
-				while (j < (int)(fontsize))
+				while (j < fontsize)
 				{
 					tempdata2 = j * fontxsize + k;
 					// Bits run row by row from the top. The y is flipped because SetPixel counts
 					// rows from the bottom.
-					if( ((int)(fontdata2[(int)(tempdata2>>(int)(5))]) & (1 << (int)(tempdata2 % 32))) != (int)(0) )
+					if( ((int)(fontdata2[tempdata2>>5]) & (1 << (tempdata2 % 32))) != 0 )
 						fonttexture.SetPixel(k, (fontsize - j) - 1, new Color(1f,1f,1f,1f))  ;
 					else
-						fonttexture.SetPixel(k, (fontsize - j) - 1, new Color((float)(0),(float)(0),(float)(0),(float)(0)))  ;
+						fonttexture.SetPixel(k, (fontsize - j) - 1, new Color(0f,0f,0f,0f))  ;
 					j++;
 				}
 				k++;
@@ -73,19 +73,19 @@ public class FontTexture
 		j = 0;
 		while (j < bbb.Length)
 		{
-			if( bbb[(int)(j + 0)] < (int)128 )
+			if( bbb[j] < 128 )
 			{
 				fontxsize = fontsize/2;
-				font32texture = CreateFontTexture((ushort)(bbb[(int)(j)]),font32texture)  ;
-                GUI.Label(new Rect((float)(x + fontxpos), (float)(y), (float)(fontxsize), (float)(fontsize)), font32texture);
+				font32texture = CreateFontTexture((ushort)(bbb[j]),font32texture)  ;
+                GUI.Label(new Rect(x + fontxpos, y, fontxsize, fontsize), font32texture);
 			}
 			else
 			{
 				fontxsize = fontsize;
 				// A two-byte Big5 character is looked up with its second byte as the high byte.
 				// The extra byte is skipped further down.
-				font64texture = CreateFontTexture( (ushort)((int)(bbb[(int)(j + 1)]) * 256 + (int)(bbb[(int)(j + 0)])) ,font64texture)  ;
-                GUI.Label(new Rect((float)(x + fontxpos), (float)(y), (float)(fontxsize), (float)(fontsize)), font64texture);
+				font64texture = CreateFontTexture( (ushort)(bbb[j + 1] * 256 + bbb[j]) ,font64texture)  ;
+                GUI.Label(new Rect(x + fontxpos, y, fontxsize, fontsize), font64texture);
 				j++;
 			}
 			fontxpos += fontxsize;
