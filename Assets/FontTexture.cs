@@ -37,17 +37,17 @@ public class FontTexture
 			}
 			if( fonttexture == null )
 				fonttexture = new Texture2D(fontxsize,fontsize,TextureFormat.ARGB32, false)  ;
-			int  tempdata2 = 0;
+			int  bitpos = 0;
 			k = 0;
 			while (k < fontxsize)
 			{
 				j = 0;
 				while (j < fontsize)
 				{
-					tempdata2 = j * fontxsize + k;
+					bitpos = j * fontxsize + k;
 					// Bits run row by row from the top. The y is flipped because SetPixel counts
 					// rows from the bottom.
-					if( ((int)(fontdata2[tempdata2>>5]) & (1 << (tempdata2 % 32))) != 0 )
+					if( ((int)(fontdata2[bitpos>>5]) & (1 << (bitpos % 32))) != 0 )
 						fonttexture.SetPixel(k, (fontsize - j) - 1, new Color(1f,1f,1f,1f))  ;
 					else
 						fonttexture.SetPixel(k, (fontsize - j) - 1, new Color(0f,0f,0f,0f))  ;
@@ -66,17 +66,17 @@ public class FontTexture
 	public virtual  void  ShowFontTexture ( string  showmsg ,   int  x ,   int  y  )
 	{
 		int  j = 0;
-		byte[]  aaa = System.Text.Encoding.Default.GetBytes(showmsg)  ;
-		byte[]  bbb = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("Big5"), aaa)  ;
+		byte[]  msgbytes = System.Text.Encoding.Default.GetBytes(showmsg)  ;
+		byte[]  big5bytes = Encoding.Convert(Encoding.Default, Encoding.GetEncoding("Big5"), msgbytes)  ;
 		int  fontxpos = 0;
 		int fontxsize = fontsize;
 		j = 0;
-		while (j < bbb.Length)
+		while (j < big5bytes.Length)
 		{
-			if( bbb[j] < 128 )
+			if( big5bytes[j] < 128 )
 			{
 				fontxsize = fontsize/2;
-				font32texture = CreateFontTexture((ushort)(bbb[j]),font32texture)  ;
+				font32texture = CreateFontTexture((ushort)(big5bytes[j]),font32texture)  ;
                 GUI.Label(new Rect(x + fontxpos, y, fontxsize, fontsize), font32texture);
 			}
 			else
@@ -84,7 +84,7 @@ public class FontTexture
 				fontxsize = fontsize;
 				// A two-byte Big5 character is looked up with its second byte as the high byte.
 				// The extra byte is skipped further down.
-				font64texture = CreateFontTexture( (ushort)(bbb[j + 1] * 256 + bbb[j]) ,font64texture)  ;
+				font64texture = CreateFontTexture( (ushort)(big5bytes[j + 1] * 256 + big5bytes[j]) ,font64texture)  ;
                 GUI.Label(new Rect(x + fontxpos, y, fontxsize, fontsize), font64texture);
 				j++;
 			}
