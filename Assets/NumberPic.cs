@@ -17,16 +17,14 @@ public class NumberPic : System.Object
 	public virtual int show(UnityEngine.Vector2 startpos, string numberstr)
 	{
 		int result = -1;
-		int num = (numberstr != null) ? 1 : 0;
-		if (num == 1)
+		if (numberstr != null)
 		{
 			int num2 = 0;
 			int num3 = 0;
 			for (num3 = 0; num3 < numberstr.Length; num3++)
 			{
 				string b = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, numberstr[num3]);
-				num = (b == "-") ? 1 : 0;
-				if (num == 1)
+				if (b == "-")
 				{
 					result = num3;
 					UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(startpos.x + num3 * picw, startpos.y, picw, pich), numberpic[10]);
