@@ -19,20 +19,20 @@ public class NumberPic : System.Object
 		int result = -1;
 		if (numberstr != null)
 		{
-			int num2 = 0;
-			int num3 = 0;
-			for (num3 = 0; num3 < numberstr.Length; num3++)
+			int digit = 0;
+			int pos = 0;
+			for (pos = 0; pos < numberstr.Length; pos++)
 			{
-				string b = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, numberstr[num3]);
-				if (b == "-")
+				string ch = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, numberstr[pos]);
+				if (ch == "-")
 				{
-					result = num3;
-					UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(startpos.x + num3 * picw, startpos.y, picw, pich), numberpic[10]);
+					result = pos;
+					UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(startpos.x + pos * picw, startpos.y, picw, pich), numberpic[10]);
 				}
-				else if (int.TryParse(b, out num2))
+				else if (int.TryParse(ch, out digit))
 				{
-					result = num3;
-					UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(startpos.x + num3 * picw, startpos.y, picw, pich), numberpic[num2]);
+					result = pos;
+					UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(startpos.x + pos * picw, startpos.y, picw, pich), numberpic[digit]);
 				}
 			}
 		}
