@@ -21,8 +21,7 @@ public class ShowFPS : System.Object
 	public virtual void Update()
 	{
 		float num = UnityEngine.Time.timeSinceLevelLoad - timeA;
-		int num2 = ((num > 1f) ? 1 : 0) == 0 ? 1 : 0;
-		if (num2 == 1)
+		if (!(num > 1f))
 		{
 			fps++;
 		}
