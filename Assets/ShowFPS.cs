@@ -20,8 +20,8 @@ public class ShowFPS : System.Object
 
 	public virtual void Update()
 	{
-		float num = UnityEngine.Time.timeSinceLevelLoad - timeA;
-		if (!(num > 1f))
+		float elapsed = UnityEngine.Time.timeSinceLevelLoad - timeA;
+		if (!(elapsed > 1f))
 		{
 			fps++;
 		}
