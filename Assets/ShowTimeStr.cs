@@ -42,9 +42,9 @@ public class ShowTimeStr
 			{
 				// Scales by length-1: an 11-character string over 2 s shows 5 characters after 1
 				// s.
-				nowstrpos = (int)( temp * (UnityScript.Lang.Extensions.get_length(timestr) - 1) / alltime)  ;
-				if (nowstrpos >= UnityScript.Lang.Extensions.get_length(timestr))
-					nowstrpos = UnityScript.Lang.Extensions.get_length(timestr) - 1;
+				nowstrpos = (int)( temp * (timestr.Length - 1) / alltime)  ;
+				if (nowstrpos >= timestr.Length)
+					nowstrpos = timestr.Length - 1;
 				showstr = timestr.Substring(0, nowstrpos);
 			}
 		}
