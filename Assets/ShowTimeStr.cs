@@ -29,11 +29,11 @@ public class ShowTimeStr
 	/// </summary>
 	public virtual  void  DoUpdate (  )
 	{
-		float  temp = 0;
+		float  elapsed = 0;
 		if( alltime != 0 )
 		{
-			temp = gametime.nowgametime - inittime;
-			if (temp >= alltime)
+			elapsed = gametime.nowgametime - inittime;
+			if (elapsed >= alltime)
 			{
 				alltime = 0;
 				showstr = string.Empty + timestr;
@@ -42,7 +42,7 @@ public class ShowTimeStr
 			{
 				// Scales by length-1: an 11-character string over 2 s shows 5 characters after 1
 				// s.
-				nowstrpos = (int)( temp * (timestr.Length - 1) / alltime)  ;
+				nowstrpos = (int)( elapsed * (timestr.Length - 1) / alltime)  ;
 				if (nowstrpos >= timestr.Length)
 					nowstrpos = timestr.Length - 1;
 				showstr = timestr.Substring(0, nowstrpos);
