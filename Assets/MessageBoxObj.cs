@@ -32,23 +32,13 @@ public class MessageBoxObj : System.Object
 		showmsgstr = showmsgstrin;
 		btn1str = btn1strin;
 		btn2str = btn2strin;
-		int num = (closetimein != 0f) ? 1 : 0;
-		if (num == 1)
+		if (closetimein != 0f)
 		{
 			closetime = closetimein;
 		}
 		if (pushbtnid == 0)
 		{
-			num = ((closetime == 0f) ? 1 : 0) != 0 ? 1 : 0;
-			if (num == 0)
-			{
-				if (!(gametime.nowgametime >= closetime))
-				{
-					num = 1;
-				}
-			}
-			num = ((num == 0) ? 1 : 0) == 0 ? 1 : 0;
-			if (num == 1)
+			if (closetime == 0f || !(gametime.nowgametime >= closetime))
 			{
 				UnityEngine.GUI.Window(0, new UnityEngine.Rect(x, y, showw, showh), DoLogInWindow, headstr);
 			}
@@ -58,22 +48,16 @@ public class MessageBoxObj : System.Object
 	public virtual void DoLogInWindow(int windowID)
 	{
 		UnityEngine.GUI.Label(new UnityEngine.Rect(btnh, btnh, showw - btnh, btnh), showmsgstr);
-		int num = (btn1str != "") ? 1 : 0;
-		if (num == 1)
+		if (btn1str != "")
 		{
-			num = (btn2str != "") ? 1 : 0;
-			if (num == 1)
+			if (btn2str != "")
 			{
-				bool flag = UnityEngine.GUI.Button(new UnityEngine.Rect(32, btnh * 2, 64, btnh), btn1str);
-				int num2 = flag ? 1 : 0;
-				if (num2 == 1)
+				if (UnityEngine.GUI.Button(new UnityEngine.Rect(32, btnh * 2, 64, btnh), btn1str))
 				{
 					pushbtnid = 1;
 					UnityEngine.Debug.Log("push1");
 				}
-				bool flag2 = UnityEngine.GUI.Button(new UnityEngine.Rect(104, btnh * 2, 64, btnh), btn2str);
-				num2 = ((!flag2) ? 1 : 0) == 0 ? 1 : 0;
-				if (num2 == 1)
+				if (UnityEngine.GUI.Button(new UnityEngine.Rect(104, btnh * 2, 64, btnh), btn2str))
 				{
 					pushbtnid = 2;
 					UnityEngine.Debug.Log("push2");
@@ -81,9 +65,7 @@ public class MessageBoxObj : System.Object
 			}
 			else
 			{
-				bool flag = UnityEngine.GUI.Button(new UnityEngine.Rect(68, btnh * 2, 64, btnh), btn1str);
-				int num2 = flag ? 1 : 0;
-				if (num2 == 1)
+				if (UnityEngine.GUI.Button(new UnityEngine.Rect(68, btnh * 2, 64, btnh), btn1str))
 				{
 					pushbtnid = 1;
 					UnityEngine.Debug.Log("push1_2");
