@@ -46,20 +46,17 @@ public class OnlinePlayerList : System.Object
 		int num = 0;
 		for (num = 0; num < MaxShowPlayerIndexs; num++)
 		{
-			int num2 = ((!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null)) ? 1 : 0) == 0 ? 1 : 0;
-			if (num2 == 1)
+			if (RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null))
 			{
 				ShowPlayerIndex[num] = playerindex;
 				return num;
 			}
-			num2 = (ShowPlayerIndex[num].charid == 0) ? 1 : 0;
-			if (num2 == 1)
+			if (ShowPlayerIndex[num].charid == 0)
 			{
 				ShowPlayerIndex[num] = playerindex;
 				return num;
 			}
-			num2 = (ShowPlayerIndex[num].charid == playerindex.charid) ? 1 : 0;
-			if (num2 == 1)
+			if (ShowPlayerIndex[num].charid == playerindex.charid)
 			{
 				ShowPlayerIndex[num] = playerindex;
 				return num;
@@ -75,15 +72,13 @@ public class OnlinePlayerList : System.Object
 		int num = 0;
 		for (num = 0; num < MaxShowPlayerIndexs; num++)
 		{
-			int num2 = (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null)) ? 1 : 0;
-			if (num2 == 1 && ShowPlayerIndex[num].charid == charid)
+			if (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null) && ShowPlayerIndex[num].charid == charid)
 			{
 				ShowPlayerIndex[num].charid = 0;
 				var num3 = num;
 				for (; num3 < MaxShowPlayerIndexs - 1; num3++)
 				{
-					num2 = (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num3 + 1], null)) ? 1 : 0;
-					if (num2 == 1 && ShowPlayerIndex[num3 + 1].charid != 0)
+					if (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num3 + 1], null) && ShowPlayerIndex[num3 + 1].charid != 0)
 					{
 						ShowPlayerIndex[num3] = ShowPlayerIndex[num3 + 1];
 					}
@@ -102,8 +97,7 @@ public class OnlinePlayerList : System.Object
 		int num = 0;
 		for (num = 0; num < MaxShowPlayerIndexs; num++)
 		{
-			int num2 = (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null)) ? 1 : 0;
-			if (num2 == 1 && ShowPlayerIndex[num].charid == charid)
+			if (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null) && ShowPlayerIndex[num].charid == charid)
 			{
 				return ShowPlayerIndex[num];
 			}
@@ -114,23 +108,14 @@ public class OnlinePlayerList : System.Object
 	public virtual void DrawGUI()
 	{
 		int num = 0;
-		int num2 = 0;
 		UnityEngine.GUIContent gUIContent = new UnityEngine.GUIContent();
 		UnityEngine.GUIStyle gUIStyle = new UnityEngine.GUIStyle();
-		int num3 = (ReNewShowNickName != 0f) ? 1 : 0;
-		bool flag;
-		if (num3 == 1)
-		{
-			flag = gametime.nowgametime >= ReNewShowNickName;
-			num3 = flag ? 1 : 0;
-		}
-		if (num3 == 1)
+		if (ReNewShowNickName != 0f && gametime.nowgametime >= ReNewShowNickName)
 		{
 			ShowNickNames = 0;
 			for (num = 0; num < ShowPlayerIndex.Length; num++)
 			{
-				num2 = ((!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null)) ? 1 : 0) == 0 ? 1 : 0;
-				if (num2 == 1)
+				if (RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null))
 				{
 					break;
 				}
@@ -139,16 +124,13 @@ public class OnlinePlayerList : System.Object
 				{
 					ShowNickName[ShowNickNames] = string.Empty;
 				}
-				flag = gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid) < 0;
-				if (flag)
+				if (gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid) < 0)
 				{
 					ShowNickName[ShowNickNames] = RuntimeServices.op_Addition("???:", ShowPlayerIndex[num].charid);
 				}
 				else
 				{
-					flag = RuntimeServices.EqualityOperator(gamedata.AllPlayerData[gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid)], null);
-					num2 = flag ? 1 : 0;
-					if (num2 == 1)
+					if (RuntimeServices.EqualityOperator(gamedata.AllPlayerData[gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid)], null))
 					{
 						ShowNickName[ShowNickNames] = RuntimeServices.op_Addition("????:", ShowPlayerIndex[num].charid);
 					}
@@ -162,8 +144,7 @@ public class OnlinePlayerList : System.Object
 			ReNewShowNickName = 0f;
 		}
 		scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(view_x, view_y, view_w, view_h), scrollPosition, new UnityEngine.Rect(0f, 0f, view_w - 16, 24 * maxlines));
-		num2 = (!RuntimeServices.EqualityOperator(ShowPlayerIndex, null)) ? 1 : 0;
-		if (num2 == 1)
+		if (!RuntimeServices.EqualityOperator(ShowPlayerIndex, null))
 		{
 			for (num = 0; num < ShowNickNames; num++)
 			{
@@ -181,23 +162,9 @@ public class OnlinePlayerList : System.Object
 	{
 		float scaleMouseX = gamedata.GetScaleMouseX();
 		float scaleMouseY = gamedata.GetScaleMouseY();
-		int num = ((scaleMouseX < view_x || scaleMouseX >= view_x + view_w) ? 1 : 0) != 0 ? 1 : 0;
-		bool flag;
-		if (num == 0)
+		if (!(scaleMouseX < view_x || scaleMouseX >= view_x + view_w || scaleMouseY < view_y || scaleMouseY >= view_y + view_h))
 		{
-			flag = scaleMouseY < view_y;
-			num = ((((!flag) ? 1 : 0) == 0) ? 1 : 0) != 0 ? 1 : 0;
-		}
-		if (num == 0)
-		{
-			flag = scaleMouseY >= view_y + view_h;
-			num = ((((!flag) ? 1 : 0) == 0) ? 1 : 0) != 0 ? 1 : 0;
-		}
-		if (num == 0)
-		{
-			int num2 = (int)(scrollPosition.y + (scaleMouseY - view_y));
-			int num3 = num2 / line_h;
-			return num3;
+			return (int)(scrollPosition.y + (scaleMouseY - view_y)) / line_h;
 		}
 		else
 		{
