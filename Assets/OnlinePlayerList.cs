@@ -35,7 +35,7 @@ public class OnlinePlayerList : System.Object
 
 	public OnlinePlayerList()
 	{
-		view_h = 24 * viewlines;
+		view_h = line_h * viewlines;
 		UnityEngine.Debug.Log("OnlinePlayerList Init");
 	}
 
@@ -143,7 +143,7 @@ public class OnlinePlayerList : System.Object
 			}
 			ReNewShowNickName = 0f;
 		}
-		scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(view_x, view_y, view_w, view_h), scrollPosition, new UnityEngine.Rect(0f, 0f, view_w - 16, 24 * maxlines));
+		scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(view_x, view_y, view_w, view_h), scrollPosition, new UnityEngine.Rect(0f, 0f, view_w - 16, line_h * maxlines));
 		if (!RuntimeServices.EqualityOperator(ShowPlayerIndex, null))
 		{
 			for (num = 0; num < ShowNickNames; num++)
