@@ -1598,10 +1598,10 @@ public class GameMenuObj : object
                             // For a flick, a stop in the direction of the flick becomes the
                             // target. pushdis_max is how long after the flick momentum may go on
                             // without a target: 0.4 s, or 0.2 s when the press lasted over 0.6 s.
-                            var nowscrollx = gametime.nowgametime - this.touchmovefasttime;
-                            var movex = gametime.nowgametime - this.touchbegintime;
+                            var fastduringtime = gametime.nowgametime - this.touchmovefasttime;
+                            var duringtime = gametime.nowgametime - this.touchbegintime;
                             var pushdis_max = 0.4f;
-                            if (movex > 0.6f)
+                            if (duringtime > 0.6f)
                             {
                                 pushdis_max = 0.2f;
                             }
@@ -1612,24 +1612,24 @@ public class GameMenuObj : object
                                 // Example: with stops 200 apart, touchmove 350 gives 350/300 = 1
                                 // extra stop, while 250 gives none. At least two stops are
                                 // required, and the spacing is taken from the first pair only.
-                                var pushdis_opowt = (int)(Mathf.Abs(this.touchmove.x) / (Mathf.Abs(this.autoscrollmovepos[1].x - this.autoscrollmovepos[0].x) * 1.5f));
-                                this.debugstr = "movex:" + Mathf.Abs(this.touchmove.x) + ",movelen:" + Mathf.Abs((this.autoscrollmovepos[1].x - this.autoscrollmovepos[0].x)) + ",movecount:" + pushdis_opowt;
-                                if (pushdis_opowt < 0)
+                                var movecount = (int)(Mathf.Abs(this.touchmove.x) / (Mathf.Abs(this.autoscrollmovepos[1].x - this.autoscrollmovepos[0].x) * 1.5f));
+                                this.debugstr = "movex:" + Mathf.Abs(this.touchmove.x) + ",movelen:" + Mathf.Abs((this.autoscrollmovepos[1].x - this.autoscrollmovepos[0].x)) + ",movecount:" + movecount;
+                                if (movecount < 0)
                                 {
-                                    pushdis_opowt = -pushdis_opowt;
+                                    movecount = -movecount;
                                 }
-                                if (pushdis_opowt > 1)
+                                if (movecount > 1)
                                 {
-                                    pushdis_opowt = 1;
+                                    movecount = 1;
                                 }
                                 if (this.autoscrollmovepos2 >= 0)
                                 {
-                                    pushdis_opowt = 0;
+                                    movecount = 0;
                                 }
                                 // A press held longer than 0.6 s never skips a stop.
-                                if (movex > 0.6f)
+                                if (duringtime > 0.6f)
                                 {
-                                    pushdis_opowt = 0;
+                                    movecount = 0;
                                 }
                                 this.autoscrollmovepos2 = -1;
                                 // A positive touchmove moves toward larger scroll x. The target is
@@ -1643,7 +1643,7 @@ public class GameMenuObj : object
                                     {
                                         if (!(this.autoscrollmovepos[j].x < this.scrollPosition.x))
                                         {
-                                            this.autoscrollmovepos2 = j + pushdis_opowt;
+                                            this.autoscrollmovepos2 = j + movecount;
                                             break;
                                         }
                                     }
@@ -1666,7 +1666,7 @@ public class GameMenuObj : object
                                     {
                                         if (!(this.autoscrollmovepos[j].x > this.scrollPosition.x))
                                         {
-                                            this.autoscrollmovepos2 = j - pushdis_opowt;
+                                            this.autoscrollmovepos2 = j - movecount;
                                             break;
                                         }
                                     }
@@ -1677,12 +1677,12 @@ public class GameMenuObj : object
                                     Debug.Log("2scrollPosition.x:" + this.scrollPosition.x + "," + this.autoscrollmovepos[this.autoscrollmovepos2].x + ",autoscrollmovepos2:" + this.autoscrollmovepos2 + ",touchmove.x:" + this.touchmove.x);
                                 }
                             }
-                            if ((nowscrollx > pushdis_max) && (this.autoscrollmovepos2 < 0))
+                            if ((fastduringtime > pushdis_max) && (this.autoscrollmovepos2 < 0))
                             {
                                 this.touchmove.x = 0;
                                 this.touchmove.y = 0;
                             }
-                            Debug.Log("fastduringtime:" + nowscrollx + ",touchbegintime:" + this.touchbegintime + ",duringtime:" + (gametime.nowgametime - this.touchbegintime));
+                            Debug.Log("fastduringtime:" + fastduringtime + ",touchbegintime:" + this.touchbegintime + ",duringtime:" + (gametime.nowgametime - this.touchbegintime));
                             // Clearing the flick time makes the flick pick its target only once.
                             this.touchmovefasttime = 0;
                         }
