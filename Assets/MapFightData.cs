@@ -32,17 +32,14 @@ public class MapFightData : UnityEngine.MonoBehaviour
 		float num2 = 1f;
 		int num3 = 0;
 		float num4 = 999999f;
-		int num5 = (srcpos < MaxFightObjs) ? 1 : 0;
-		if (num5 == 1 && !RuntimeServices.EqualityOperator(AllFightObj[srcpos], null) && AllFightObj[srcpos].type == 1 && AllFightObj[srcpos].id > 0 && AllFightObj[srcpos].showobj != null)
+		if (srcpos < MaxFightObjs && !RuntimeServices.EqualityOperator(AllFightObj[srcpos], null) && AllFightObj[srcpos].type == 1 && AllFightObj[srcpos].id > 0 && AllFightObj[srcpos].showobj != null)
 		{
 			num3 = 0;
 			for (; num3 < MaxFightObjs; num3++)
 			{
-				int num6 = (!RuntimeServices.EqualityOperator(AllFightObj[num3], null)) ? 1 : 0;
-				if (num6 == 1 && AllFightObj[num3].id != 0 && AllFightObj[num3].id != AllFightObj[srcpos].id && AllFightObj[num3].accountid != AllFightObj[srcpos].accountid && AllFightObj[num3].type == 0)
+				if (!RuntimeServices.EqualityOperator(AllFightObj[num3], null) && AllFightObj[num3].id != 0 && AllFightObj[num3].id != AllFightObj[srcpos].id && AllFightObj[num3].accountid != AllFightObj[srcpos].accountid && AllFightObj[num3].type == 0)
 				{
-					num6 = (AllFightObj[num3].showobj != null) ? 1 : 0;
-					if (num6 == 1)
+					if (AllFightObj[num3].showobj != null)
 					{
 						float num7 = UnityEngine.Vector3.Distance(AllFightObj[srcpos].showobj.transform.position, AllFightObj[num3].showobj.transform.position);
 						if (num7 < num + num2)
@@ -67,11 +64,9 @@ public class MapFightData : UnityEngine.MonoBehaviour
 		emptyfightobjpos = -1;
 		for (num = 0; num < MaxFightObjs; num++)
 		{
-			int num2 = (!RuntimeServices.EqualityOperator(AllFightObj[num], null)) ? 1 : 0;
-			if (num2 == 1)
+			if (!RuntimeServices.EqualityOperator(AllFightObj[num], null))
 			{
-				int num3 = (AllFightObj[num].id == 0 && emptyfightobjpos < 0) ? 1 : 0;
-				if (num3 == 1)
+				if (AllFightObj[num].id == 0 && emptyfightobjpos < 0)
 				{
 					emptyfightobjpos = num;
 				}
@@ -83,8 +78,7 @@ public class MapFightData : UnityEngine.MonoBehaviour
 			}
 			else
 			{
-				int num3 = (emptyfightobjpos < 0) ? 1 : 0;
-				if (num3 == 1)
+				if (emptyfightobjpos < 0)
 				{
 					emptyfightobjpos = num;
 				}
@@ -105,23 +99,20 @@ public class MapFightData : UnityEngine.MonoBehaviour
 			int num2 = fightObj.recvdata(recvbyte, num);
 			int fightObjPos = GetFightObjPos(fightObj.id);
 			MapFightDuringTime = unchecked((int)op1);
-			int num3 = (fightObjPos < 0 && emptyfightobjpos >= 0) ? 1 : 0;
-			if (num3 == 1)
+			if (fightObjPos < 0 && emptyfightobjpos >= 0)
 			{
 				fightObjPos = emptyfightobjpos;
 			}
 			if (fightObjPos >= 0)
 			{
 				UnityEngine.GameObject gameObject = null;
-				int num4 = (!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null)) ? 1 : 0;
-				if (num4 == 1)
+				if (!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null))
 				{
 					gameObject = AllFightObj[fightObjPos].showobj;
 				}
 				fightObj.showobj = gameObject;
 				int num5 = 0;
-				num4 = ((!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null)) ? 1 : 0) == 0 ? 1 : 0;
-				if (num4 == 1)
+				if (RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null))
 				{
 					num5 = 1;
 				}
@@ -130,17 +121,14 @@ public class MapFightData : UnityEngine.MonoBehaviour
 					AllFightObj[fightObjPos] = fightObj;
 					float num6 = MapFightDuringTime;
 					num6 /= 2000f;
-					num4 = (AllFightObj[fightObjPos].starttime != 0) ? 1 : 0;
-					if (num4 == 1)
+					if (AllFightObj[fightObjPos].starttime != 0)
 					{
 						AllFightObj[fightObjPos].starttime = (uint)((gametime.nowgametime - num6) * 1000f);
 					}
 					AllFightObj[fightObjPos].renew = 1;
-					num4 = ((num6 != 0f) ? 1 : 0) == 0 ? 1 : 0;
-					if (num4 == 1)
+					if (num6 == 0f)
 					{
-						int num7 = (num5 == 0) ? 1 : 0;
-						if (num7 == 1)
+						if (num5 == 0)
 						{
 							AllFightObj[fightObjPos].renew = 2;
 						}
