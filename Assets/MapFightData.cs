@@ -96,7 +96,7 @@ public class MapFightData : UnityEngine.MonoBehaviour
 		while (num < unchecked((int)datasize))
 		{
 			FightObj fightObj = new FightObj();
-			int num2 = fightObj.recvdata(recvbyte, num);
+			int readsize = fightObj.recvdata(recvbyte, num);
 			int fightObjPos = GetFightObjPos(fightObj.id);
 			MapFightDuringTime = unchecked((int)op1);
 			if (fightObjPos < 0 && emptyfightobjpos >= 0)
@@ -111,33 +111,33 @@ public class MapFightData : UnityEngine.MonoBehaviour
 					gameObject = AllFightObj[fightObjPos].showobj;
 				}
 				fightObj.showobj = gameObject;
-				int num5 = 0;
+				int isnewobj = 0;
 				if (RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null))
 				{
-					num5 = 1;
+					isnewobj = 1;
 				}
-				if (num5 == 1 || AllFightObj[fightObjPos].dx != fightObj.dx || AllFightObj[fightObjPos].dy != fightObj.dy || fightObj.type == 1)
+				if (isnewobj == 1 || AllFightObj[fightObjPos].dx != fightObj.dx || AllFightObj[fightObjPos].dy != fightObj.dy || fightObj.type == 1)
 				{
 					AllFightObj[fightObjPos] = fightObj;
-					float num6 = MapFightDuringTime;
-					num6 /= 2000f;
+					float netdelaytime = MapFightDuringTime;
+					netdelaytime /= 2000f;
 					if (AllFightObj[fightObjPos].starttime != 0)
 					{
-						AllFightObj[fightObjPos].starttime = (uint)((gametime.nowgametime - num6) * 1000f);
+						AllFightObj[fightObjPos].starttime = (uint)((gametime.nowgametime - netdelaytime) * 1000f);
 					}
 					AllFightObj[fightObjPos].renew = 1;
-					if (num6 == 0f)
+					if (netdelaytime == 0f)
 					{
-						if (num5 == 0)
+						if (isnewobj == 0)
 						{
 							AllFightObj[fightObjPos].renew = 2;
 						}
 					}
-					UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("readfightobj id:", fightObj.id), ",renew:"), AllFightObj[fightObjPos].renew), ",isnewobj:"), num5), ",netdelaytime:"), num6));
+					UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("readfightobj id:", fightObj.id), ",renew:"), AllFightObj[fightObjPos].renew), ",isnewobj:"), isnewobj), ",netdelaytime:"), netdelaytime));
 				}
 				UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("op2080 retpos:", fightObjPos), ",id:"), AllFightObj[fightObjPos].id), ",dx:"), AllFightObj[fightObjPos].dx), ",dy:"), AllFightObj[fightObjPos].dy));
 			}
-			num = num + (num2 - 1);
+			num = num + (readsize - 1);
 			num++;
 		}
 		nowclienttime = gametime.nowgametime;
