@@ -34,7 +34,6 @@ public class GameObjectAniTexture : System.Object
 
 	public virtual void AniChange()
 	{
-		int num = 0;
 		int num2 = 0;
 		if (!RuntimeServices.EqualityOperator(anitexture, null) && playtextures == 0)
 		{
@@ -83,8 +82,7 @@ public class GameObjectAniTexture : System.Object
 						{
 							UnityEngine.Renderer component = gameobject.GetComponent<UnityEngine.Renderer>();
 							component.material.mainTexture = anitexture[nowanipos];
-							int num4 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
-							if (num4 == 0)
+							if (!RuntimeServices.EqualityOperator(anicolor, null))
 							{
 								if (anicolor.Length == anitexture.Length)
 								{
@@ -104,8 +102,7 @@ public class GameObjectAniTexture : System.Object
 							materials[childtexturepos].mainTexture = anitexture[nowanipos];
 							UnityEngine.Renderer component4 = gameobject.GetComponent<UnityEngine.Renderer>();
 							component4.materials = materials;
-							int num5 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
-							if (num5 == 0)
+							if (!RuntimeServices.EqualityOperator(anicolor, null))
 							{
 								if (anicolor.Length == anitexture.Length)
 								{
@@ -120,8 +117,7 @@ public class GameObjectAniTexture : System.Object
 					}
 					if (gameobjecttype == 1)
 					{
-						int num6 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
-						if (num6 == 0)
+						if (!RuntimeServices.EqualityOperator(anicolor, null))
 						{
 							if (anicolor.Length == anitexture.Length)
 							{
