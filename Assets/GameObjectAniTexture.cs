@@ -80,8 +80,7 @@ public class GameObjectAniTexture : System.Object
 					{
 						if (childtexturepos < 0)
 						{
-							UnityEngine.Renderer component = gameobject.GetComponent<UnityEngine.Renderer>();
-							component.material.mainTexture = anitexture[nowanipos];
+							gameobject.GetComponent<UnityEngine.Renderer>().material.mainTexture = anitexture[nowanipos];
 							if (!RuntimeServices.EqualityOperator(anicolor, null))
 							{
 								if (anicolor.Length == anitexture.Length)
@@ -90,18 +89,15 @@ public class GameObjectAniTexture : System.Object
 								}
 								if (1 == num3)
 								{
-									UnityEngine.Renderer component2 = gameobject.GetComponent<UnityEngine.Renderer>();
-									component2.material.color = anicolor[nowanipos];
+									gameobject.GetComponent<UnityEngine.Renderer>().material.color = anicolor[nowanipos];
 								}
 							}
 						}
 						else
 						{
-							UnityEngine.Renderer component3 = gameobject.GetComponent<UnityEngine.Renderer>();
-							UnityEngine.Material[] materials = component3.materials;
+							UnityEngine.Material[] materials = gameobject.GetComponent<UnityEngine.Renderer>().materials;
 							materials[childtexturepos].mainTexture = anitexture[nowanipos];
-							UnityEngine.Renderer component4 = gameobject.GetComponent<UnityEngine.Renderer>();
-							component4.materials = materials;
+							gameobject.GetComponent<UnityEngine.Renderer>().materials = materials;
 							if (!RuntimeServices.EqualityOperator(anicolor, null))
 							{
 								if (anicolor.Length == anitexture.Length)
