@@ -27,8 +27,7 @@ public class OpTalk : System.Object
 		{
 			UnityEngine.Debug.Log(RuntimeServices.op_Addition("clear:", num));
 			var popped = opdata.pop();
-			bool flag = RuntimeServices.EqualityOperator(popped, null);
-			if (flag)
+			if (RuntimeServices.EqualityOperator(popped, null))
 			{
 				break;
 			}
@@ -72,9 +71,8 @@ public class OpTalk : System.Object
 	public virtual bool recvoptalk(byte[] recvbyte, int datasize)
 	{
 		clear();
-		int num = (4 <= datasize) ? 1 : 0;
 		int result;
-		if (num != 1)
+		if (datasize < 4)
 		{
 			UnityEngine.Debug.Log("error");
 			result = 0;
