@@ -104,22 +104,12 @@ public class OpTalk : System.Object
 				opdata[(int)opdatas] = new byte[(int)num2];
 				num5 = ReadInt(recvbyte, (int)num3);
 				num3 += 4u;
-				object obj = opdata[(int)opdatas];
-				if (!(obj is byte[]))
-				{
-					obj = RuntimeServices.Coerce(obj, typeof(byte[]));
-				}
-				WriteInt((byte[])obj, (int)num4, num5);
+				WriteInt((byte[])opdata[(int)opdatas], (int)num4, num5);
 				num4 += 4u;
 				num6 = 0;
 				for (; num6 < (int)num2 - 4; num6++)
 				{
-					object obj2 = opdata[(int)opdatas];
-					if (!(obj2 is byte[]))
-					{
-						obj2 = RuntimeServices.Coerce(obj2, typeof(byte[]));
-					}
-					WriteByte((byte[])obj2, (int)(num4 + num6), recvbyte[(int)(num3 + num6)]);
+					WriteByte((byte[])opdata[(int)opdatas], (int)(num4 + num6), recvbyte[(int)(num3 + num6)]);
 				}
 				num4 = 0u;
 				num3 += num2 - 4;
