@@ -79,15 +79,15 @@ public class OpTalk : System.Object
 		}
 		else
 		{
-			uint num2 = 0u;
+			uint opsize = 0u;
 			uint num3 = 0u;
 			uint num4 = 0u;
 			int num5 = 0;
 			int num6 = 0;
-			int num7 = 0;
+			int opcount = 0;
 			talkid = (uint)ReadInt(recvbyte, (int)num3);
 			num3 += 4u;
-			num7 = ReadInt(recvbyte, (int)num3);
+			opcount = ReadInt(recvbyte, (int)num3);
 			num3 += 4u;
 			while (num3 < datasize)
 			{
@@ -95,27 +95,27 @@ public class OpTalk : System.Object
 				{
 					break;
 				}
-				num2 = (uint)ReadInt(recvbyte, (int)num3);
+				opsize = (uint)ReadInt(recvbyte, (int)num3);
 				num3 += 4u;
-				if (num2 < 4u || num2 > datasize - num3)
+				if (opsize < 4u || opsize > datasize - num3)
 				{
 					break;
 				}
-				opdata[(int)opdatas] = new byte[(int)num2];
+				opdata[(int)opdatas] = new byte[(int)opsize];
 				num5 = ReadInt(recvbyte, (int)num3);
 				num3 += 4u;
 				WriteInt((byte[])opdata[(int)opdatas], (int)num4, num5);
 				num4 += 4u;
 				num6 = 0;
-				for (; num6 < (int)num2 - 4; num6++)
+				for (; num6 < (int)opsize - 4; num6++)
 				{
 					WriteByte((byte[])opdata[(int)opdatas], (int)(num4 + num6), recvbyte[(int)(num3 + num6)]);
 				}
 				num4 = 0u;
-				num3 += num2 - 4;
+				num3 += opsize - 4;
 				opdatas += 1;
 			}
-			if (opdatas == num7)
+			if (opdatas == opcount)
 			{
 				return true;
 			}
