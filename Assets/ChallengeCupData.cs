@@ -32,18 +32,18 @@ public class ChallengeCupData
 		int  k = 0;
 		id = 0;
 		begintime = 0;
-		groupcharid = new int[(int)(MaxChallengeGroups) * (int)(ChallengeGroupPlayers)];
+		groupcharid = new int[MaxChallengeGroups * ChallengeGroupPlayers];
 		k = 0;
 		while (k < MaxChallengeGroups * ChallengeGroupPlayers)
 		{
-			groupcharid[(int)(k)] = 0;
+			groupcharid[k] = 0;
 			k++;
 		}
-		wincharid = new int[(int)(2) * (int)((MaxChallengeGroups * ChallengeGroupPlayers))];
+		wincharid = new int[2 * (MaxChallengeGroups * ChallengeGroupPlayers)];
 		k = 0;
 		while ( k < 2 * (MaxChallengeGroups * ChallengeGroupPlayers) )
 		{
-			wincharid[(int)(k)] = 0;
+			wincharid[k] = 0;
 			k++;
 		}
 		racegroups = 0;
@@ -52,7 +52,7 @@ public class ChallengeCupData
 		k = 0;
 		while ( k < 2)
 		{
-			winbonus[(int)(k)] = 0;
+			winbonus[k] = 0;
 			k++;
 		}
 		racebegintime = 0;
@@ -99,7 +99,7 @@ public class ChallengeCupData
 		k = 0;
 		while (k < MaxChallengeGroups * ChallengeGroupPlayers)
 		{
-			groupcharid[(int)(k)] = ReadInt(recvbyte,recvoffset + offset);
+			groupcharid[k] = ReadInt(recvbyte,recvoffset + offset);
 			offset = offset + 4;
 			k++;
 		}
@@ -108,7 +108,7 @@ public class ChallengeCupData
 		k = 0;
 		while ( k < 2 * (MaxChallengeGroups * ChallengeGroupPlayers) )
 		{
-			wincharid[(int)(k)] = ReadInt(recvbyte,recvoffset + offset);
+			wincharid[k] = ReadInt(recvbyte,recvoffset + offset);
 			offset = offset + 4;
 			k++;
 		}
@@ -119,7 +119,7 @@ public class ChallengeCupData
 		k = 0;
 		while ( k < 2)
 		{
-			winbonus[(int)(k)] = ReadInt(recvbyte,recvoffset + offset);
+			winbonus[k] = ReadInt(recvbyte,recvoffset + offset);
 			offset = offset + 4;
 			k++;
 		}
