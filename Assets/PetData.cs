@@ -51,7 +51,6 @@ public class PetData : System.Object
 
 	public virtual int recvdata(byte[] recvbyte, int recvoffset)
 	{
-		int num = 0;
 		int num2 = 0;
 		id = ReadInt(recvbyte, recvoffset + num2);
 		num2 += 4;
