@@ -1877,10 +1877,10 @@ public class GameMenuObj : object
                 {
                     this.labarbegindatas = GameMenuObj.GameMenuObj_MaxLabels;
                 }
-                var j2 = this.labarbegindatapos + this.labarbegindatas;
-                if ((j2 > GameMenuObj.GameMenuObj_MaxBtns))
+                var btnend = this.labarbegindatapos + this.labarbegindatas;
+                if ((btnend > GameMenuObj.GameMenuObj_MaxBtns))
                 {
-                    j2 = GameMenuObj.GameMenuObj_MaxBtns;
+                    btnend = GameMenuObj.GameMenuObj_MaxBtns;
                 }
                 buttonStyle_bg = new GUIStyle(GUI.skin.button);
                 // List buttons use caption font size 12 whatever the skin says.
@@ -1891,7 +1891,7 @@ public class GameMenuObj : object
                 var btnwidth = 0;
                 var btnheight = 0;
                 var touchdesx = new Vector2[this.labarbegindatas];
-                for (i = this.labarbegindatapos; (i < j2); i++)
+                for (i = this.labarbegindatapos; (i < btnend); i++)
                 {
                     GUI.color = this.defcolor;
                     GUI.contentColor = this.defcontentcolor;
@@ -2080,12 +2080,12 @@ public class GameMenuObj : object
                 }
                 // List labels cover the same slot range as list buttons, clamped to the label
                 // array.
-                var checkback2 = this.labarbegindatapos + this.labarbegindatas;
-                if (checkback2 > GameMenuObj.GameMenuObj_MaxLabels)
+                var labelend = this.labarbegindatapos + this.labarbegindatas;
+                if (labelend > GameMenuObj.GameMenuObj_MaxLabels)
                 {
-                    checkback2 = GameMenuObj.GameMenuObj_MaxLabels;
+                    labelend = GameMenuObj.GameMenuObj_MaxLabels;
                 }
-                for (i = this.labarbegindatapos; (i < checkback2); i++)
+                for (i = this.labarbegindatapos; (i < labelend); i++)
                 {
                     GUI.color = this.defcolor;
                     GUI.contentColor = this.defcontentcolor;
