@@ -173,7 +173,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 3))
 		{
-			sbdpoint[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			sbdpoint[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -183,7 +183,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 4))
 		{
-			sitdirplayerdatapos[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			sitdirplayerdatapos[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -191,7 +191,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 4))
 		{
-			dirplayerdatapos[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			dirplayerdatapos[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -199,7 +199,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 4))
 		{
-			playerdataposdir[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			playerdataposdir[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -207,7 +207,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 4))
 		{
-			playerstep[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			playerstep[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -215,7 +215,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 4))
 		{
-			playercandoflag[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			playercandoflag[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -223,7 +223,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 4))
 		{
-			playerspecflag[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			playerspecflag[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -231,7 +231,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 4))
 		{
-			serverstep[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			serverstep[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -247,7 +247,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 104))
 		{
-			mjobj0[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			mjobj0[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -255,7 +255,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 144))
 		{
-			mjobj1[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			mjobj1[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -263,7 +263,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 68))
 		{
-			mjobj2[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			mjobj2[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -271,7 +271,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 32))
 		{
-			mjobj5[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			mjobj5[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -279,7 +279,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 80))
 		{
-			mjobj6[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			mjobj6[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -303,7 +303,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 4))
 		{
-			showmjobj1pos[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			showmjobj1pos[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -359,7 +359,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 80))
 		{
-			waterobj[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			waterobj[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -375,7 +375,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 24))
 		{
-			specmission[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			specmission[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -393,7 +393,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 8))
 		{
-			spechutais[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			spechutais[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -409,7 +409,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 40))
 		{
-			listenmjobj[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			listenmjobj[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
@@ -417,7 +417,7 @@ public class MjGameData
 		num = 0;
 		while ((num < 40))
 		{
-			listenmjobjpos[num] = (byte)recvbyte[((recvoffset + num2) + num)];
+			listenmjobjpos[num] = recvbyte[((recvoffset + num2) + num)];
 			num++;
 		}
 		
