@@ -34,7 +34,6 @@ public class GameObjectAniTexture : System.Object
 
 	public virtual void AniChange()
 	{
-		int num = 0;
 		int num2 = 0;
 		if (!RuntimeServices.EqualityOperator(anitexture, null) && playtextures == 0)
 		{
@@ -81,10 +80,8 @@ public class GameObjectAniTexture : System.Object
 					{
 						if (childtexturepos < 0)
 						{
-							UnityEngine.Renderer component = gameobject.GetComponent<UnityEngine.Renderer>();
-							component.material.mainTexture = anitexture[nowanipos];
-							int num4 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
-							if (num4 == 0)
+							gameobject.GetComponent<UnityEngine.Renderer>().material.mainTexture = anitexture[nowanipos];
+							if (!RuntimeServices.EqualityOperator(anicolor, null))
 							{
 								if (anicolor.Length == anitexture.Length)
 								{
@@ -92,20 +89,16 @@ public class GameObjectAniTexture : System.Object
 								}
 								if (1 == num3)
 								{
-									UnityEngine.Renderer component2 = gameobject.GetComponent<UnityEngine.Renderer>();
-									component2.material.color = anicolor[nowanipos];
+									gameobject.GetComponent<UnityEngine.Renderer>().material.color = anicolor[nowanipos];
 								}
 							}
 						}
 						else
 						{
-							UnityEngine.Renderer component3 = gameobject.GetComponent<UnityEngine.Renderer>();
-							UnityEngine.Material[] materials = component3.materials;
+							UnityEngine.Material[] materials = gameobject.GetComponent<UnityEngine.Renderer>().materials;
 							materials[childtexturepos].mainTexture = anitexture[nowanipos];
-							UnityEngine.Renderer component4 = gameobject.GetComponent<UnityEngine.Renderer>();
-							component4.materials = materials;
-							int num5 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
-							if (num5 == 0)
+							gameobject.GetComponent<UnityEngine.Renderer>().materials = materials;
+							if (!RuntimeServices.EqualityOperator(anicolor, null))
 							{
 								if (anicolor.Length == anitexture.Length)
 								{
@@ -120,8 +113,7 @@ public class GameObjectAniTexture : System.Object
 					}
 					if (gameobjecttype == 1)
 					{
-						int num6 = (((!RuntimeServices.EqualityOperator(anicolor, null)) ? 1 : 0) == 0) ? 1 : 0;
-						if (num6 == 0)
+						if (!RuntimeServices.EqualityOperator(anicolor, null))
 						{
 							if (anicolor.Length == anitexture.Length)
 							{

@@ -32,17 +32,14 @@ public class MapFightData : UnityEngine.MonoBehaviour
 		float num2 = 1f;
 		int num3 = 0;
 		float num4 = 999999f;
-		int num5 = (srcpos < MaxFightObjs) ? 1 : 0;
-		if (num5 == 1 && !RuntimeServices.EqualityOperator(AllFightObj[srcpos], null) && AllFightObj[srcpos].type == 1 && AllFightObj[srcpos].id > 0 && AllFightObj[srcpos].showobj != null)
+		if (srcpos < MaxFightObjs && !RuntimeServices.EqualityOperator(AllFightObj[srcpos], null) && AllFightObj[srcpos].type == 1 && AllFightObj[srcpos].id > 0 && AllFightObj[srcpos].showobj != null)
 		{
 			num3 = 0;
 			for (; num3 < MaxFightObjs; num3++)
 			{
-				int num6 = (!RuntimeServices.EqualityOperator(AllFightObj[num3], null)) ? 1 : 0;
-				if (num6 == 1 && AllFightObj[num3].id != 0 && AllFightObj[num3].id != AllFightObj[srcpos].id && AllFightObj[num3].accountid != AllFightObj[srcpos].accountid && AllFightObj[num3].type == 0)
+				if (!RuntimeServices.EqualityOperator(AllFightObj[num3], null) && AllFightObj[num3].id != 0 && AllFightObj[num3].id != AllFightObj[srcpos].id && AllFightObj[num3].accountid != AllFightObj[srcpos].accountid && AllFightObj[num3].type == 0)
 				{
-					num6 = (AllFightObj[num3].showobj != null) ? 1 : 0;
-					if (num6 == 1)
+					if (AllFightObj[num3].showobj != null)
 					{
 						float num7 = UnityEngine.Vector3.Distance(AllFightObj[srcpos].showobj.transform.position, AllFightObj[num3].showobj.transform.position);
 						if (num7 < num + num2)
@@ -67,11 +64,9 @@ public class MapFightData : UnityEngine.MonoBehaviour
 		emptyfightobjpos = -1;
 		for (num = 0; num < MaxFightObjs; num++)
 		{
-			int num2 = (!RuntimeServices.EqualityOperator(AllFightObj[num], null)) ? 1 : 0;
-			if (num2 == 1)
+			if (!RuntimeServices.EqualityOperator(AllFightObj[num], null))
 			{
-				int num3 = (AllFightObj[num].id == 0 && emptyfightobjpos < 0) ? 1 : 0;
-				if (num3 == 1)
+				if (AllFightObj[num].id == 0 && emptyfightobjpos < 0)
 				{
 					emptyfightobjpos = num;
 				}
@@ -83,8 +78,7 @@ public class MapFightData : UnityEngine.MonoBehaviour
 			}
 			else
 			{
-				int num3 = (emptyfightobjpos < 0) ? 1 : 0;
-				if (num3 == 1)
+				if (emptyfightobjpos < 0)
 				{
 					emptyfightobjpos = num;
 				}
@@ -102,54 +96,48 @@ public class MapFightData : UnityEngine.MonoBehaviour
 		while (num < unchecked((int)datasize))
 		{
 			FightObj fightObj = new FightObj();
-			int num2 = fightObj.recvdata(recvbyte, num);
+			int readsize = fightObj.recvdata(recvbyte, num);
 			int fightObjPos = GetFightObjPos(fightObj.id);
 			MapFightDuringTime = unchecked((int)op1);
-			int num3 = (fightObjPos < 0 && emptyfightobjpos >= 0) ? 1 : 0;
-			if (num3 == 1)
+			if (fightObjPos < 0 && emptyfightobjpos >= 0)
 			{
 				fightObjPos = emptyfightobjpos;
 			}
 			if (fightObjPos >= 0)
 			{
 				UnityEngine.GameObject gameObject = null;
-				int num4 = (!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null)) ? 1 : 0;
-				if (num4 == 1)
+				if (!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null))
 				{
 					gameObject = AllFightObj[fightObjPos].showobj;
 				}
 				fightObj.showobj = gameObject;
-				int num5 = 0;
-				num4 = ((!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null)) ? 1 : 0) == 0 ? 1 : 0;
-				if (num4 == 1)
+				int isnewobj = 0;
+				if (RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null))
 				{
-					num5 = 1;
+					isnewobj = 1;
 				}
-				if (num5 == 1 || AllFightObj[fightObjPos].dx != fightObj.dx || AllFightObj[fightObjPos].dy != fightObj.dy || fightObj.type == 1)
+				if (isnewobj == 1 || AllFightObj[fightObjPos].dx != fightObj.dx || AllFightObj[fightObjPos].dy != fightObj.dy || fightObj.type == 1)
 				{
 					AllFightObj[fightObjPos] = fightObj;
-					float num6 = MapFightDuringTime;
-					num6 /= 2000f;
-					num4 = (AllFightObj[fightObjPos].starttime != 0) ? 1 : 0;
-					if (num4 == 1)
+					float netdelaytime = MapFightDuringTime;
+					netdelaytime /= 2000f;
+					if (AllFightObj[fightObjPos].starttime != 0)
 					{
-						AllFightObj[fightObjPos].starttime = (uint)((gametime.nowgametime - num6) * 1000f);
+						AllFightObj[fightObjPos].starttime = (uint)((gametime.nowgametime - netdelaytime) * 1000f);
 					}
 					AllFightObj[fightObjPos].renew = 1;
-					num4 = ((num6 != 0f) ? 1 : 0) == 0 ? 1 : 0;
-					if (num4 == 1)
+					if (netdelaytime == 0f)
 					{
-						int num7 = (num5 == 0) ? 1 : 0;
-						if (num7 == 1)
+						if (isnewobj == 0)
 						{
 							AllFightObj[fightObjPos].renew = 2;
 						}
 					}
-					UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("readfightobj id:", fightObj.id), ",renew:"), AllFightObj[fightObjPos].renew), ",isnewobj:"), num5), ",netdelaytime:"), num6));
+					UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("readfightobj id:", fightObj.id), ",renew:"), AllFightObj[fightObjPos].renew), ",isnewobj:"), isnewobj), ",netdelaytime:"), netdelaytime));
 				}
 				UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("op2080 retpos:", fightObjPos), ",id:"), AllFightObj[fightObjPos].id), ",dx:"), AllFightObj[fightObjPos].dx), ",dy:"), AllFightObj[fightObjPos].dy));
 			}
-			num = num + (num2 - 1);
+			num = num + (readsize - 1);
 			num++;
 		}
 		nowclienttime = gametime.nowgametime;

@@ -20,9 +20,8 @@ public class ShowFPS : System.Object
 
 	public virtual void Update()
 	{
-		float num = UnityEngine.Time.timeSinceLevelLoad - timeA;
-		int num2 = ((num > 1f) ? 1 : 0) == 0 ? 1 : 0;
-		if (num2 == 1)
+		float elapsed = UnityEngine.Time.timeSinceLevelLoad - timeA;
+		if (!(elapsed > 1f))
 		{
 			fps++;
 		}
