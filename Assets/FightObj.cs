@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class FightObj : System.Object
@@ -55,7 +54,7 @@ public class FightObj : System.Object
 		num = num + 4;
 		hp = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
 		num = num + 4;
-		UnityEngine.Debug.Log(RuntimeServices.op_Addition("hp:", hp));
+		UnityEngine.Debug.Log("hp:" + hp);
 		return num;
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -935,7 +934,7 @@ public class GameMenuObj : object
             {
                 // In modes 0 and 2, an unstyled button uses the skin button and skips the 0.5 s
                 // specbtnpushtime lockout.
-                if (RuntimeServices.EqualityOperator(style, null))
+                if (style == null)
                 {
                     Debug.Log("GUI.Button3");
                     if (GUI.Button(rect, this.btnstr[btnpos]))
@@ -965,7 +964,7 @@ public class GameMenuObj : object
             }
             else
             {
-                if (RuntimeServices.EqualityOperator(style, null))
+                if (style == null)
                 {
                     if (GUI.RepeatButton(rect, this.btnstr[btnpos]) && ((gametime.nowgametime - GameMenuObj.specbtnpushtime) > 0.5f))
                     {
@@ -1421,7 +1420,7 @@ public class GameMenuObj : object
                     checklabelpicfont = -1;
                     // labelpicfont >= 0 selects one of the ten shownumberpic entries to draw the
                     // text with pictures.
-                    if ((this.labelpicfont[i] >= 0) && !RuntimeServices.EqualityOperator(this.shownumberpic[this.labelpicfont[i]], null))
+                    if ((this.labelpicfont[i] >= 0) && this.shownumberpic[this.labelpicfont[i]] != null)
                     {
                         pw = this.shownumberpic[this.labelpicfont[i]].picw;
                         ph = this.shownumberpic[this.labelpicfont[i]].pich;
@@ -2138,7 +2137,7 @@ public class GameMenuObj : object
                         GUI.skin.label.fontSize = this.labelfontsize[i];
                         GUI.skin.label.fontStyle = FontStyle.Normal;
                         checklabelpicfont = -1;
-                        if (((this.labelpicfont[i] >= 0) && !RuntimeServices.EqualityOperator(this.shownumberpic[this.labelpicfont[i]], null)))
+                        if (((this.labelpicfont[i] >= 0) && this.shownumberpic[this.labelpicfont[i]] != null))
                         {
                             pw = this.shownumberpic[this.labelpicfont[i]].picw;
                             ph = this.shownumberpic[this.labelpicfont[i]].pich;
@@ -2412,7 +2411,7 @@ public class GameMenuObj : object
                             (offsety + this.labelrect[i].top) + this.offsety, 
                             this.labelrect[i].width, this.labelrect[i].height);
                         checklabelpicfont = -1;
-                        if ((this.labelpicfont[i] >= 0) && !RuntimeServices.EqualityOperator(this.shownumberpic[this.labelpicfont[i]], null))
+                        if ((this.labelpicfont[i] >= 0) && this.shownumberpic[this.labelpicfont[i]] != null)
                         {
                             pw = this.shownumberpic[this.labelpicfont[i]].picw;
                             ph = this.shownumberpic[this.labelpicfont[i]].pich;

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class GameObjectAniTexture : System.Object
@@ -35,7 +34,7 @@ public class GameObjectAniTexture : System.Object
 	public virtual void AniChange()
 	{
 		int num2 = 0;
-		if (!RuntimeServices.EqualityOperator(anitexture, null) && playtextures == 0)
+		if (anitexture != null && playtextures == 0)
 		{
 			num2 = anitexture.Length;
 		}
@@ -45,7 +44,7 @@ public class GameObjectAniTexture : System.Object
 		}
 		if (begintime == 0f)
 		{
-			begintime = gametime.nowgametime + anisec / (float)(RuntimeServices.EqualityOperator(anitexture, null) ? 1 : anitexture.Length);
+			begintime = gametime.nowgametime + anisec / (float)(anitexture == null ? 1 : anitexture.Length);
 		}
 		else
 		{
@@ -54,7 +53,7 @@ public class GameObjectAniTexture : System.Object
 			{
 				if (playtextures != 0)
 				{
-					if (!RuntimeServices.EqualityOperator(anitexture, null) && playtextures > anitexture.Length)
+					if (anitexture != null && playtextures > anitexture.Length)
 					{
 						playtextures = anitexture.Length;
 					}
@@ -65,7 +64,7 @@ public class GameObjectAniTexture : System.Object
 					num2 = 1;
 				}
 				begintime = gametime.nowgametime + anisec / (float)num2;
-				if (!RuntimeServices.EqualityOperator(anitexture, null))
+				if (anitexture != null)
 				{
 					nowanipos++;
 					if (nowanipos >= num2)
@@ -81,7 +80,7 @@ public class GameObjectAniTexture : System.Object
 						if (childtexturepos < 0)
 						{
 							gameobject.GetComponent<UnityEngine.Renderer>().material.mainTexture = anitexture[nowanipos];
-							if (!RuntimeServices.EqualityOperator(anicolor, null))
+							if (anicolor != null)
 							{
 								if (anicolor.Length == anitexture.Length)
 								{
@@ -98,7 +97,7 @@ public class GameObjectAniTexture : System.Object
 							UnityEngine.Material[] materials = gameobject.GetComponent<UnityEngine.Renderer>().materials;
 							materials[childtexturepos].mainTexture = anitexture[nowanipos];
 							gameobject.GetComponent<UnityEngine.Renderer>().materials = materials;
-							if (!RuntimeServices.EqualityOperator(anicolor, null))
+							if (anicolor != null)
 							{
 								if (anicolor.Length == anitexture.Length)
 								{
@@ -113,7 +112,7 @@ public class GameObjectAniTexture : System.Object
 					}
 					if (gameobjecttype == 1)
 					{
-						if (!RuntimeServices.EqualityOperator(anicolor, null))
+						if (anicolor != null)
 						{
 							if (anicolor.Length == anitexture.Length)
 							{

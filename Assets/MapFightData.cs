@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class MapFightData : UnityEngine.MonoBehaviour
@@ -32,12 +31,12 @@ public class MapFightData : UnityEngine.MonoBehaviour
 		float num2 = 1f;
 		int num3 = 0;
 		float num4 = 999999f;
-		if (srcpos < MaxFightObjs && !RuntimeServices.EqualityOperator(AllFightObj[srcpos], null) && AllFightObj[srcpos].type == 1 && AllFightObj[srcpos].id > 0 && AllFightObj[srcpos].showobj != null)
+		if (srcpos < MaxFightObjs && AllFightObj[srcpos] != null && AllFightObj[srcpos].type == 1 && AllFightObj[srcpos].id > 0 && AllFightObj[srcpos].showobj != null)
 		{
 			num3 = 0;
 			for (; num3 < MaxFightObjs; num3++)
 			{
-				if (!RuntimeServices.EqualityOperator(AllFightObj[num3], null) && AllFightObj[num3].id != 0 && AllFightObj[num3].id != AllFightObj[srcpos].id && AllFightObj[num3].accountid != AllFightObj[srcpos].accountid && AllFightObj[num3].type == 0)
+				if (AllFightObj[num3] != null && AllFightObj[num3].id != 0 && AllFightObj[num3].id != AllFightObj[srcpos].id && AllFightObj[num3].accountid != AllFightObj[srcpos].accountid && AllFightObj[num3].type == 0)
 				{
 					if (AllFightObj[num3].showobj != null)
 					{
@@ -64,7 +63,7 @@ public class MapFightData : UnityEngine.MonoBehaviour
 		emptyfightobjpos = -1;
 		for (num = 0; num < MaxFightObjs; num++)
 		{
-			if (!RuntimeServices.EqualityOperator(AllFightObj[num], null))
+			if (AllFightObj[num] != null)
 			{
 				if (AllFightObj[num].id == 0 && emptyfightobjpos < 0)
 				{
@@ -89,7 +88,7 @@ public class MapFightData : UnityEngine.MonoBehaviour
 
 	public static int op2080(uint safecode0, uint safecode1, uint op0, uint op1, uint packsize, uint datasize, byte[] recvbyte, UnitySocket unitysocket)
 	{
-		UnityEngine.Debug.Log(RuntimeServices.op_Addition("op2080:", datasize));
+		UnityEngine.Debug.Log("op2080:" + datasize);
 		nowservertime = op0;
 		int num = 0;
 		num = 0;
@@ -106,13 +105,13 @@ public class MapFightData : UnityEngine.MonoBehaviour
 			if (fightObjPos >= 0)
 			{
 				UnityEngine.GameObject gameObject = null;
-				if (!RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null))
+				if (AllFightObj[fightObjPos] != null)
 				{
 					gameObject = AllFightObj[fightObjPos].showobj;
 				}
 				fightObj.showobj = gameObject;
 				int isnewobj = 0;
-				if (RuntimeServices.EqualityOperator(AllFightObj[fightObjPos], null))
+				if (AllFightObj[fightObjPos] == null)
 				{
 					isnewobj = 1;
 				}
@@ -133,15 +132,15 @@ public class MapFightData : UnityEngine.MonoBehaviour
 							AllFightObj[fightObjPos].renew = 2;
 						}
 					}
-					UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("readfightobj id:", fightObj.id), ",renew:"), AllFightObj[fightObjPos].renew), ",isnewobj:"), isnewobj), ",netdelaytime:"), netdelaytime));
+					UnityEngine.Debug.Log("readfightobj id:" + fightObj.id + ",renew:" + AllFightObj[fightObjPos].renew + ",isnewobj:" + isnewobj + ",netdelaytime:" + netdelaytime);
 				}
-				UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("op2080 retpos:", fightObjPos), ",id:"), AllFightObj[fightObjPos].id), ",dx:"), AllFightObj[fightObjPos].dx), ",dy:"), AllFightObj[fightObjPos].dy));
+				UnityEngine.Debug.Log("op2080 retpos:" + fightObjPos + ",id:" + AllFightObj[fightObjPos].id + ",dx:" + AllFightObj[fightObjPos].dx + ",dy:" + AllFightObj[fightObjPos].dy);
 			}
 			num = num + (readsize - 1);
 			num++;
 		}
 		nowclienttime = gametime.nowgametime;
-		UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("op2080 end:", datasize), ",nowclienttime:"), nowclienttime));
+		UnityEngine.Debug.Log("op2080 end:" + datasize + ",nowclienttime:" + nowclienttime);
 		return 0;
 	}
 

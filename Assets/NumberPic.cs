@@ -23,7 +23,7 @@ public class NumberPic : System.Object
 			int pos = 0;
 			for (pos = 0; pos < numberstr.Length; pos++)
 			{
-				string ch = Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, numberstr[pos]);
+				string ch = string.Empty + numberstr[pos];
 				if (ch == "-")
 				{
 					result = pos;

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class OnlinePlayerList : System.Object
@@ -46,7 +45,7 @@ public class OnlinePlayerList : System.Object
 		int num = 0;
 		for (num = 0; num < MaxShowPlayerIndexs; num++)
 		{
-			if (RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null))
+			if (ShowPlayerIndex[num] == null)
 			{
 				ShowPlayerIndex[num] = playerindex;
 				return num;
@@ -67,18 +66,18 @@ public class OnlinePlayerList : System.Object
 
 	public virtual void DelShowPlayerIndex(int charid)
 	{
-		UnityEngine.Debug.Log(RuntimeServices.op_Addition("DelShowPlayerIndex:", charid));
+		UnityEngine.Debug.Log("DelShowPlayerIndex:" + charid);
 		ReNewShowNickName = gametime.nowgametime + 0.5f;
 		int num = 0;
 		for (num = 0; num < MaxShowPlayerIndexs; num++)
 		{
-			if (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null) && ShowPlayerIndex[num].charid == charid)
+			if (ShowPlayerIndex[num] != null && ShowPlayerIndex[num].charid == charid)
 			{
 				ShowPlayerIndex[num].charid = 0;
 				var num3 = num;
 				for (; num3 < MaxShowPlayerIndexs - 1; num3++)
 				{
-					if (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num3 + 1], null) && ShowPlayerIndex[num3 + 1].charid != 0)
+					if (ShowPlayerIndex[num3 + 1] != null && ShowPlayerIndex[num3 + 1].charid != 0)
 					{
 						ShowPlayerIndex[num3] = ShowPlayerIndex[num3 + 1];
 					}
@@ -97,7 +96,7 @@ public class OnlinePlayerList : System.Object
 		int num = 0;
 		for (num = 0; num < MaxShowPlayerIndexs; num++)
 		{
-			if (!RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null) && ShowPlayerIndex[num].charid == charid)
+			if (ShowPlayerIndex[num] != null && ShowPlayerIndex[num].charid == charid)
 			{
 				return ShowPlayerIndex[num];
 			}
@@ -115,7 +114,7 @@ public class OnlinePlayerList : System.Object
 			ShowNickNames = 0;
 			for (num = 0; num < ShowPlayerIndex.Length; num++)
 			{
-				if (RuntimeServices.EqualityOperator(ShowPlayerIndex[num], null))
+				if (ShowPlayerIndex[num] == null)
 				{
 					break;
 				}
@@ -126,13 +125,13 @@ public class OnlinePlayerList : System.Object
 				}
 				if (gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid) < 0)
 				{
-					ShowNickName[ShowNickNames] = RuntimeServices.op_Addition("???:", ShowPlayerIndex[num].charid);
+					ShowNickName[ShowNickNames] = "???:" + ShowPlayerIndex[num].charid;
 				}
 				else
 				{
-					if (RuntimeServices.EqualityOperator(gamedata.AllPlayerData[gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid)], null))
+					if (gamedata.AllPlayerData[gamedata.GetPlayerDataPos((uint)ShowPlayerIndex[num].charid)] == null)
 					{
-						ShowNickName[ShowNickNames] = RuntimeServices.op_Addition("????:", ShowPlayerIndex[num].charid);
+						ShowNickName[ShowNickNames] = "????:" + ShowPlayerIndex[num].charid;
 					}
 					else
 					{
@@ -144,7 +143,7 @@ public class OnlinePlayerList : System.Object
 			ReNewShowNickName = 0f;
 		}
 		scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(view_x, view_y, view_w, view_h), scrollPosition, new UnityEngine.Rect(0f, 0f, view_w - 16, line_h * maxlines));
-		if (!RuntimeServices.EqualityOperator(ShowPlayerIndex, null))
+		if (ShowPlayerIndex != null)
 		{
 			for (num = 0; num < ShowNickNames; num++)
 			{

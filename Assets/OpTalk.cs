@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [Serializable]
@@ -25,9 +24,9 @@ public class OpTalk : System.Object
 		int length = opdata.length;
 		for (num = 0; num < length; num++)
 		{
-			UnityEngine.Debug.Log(RuntimeServices.op_Addition("clear:", num));
+			UnityEngine.Debug.Log("clear:" + num);
 			var popped = opdata.pop();
-			if (RuntimeServices.EqualityOperator(popped, null))
+			if (popped == null)
 			{
 				break;
 			}

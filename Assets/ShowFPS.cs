@@ -35,6 +35,6 @@ public class ShowFPS : System.Object
 
 	public virtual void OnGUI()
 	{
-		UnityEngine.GUI.Label(new UnityEngine.Rect(0f, 100f, 300f, 30f), Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, lastFPS), ",w:"), UnityEngine.Screen.width), ",h:"), UnityEngine.Screen.height));
+		UnityEngine.GUI.Label(new UnityEngine.Rect(0f, 100f, 300f, 30f), string.Empty + lastFPS + ",w:" + UnityEngine.Screen.width + ",h:" + UnityEngine.Screen.height);
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -148,9 +147,9 @@ public class TableGameHeadData
     offset += TableGameHeadData.MAXTABLEGAMEPLAYERS * 4;
     step = ReadInt(recvbyte, recvoffset + offset);
     offset += 4;
-    UnityEngine.Debug.Log(RuntimeServices.op_Addition("tablename:", name));
+    UnityEngine.Debug.Log("tablename:" + name);
     // Logs the offset just past this record, which is recvoffset + 696 with 16 seats.
-    UnityEngine.Debug.Log(RuntimeServices.op_Addition("head readoffset:", (object)(recvoffset + offset)));
+    UnityEngine.Debug.Log("head readoffset:" + (recvoffset + offset));
   }
 
   public virtual void Start()
