@@ -96,52 +96,52 @@ public class EditGameMenuObj
 		}
 		// Edits only when a menu exists at editmenupos. Arrows move the rectangle; a/d change
 		// width and w/s change height, each by movelen.
-		if ( ( editgamemenu != null ) &&  ( (int)(editgamemenu.Length) > (int)(editmenupos) ) &&  ( editgamemenu[(int)(editmenupos)] != null )  )
+		if ( ( editgamemenu != null ) &&  ( editgamemenu.Length > editmenupos ) &&  ( editgamemenu[editmenupos] != null )  )
 		{
 			if( editbtnpos < 0 )
 			{
 				// Maps -1 to base index 0, -2 to 1, and so on.
 				k = -editbtnpos - 1;
-				if ( editgamemenu[(int)(editmenupos)].basepic[(int)(k)] != null )
+				if ( editgamemenu[editmenupos].basepic[k] != null )
 				{
 					if( Input.GetKeyUp(KeyCode.LeftArrow) )
-						editgamemenu[(int)(editmenupos)].baserect[(int)(k)].x = editgamemenu[(int)(editmenupos)].baserect[(int)(k)].x - movelen;
+						editgamemenu[editmenupos].baserect[k].x = editgamemenu[editmenupos].baserect[k].x - movelen;
 					if( Input.GetKeyUp(KeyCode.RightArrow) )
-						editgamemenu[(int)(editmenupos)].baserect[(int)(k)].x = editgamemenu[(int)(editmenupos)].baserect[(int)(k)].x + movelen;
+						editgamemenu[editmenupos].baserect[k].x = editgamemenu[editmenupos].baserect[k].x + movelen;
 					// Up subtracts from y because GUI coordinates grow downward.
 					if( Input.GetKeyUp(KeyCode.UpArrow) )
-						editgamemenu[(int)(editmenupos)].baserect[(int)(k)].y = editgamemenu[(int)(editmenupos)].baserect[(int)(k)].y - movelen;
+						editgamemenu[editmenupos].baserect[k].y = editgamemenu[editmenupos].baserect[k].y - movelen;
 					if( Input.GetKeyUp(KeyCode.DownArrow) )
-						editgamemenu[(int)(editmenupos)].baserect[(int)(k)].y = editgamemenu[(int)(editmenupos)].baserect[(int)(k)].y + movelen;
+						editgamemenu[editmenupos].baserect[k].y = editgamemenu[editmenupos].baserect[k].y + movelen;
 					if( Input.GetKeyUp("a") )
-						editgamemenu[(int)(editmenupos)].baserect[(int)(k)].width = editgamemenu[(int)(editmenupos)].baserect[(int)(k)].width - movelen;
+						editgamemenu[editmenupos].baserect[k].width = editgamemenu[editmenupos].baserect[k].width - movelen;
 					if( Input.GetKeyUp("d") )
-						editgamemenu[(int)(editmenupos)].baserect[(int)(k)].width = editgamemenu[(int)(editmenupos)].baserect[(int)(k)].width + movelen;
+						editgamemenu[editmenupos].baserect[k].width = editgamemenu[editmenupos].baserect[k].width + movelen;
 					if( Input.GetKeyUp("w") )
-						editgamemenu[(int)(editmenupos)].baserect[(int)(k)].height = editgamemenu[(int)(editmenupos)].baserect[(int)(k)].height - movelen;
+						editgamemenu[editmenupos].baserect[k].height = editgamemenu[editmenupos].baserect[k].height - movelen;
 					if( Input.GetKeyUp("s") )
-						editgamemenu[(int)(editmenupos)].baserect[(int)(k)].height = editgamemenu[(int)(editmenupos)].baserect[(int)(k)].height + movelen;
+						editgamemenu[editmenupos].baserect[k].height = editgamemenu[editmenupos].baserect[k].height + movelen;
 				}
 			}
 			else
-			if( editgamemenu[(int)(editmenupos)].btnpic[(int)(editbtnpos)] != null )
+			if( editgamemenu[editmenupos].btnpic[editbtnpos] != null )
 			{
 				if( Input.GetKeyUp(KeyCode.LeftArrow) )
-					editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].x = editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].x - movelen;
+					editgamemenu[editmenupos].btnrect[editbtnpos].x = editgamemenu[editmenupos].btnrect[editbtnpos].x - movelen;
 				if( Input.GetKeyUp(KeyCode.RightArrow) )
-					editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].x = editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].x + movelen;
+					editgamemenu[editmenupos].btnrect[editbtnpos].x = editgamemenu[editmenupos].btnrect[editbtnpos].x + movelen;
 				if( Input.GetKeyUp(KeyCode.UpArrow) )
-					editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].y = editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].y - movelen;
+					editgamemenu[editmenupos].btnrect[editbtnpos].y = editgamemenu[editmenupos].btnrect[editbtnpos].y - movelen;
 				if( Input.GetKeyUp(KeyCode.DownArrow) )
-					editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].y = editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].y + movelen;
+					editgamemenu[editmenupos].btnrect[editbtnpos].y = editgamemenu[editmenupos].btnrect[editbtnpos].y + movelen;
 				if( Input.GetKeyUp("a") )
-					editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].width = editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].width - movelen;
+					editgamemenu[editmenupos].btnrect[editbtnpos].width = editgamemenu[editmenupos].btnrect[editbtnpos].width - movelen;
 				if( Input.GetKeyUp("d") )
-					editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].width = editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].width + movelen;
+					editgamemenu[editmenupos].btnrect[editbtnpos].width = editgamemenu[editmenupos].btnrect[editbtnpos].width + movelen;
 				if( Input.GetKeyUp("w") )
-					editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].height = editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].height - movelen;
+					editgamemenu[editmenupos].btnrect[editbtnpos].height = editgamemenu[editmenupos].btnrect[editbtnpos].height - movelen;
 				if( Input.GetKeyUp("s") )
-					editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].height = editgamemenu[(int)(editmenupos)].btnrect[(int)(editbtnpos)].height + movelen;
+					editgamemenu[editmenupos].btnrect[editbtnpos].height = editgamemenu[editmenupos].btnrect[editbtnpos].height + movelen;
 			}
 		}
 	}
@@ -153,20 +153,20 @@ public class EditGameMenuObj
 	public virtual  void  DoOnGUI (  )
 	{
 		int  k = 0;
-		if ( ( editgamemenu != null ) && ( (int)(editgamemenu.Length) > (int)(editmenupos) ) && ( editgamemenu[(int)(editmenupos)] != null )  )
+		if ( ( editgamemenu != null ) && ( editgamemenu.Length > editmenupos ) && ( editgamemenu[editmenupos] != null )  )
 		{
 			if( editbtnpos < 0 )
 			{
-				k = (int)(-editbtnpos - 1);
+				k = -editbtnpos - 1;
                 // Each label names the keys for its field, e.g. x(lr) means the left and right
                 // arrows.
-                GUI.Label(new Rect(showoffsetx, 0 + showoffsety, gamedata.standardResolutionX, 36), "menupos(pgup,pgdn):" + editmenupos + ",basepos(/,+,-):" + k + ",x(lr):" + editgamemenu[(int)(editmenupos)].baserect[k].x + ",y(ud):" + editgamemenu[(int)(editmenupos)].baserect[k].y + ",w(ad):" + editgamemenu[(int)(editmenupos)].baserect[k].width + ",h(ws):" + editgamemenu[(int)(editmenupos)].baserect[k].height);
-                GUI.Label(new Rect(showoffsetx, 36 + showoffsety, gamedata.standardResolutionX, 36), "movelen(home,end):" + movelen + ",pic:" + editgamemenu[(int)(editmenupos)].basepic[k]);
+                GUI.Label(new Rect(showoffsetx, 0 + showoffsety, gamedata.standardResolutionX, 36), "menupos(pgup,pgdn):" + editmenupos + ",basepos(/,+,-):" + k + ",x(lr):" + editgamemenu[editmenupos].baserect[k].x + ",y(ud):" + editgamemenu[editmenupos].baserect[k].y + ",w(ad):" + editgamemenu[editmenupos].baserect[k].width + ",h(ws):" + editgamemenu[editmenupos].baserect[k].height);
+                GUI.Label(new Rect(showoffsetx, 36 + showoffsety, gamedata.standardResolutionX, 36), "movelen(home,end):" + movelen + ",pic:" + editgamemenu[editmenupos].basepic[k]);
 			}
 			else
 			{
-                GUI.Label(new Rect(showoffsetx, 0 + showoffsety, gamedata.standardResolutionX, 36), "menupos(pgup,pgdn):" + editmenupos + ",btnpos(/,+,-):" + editbtnpos + ",x(lr):" + editgamemenu[(int)(editmenupos)].btnrect[editbtnpos].x + ",y(ud):" + editgamemenu[(int)(editmenupos)].btnrect[editbtnpos].y + ",w(ad):" + editgamemenu[(int)(editmenupos)].btnrect[editbtnpos].width + ",h(ws):" + editgamemenu[(int)(editmenupos)].btnrect[editbtnpos].height);
-                GUI.Label(new Rect(showoffsetx, 36 + showoffsety, gamedata.standardResolutionX, 36), "movelen(home,end):" + movelen + ",pic:" + editgamemenu[(int)(editmenupos)].btnpic[(int)(editbtnpos * 3 + 0)]);
+                GUI.Label(new Rect(showoffsetx, 0 + showoffsety, gamedata.standardResolutionX, 36), "menupos(pgup,pgdn):" + editmenupos + ",btnpos(/,+,-):" + editbtnpos + ",x(lr):" + editgamemenu[editmenupos].btnrect[editbtnpos].x + ",y(ud):" + editgamemenu[editmenupos].btnrect[editbtnpos].y + ",w(ad):" + editgamemenu[editmenupos].btnrect[editbtnpos].width + ",h(ws):" + editgamemenu[editmenupos].btnrect[editbtnpos].height);
+                GUI.Label(new Rect(showoffsetx, 36 + showoffsety, gamedata.standardResolutionX, 36), "movelen(home,end):" + movelen + ",pic:" + editgamemenu[editmenupos].btnpic[editbtnpos * 3 + 0]);
 			}
 		}
 		else
