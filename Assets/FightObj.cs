@@ -31,30 +31,30 @@ public class FightObj : System.Object
 
 	public virtual int recvdata(byte[] recvbyte, int recvoffset)
 	{
-		int num = 0;
-		id = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
-		num = num + 4;
-		type = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
-		num = num + 4;
-		accountid = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
-		num = num + 4;
-		starttime = (uint)test.clientsocket.ReadInt(recvbyte, recvoffset + num);
-		num = num + 4;
-		costtime = (uint)test.clientsocket.ReadInt(recvbyte, recvoffset + num);
-		num = num + 4;
-		sx = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
-		num = num + 4;
-		sy = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
-		num = num + 4;
-		dx = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
-		num = num + 4;
-		dy = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
-		num = num + 4;
-		movelenpersec = test.clientsocket.ReadFloat(recvbyte, recvoffset + num);
-		num = num + 4;
-		hp = test.clientsocket.ReadInt(recvbyte, recvoffset + num);
-		num = num + 4;
+		int offset = 0;
+		id = test.clientsocket.ReadInt(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		type = test.clientsocket.ReadInt(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		accountid = test.clientsocket.ReadInt(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		starttime = (uint)test.clientsocket.ReadInt(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		costtime = (uint)test.clientsocket.ReadInt(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		sx = test.clientsocket.ReadFloat(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		sy = test.clientsocket.ReadFloat(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		dx = test.clientsocket.ReadFloat(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		dy = test.clientsocket.ReadFloat(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		movelenpersec = test.clientsocket.ReadFloat(recvbyte, recvoffset + offset);
+		offset = offset + 4;
+		hp = test.clientsocket.ReadInt(recvbyte, recvoffset + offset);
+		offset = offset + 4;
 		UnityEngine.Debug.Log("hp:" + hp);
-		return num;
+		return offset;
 	}
 }

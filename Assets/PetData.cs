@@ -50,27 +50,27 @@ public class PetData : System.Object
 
 	public virtual int recvdata(byte[] recvbyte, int recvoffset)
 	{
-		int num2 = 0;
-		id = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		money = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		power = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		speed = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		recovery = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		hp = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		maxhp = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		exp = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		lv = ReadInt(recvbyte, recvoffset + num2);
-		num2 += 4;
-		nickname = System.Text.Encoding.Unicode.GetString(recvbyte, recvoffset + num2, 128);
-		num2 += 128;
+		int offset = 0;
+		id = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		money = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		power = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		speed = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		recovery = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		hp = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		maxhp = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		exp = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		lv = ReadInt(recvbyte, recvoffset + offset);
+		offset += 4;
+		nickname = System.Text.Encoding.Unicode.GetString(recvbyte, recvoffset + offset, 128);
+		offset += 128;
 		return 0;
 	}
 
