@@ -31,8 +31,8 @@ public class UnitySocket
 	public  BinaryWriter theBWriter;
 	public  BinaryReader theBReader;
 	public  int jsconnectok=0;
-	public  byte[] testByte;
-	public  byte[] testByte2;
+	public  byte[] sendHeadByte;
+	public  byte[] peekByte;
 	public  bool closed;
 	public  int runstep=0;
 	public  int recvoffset=0;
@@ -384,7 +384,7 @@ public class UnitySocket
 			return;
 
 		// Frames are dropped silently until the handshake reply sets runstep to 25. This also
-		// keeps calls away from testByte before stream setup allocates it.
+		// keeps calls away from sendHeadByte before stream setup allocates it.
 		if(runstep<25)
 			return;
 
@@ -401,35 +401,35 @@ public class UnitySocket
 
 		// Every frame takes the next number, so the first frame after Start carries 20120706.
 		sendopsafecode0++;
-		WriteInt(testByte,0,(int)sendopsafecode0);
-		WriteInt(testByte,4,(int)safecode1);
-		WriteInt(testByte,8,(int)op0);
-		WriteInt(testByte,12,(int)op1);
-		WriteInt(testByte,16,(int)packsize);
-		WriteInt(testByte,20,(int)datasize);
+		WriteInt(sendHeadByte,0,(int)sendopsafecode0);
+		WriteInt(sendHeadByte,4,(int)safecode1);
+		WriteInt(sendHeadByte,8,(int)op0);
+		WriteInt(sendHeadByte,12,(int)op1);
+		WriteInt(sendHeadByte,16,(int)packsize);
+		WriteInt(sendHeadByte,20,(int)datasize);
 
 
 
 
-		check0 = (uint)ReadInt(testByte, 0);
-		check2 = (uint)ReadInt(testByte, 4);
+		check0 = (uint)ReadInt(sendHeadByte, 0);
+		check2 = (uint)ReadInt(sendHeadByte, 4);
 
 
 		if(safecode1==100)
 			Debug.Log("100 SendOpData sendopsafecode0:"+sendopsafecode0+" safecode1:"+safecode1+" packsize:"+packsize+" s1:"+check2);
 		// Only bytes 4..23 are scrambled. The sequence number in bytes 0..3 goes out as is, which
 		// the check0/d0 comparisons rely on.
-		DataDeCode(testByte,4,20);
+		DataDeCode(sendHeadByte,4,20);
 		uint d0;
 		uint d2;
-		d0 = (uint)ReadInt(testByte, 0);
-		d2 = (uint)ReadInt(testByte, 4);
+		d0 = (uint)ReadInt(sendHeadByte, 0);
+		d2 = (uint)ReadInt(sendHeadByte, 4);
 		if (check0 != d0)
 			Debug.Log("1 maybe error sendopsafecode0:"+sendopsafecode0+" safecode1:"+safecode1+" op0:"+op0+" op1:"+op1+" datasize:"+datasize+" sendheaddata0:"+check0+" sendheaddata1:"+check2+" sendheaddata2:"+d0+" sendheaddata3:"+d2+" sendopcount:"+sendopcount);
 
- 		theBWriter.Write(testByte,0,6*4);
-		d0 = (uint)ReadInt(testByte, 0);
-		d2 = (uint)ReadInt(testByte, 4);
+ 		theBWriter.Write(sendHeadByte,0,6*4);
+		d0 = (uint)ReadInt(sendHeadByte, 0);
+		d2 = (uint)ReadInt(sendHeadByte, 4);
 		if (check0 != d0)
 			Debug.Log("2 maybe error sendopsafecode0:"+sendopsafecode0+" safecode1:"+safecode1+" op0:"+op0+" op1:"+op1+" datasize:"+datasize+" sendheaddata0:"+check0+" sendheaddata1:"+check2+" sendheaddata2:"+d0+" sendheaddata3:"+d2+" sendopcount:"+sendopcount);
 
@@ -509,8 +509,8 @@ public class UnitySocket
 				recvByte = new byte[tempint];
 				recvFlashSocketDataHead = new byte[24];
 
-				testByte = new byte[tempint];
-				testByte2 = new byte[tempint];
+				sendHeadByte = new byte[tempint];
+				peekByte = new byte[tempint];
 
 			    // Handshake: the text line "jsconnect2\r\n", then 12 bytes: 0 to 6, a zero, and
 			    // int 123, all 12 scrambled together.
@@ -668,7 +668,7 @@ public class UnitySocket
 						{
 							runstep=81;
 
-							closed=client.Client.Receive(testByte2,SocketFlags.Peek)==0?true:false;
+							closed=client.Client.Receive(peekByte,SocketFlags.Peek)==0?true:false;
 							runstep=82;
 							if(closed==true)
 							{
@@ -750,8 +750,8 @@ public class UnitySocket
 				recvByte = new byte[tempint];
 				recvFlashSocketDataHead = new byte[24];
 
-				testByte = new byte[tempint];
-				testByte2 = new byte[tempint];
+				sendHeadByte = new byte[tempint];
+				peekByte = new byte[tempint];
 				int j;
 			    for(j=0;j<7;j++)
 			        sendByte[j]=(byte)(j);
@@ -920,7 +920,7 @@ public class UnitySocket
 						{
 							if(client.Client.Poll(0, SelectMode.SelectRead)){
 								runstep=81;
-								closed=client.Client.Receive(testByte2,SocketFlags.Peek)==0?true:false;
+								closed=client.Client.Receive(peekByte,SocketFlags.Peek)==0?true:false;
 								runstep=82;
 
 								if(closed==true)
